@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+
+public class UINonStopResult : UIBase
+{
+	private enum LabelType
+	{
+		Score = 0,
+		Combo = 1,
+		Perfect = 2,
+		Excellent = 3,
+		Great = 4,
+		Good = 5,
+		Miss = 6,
+		Gold = 7,
+		Bonus = 8,
+		Max = 9
+	}
+
+	public UILabel[] _Labels;
+
+	public UISprite _Exp;
+
+	public GameObject _ReplayBtn;
+
+	public GameObject _NewNonRecode;
+
+	public override void Show()
+	{
+		if (!_bInitialized)
+		{
+			Initialize();
+		}
+		if (Everyplay.IsRecordingSupported() && (bool)GameDefine.bRecStart)
+		{
+			_ReplayBtn.SetActive(true);
+		}
+		else
+		{
+			_ReplayBtn.SetActive(false);
+		}
+	}
+
+	public override void Hide()
+	{
+		NGUITools.SetActive(base.gameObject, false);
+	}
+
+	public override void Initialize()
+	{
+		_bInitialized = true;
+		_NewNonRecode.SetActive(false);
+	}
+
+	public void OnClickOK()
+	{
+		// Pending score and experience tweens or coroutines are stopped before the scene changes.
+		StopAllCoroutines();
+		UIManager.Instance.HideUI(UIManager.eUI.UI_NonStopResult);
+		if ((bool)GameDefine.goShowTime)
+		{
+			UIManager.Instance.HideUI(UIManager.eUI.UI_Game);
+			UIManager.Instance.GetUIComponent<UIGame>()._bInitialized = false;
+			GameDefine.goShowTime = false;
+			// The show-time stage number is one past the stage count, at level 0.
+			int num = (int)GameDefine.StageMexCount + 1;
+			GameDefine.nCurStageNumber = num;
+			GameDefine.nCurStageLevel = 0;
+			UIManager.Instance.GetNoticeBox().SetShowTimeZone(true);
+			Application.LoadLevel("ShowTime");
+		}
+		else
+		{
+			UIManager.Instance.GetUIComponent<UILoading>().GoLobby();
+		}
+		GameDefine.bStopScroll = true;
+		GameDefine.bISNonStopMode = false;
+		GC.Collect();
+	}
+
+	public void StartResult(GameManager gm, float fScore, ref FigureInfo figureInfo)
+	{
+		StopAllCoroutines();
+		Dictionary<string, string> dictionary = new Dictionary<string, string>();
+		// The user id falls back to the stored center id. If neither is present, only the device
+		// id identifies the player.
+		if (GameDefine._playerInfo.PlayerID != string.Empty)
+		{
+			dictionary.Add("userid", GameDefine._playerInfo.PlayerID);
+		}
+		else if (ObscuredPrefs.HasKey("CenterID"))
+		{
+			GameDefine._playerInfo.PlayerID = ObscuredPrefs.GetString("CenterID");
+			dictionary.Add("userid", GameDefine._playerInfo.PlayerID);
+		}
+		dictionary.Add("deviceid", SystemInfo.deviceUniqueIdentifier);
+		// Recording is stopped before metadata is set, so the clip covers only the round and the
+		// sharing modal has a finished video.
+		if (Everyplay.IsRecording())
+		{
+			Everyplay.StopRecording();
+		}
+		if (Everyplay.IsRecordingSupported())
+		{
+			Everyplay.SetMetadata("Stage", "NonStop Stage");
+		}
+		int num = GameDefine.dicUserLevelInfo[(byte)(int)GameDefine._playerInfo.PlayerLevel].nBonusScore;
+		if (_Labels[8] != null)
+		{
+			_Labels[8].text = string.Format("Level Bonus {0}%", num);
+		}
+		// Level bonus is a percentage added on top of the raw score, e.g. 10000 with a 15% bonus
+		// becomes 11500. The same boosted value is shown, put into the video metadata and posted
+		// to the server.
+		fScore += fScore * (float)num * 0.01f;
+		if (Everyplay.IsRecordingSupported())
+		{
+			Everyplay.SetMetadata("Score", (int)fScore);
+		}
+		if (_Labels[0] != null)
+		{
+			int counting = (int)fScore;
+			_Labels[0].GetComponent<TweenCount>().AddCount(counting);
+		}
+		if (_Labels[1] != null)
+		{
+			_Labels[1].text = GameDefine.GetStringByCurrency((int)GameDefine.nMaxComboCount);
+		}
+		if (_Labels[2] != null)
+		{
+			_Labels[2].text = GameDefine.GetStringByCurrency(gm.result.eval_count[3] + gm.result.eval_count[4]);
+		}
+		if (_Labels[3] != null)
+		{
+			_Labels[3].text = GameDefine.GetStringByCurrency(gm.result.eval_count[2]);
+		}
+		if (_Labels[4] != null)
+		{
+			_Labels[4].text = GameDefine.GetStringByCurrency(gm.result.eval_count[1]);
+		}
+		if (_Labels[5] != null)
+		{
+			_Labels[5].text = GameDefine.GetStringByCurrency(gm.result.eval_count[0]);
+		}
+		if (_Labels[6] != null)
+		{
+			_Labels[6].text = GameDefine.GetStringByCurrency(gm.result.eval_count[5]);
+		}
+		int num2 = 0;
+		// Coins are credited, saved and reset only when the gold label exists. Without the label,
+		// zero coins are reported, and the pending amount stays for a later call.
+		if (_Labels[7] != null)
+		{
+			num2 = Mathf.FloorToInt(GameDefine.nGetGameCoin);
+			_Labels[7].text = GameDefine.GetStringByCurrency(num2);
+			PlayerInfo playerInfo = GameDefine._playerInfo;
+			playerInfo.PlayerGameMoney = (ObscuredInt)((int)playerInfo.PlayerGameMoney + num2);
+			ObscuredPrefs.SetInt("GameCoin", (int)GameDefine._playerInfo.PlayerGameMoney);
+			ObscuredInt @int = ObscuredPrefs.GetInt("MyTotalCoin");
+			ObscuredPrefs.SetInt("MyTotalCoin", (int)@int + num2);
+			// The pending coin count is cleared after saving so the same round is never credited
+			// twice.
+			GameDefine.nGetGameCoin = 0f;
+		}
+		// This is the level being worked toward. It is clamped to the table size so that the
+		// lookups of the next level's and the previous level's experience stay within the table at
+		// max level.
+		byte playerLevel = (byte)((int)GameDefine._playerInfo.PlayerLevel + 1);
+		if (playerLevel >= GameDefine.dicUserLevelInfo.Count)
+		{
+			playerLevel = (byte)GameDefine.dicUserLevelInfo.Count;
+		}
+		float num3 = 0f;
+		if (_Exp != null)
+		{
+			// The fill is the progress inside the current level band, e.g. thresholds 100 and 300
+			// with 160 experience give (160-100)/200 = 0.3.
+			float num4 = GameDefine.dicUserLevelInfo[playerLevel].nExp - GameDefine.dicUserLevelInfo[(byte)(playerLevel - 1)].nExp;
+			float num5 = (int)GameDefine._playerInfo.PlayerExp - GameDefine.dicUserLevelInfo[(byte)(playerLevel - 1)].nExp;
+			float num6 = num5 / num4;
+			_Exp.fillAmount = num6;
+			if ((int)GameDefine._playerInfo.PlayerLevel < GameDefine.dicUserLevelInfo.Count)
+			{
+				// Experience earned is the music time scaled by note level, 1.0 at level 1 plus
+				// 0.5 per level above it. A note level of 3 over 120 seconds gives 240.
+				float num7 = 1f + 0.5f * (float)((int)gm.GetNoteLevel() - 1);
+				num3 = gm.GetBGMManager().GetCurMusicTime() * num7;
+				// Passive 17 adds its per-level percentage on top of the experience earned. The
+				// lookup uses the passed figureInfo while the check reads gm.figureInfo.
+				if (gm.figureInfo.byPassiveA == 17)
+				{
+					float num8 = num3 * (GameDefine.dicPassiveInfo[figureInfo.byPassiveA].fLevelValue[figureInfo.byLevel - 1] * 0.01f);
+					num3 += num8;
+				}
+				if ((int)GameDefine._playerInfo.PlayerExp < GameDefine.dicUserLevelInfo[playerLevel].nExp)
+				{
+					float num9 = GameDefine.dicUserLevelInfo[playerLevel].nExp - GameDefine.dicUserLevelInfo[(byte)(playerLevel - 1)].nExp;
+					float num10 = (int)GameDefine._playerInfo.PlayerExp - GameDefine.dicUserLevelInfo[(byte)(playerLevel - 1)].nExp;
+					float num11 = num10 / num9;
+					TweenSpriteFillAmount.Begin(_Exp.gameObject, 0.5f, num11);
+				}
+				else if ((int)GameDefine._playerInfo.PlayerExp >= GameDefine.dicUserLevelInfo[playerLevel].nExp)
+				{
+					if (playerLevel >= GameDefine.dicUserLevelInfo.Count)
+					{
+						TweenSpriteFillAmount.Begin(_Exp.gameObject, 0.5f, 1f);
+					}
+					else
+					{
+						_Exp.fillAmount = 0f;
+						float num12 = GameDefine.dicUserLevelInfo[(byte)(playerLevel + 1)].nExp - GameDefine.dicUserLevelInfo[playerLevel].nExp;
+						float num13 = (int)GameDefine._playerInfo.PlayerExp - GameDefine.dicUserLevelInfo[playerLevel].nExp;
+						float num14 = num13 / num12;
+						TweenSpriteFillAmount.Begin(_Exp.gameObject, 0.5f, num14);
+					}
+				}
+			}
+		}
+		dictionary.Add("point", ((int)fScore).ToString());
+		dictionary.Add("getcoin", num2.ToString());
+		dictionary.Add("playerexp", Mathf.FloorToInt(num3).ToString());
+		NetworkManager.Instance.POST(NetWorkID.NonStageEnd, "/nonstop/end", dictionary);
+		NGUITools.SetActive(base.gameObject, true);
+		Invoke("ScoreSoundStop", 2f);
+	}
+
+	public void ScoreTweenFinish()
+	{
+		// The score label holds a plain integer while counting up. It is reformatted with
+		// thousands separators only after the tween ends, because int.Parse would fail on a
+		// separated string.
+		_Labels[0].text = string.Format("{0:n0}", int.Parse(_Labels[0].text));
+	}
+
+	private void ScoreSoundStop()
+	{
+		SFXController.Instance.PlayInteractionSound(SFXController.eSoundType.UpgradeLevelUp);
+	}
+
+	public void OnShareVideo()
+	{
+		Everyplay.ShowSharingModal();
+	}
+
+	public void SetNewRecode()
+	{
+		_NewNonRecode.SetActive(true);
+	}
+}

@@ -104,6 +104,7 @@ public enum EVALUATION
 	CRITICAL = 4,//크리
 	MISS = 5,
 	NUM = 6,
+	BAD = 7,	// 배드. eval_count(NUM칸) 밖의 값이라 개수는 세지 않는다
 }
 	
 /// <summary>
@@ -120,6 +121,7 @@ public enum ATTACK_MOTION
 public enum NOTICE_TYPE
 {
 	MESSAGE_BOX = 0,	// 공통 메시지 박스
+	OK_CANCEL = MESSAGE_BOX,	// 같은 값: UIManager는 OK_CANCEL로 공통 메시지 박스를 띄운다
 	SHOWTIME_BOX = 1,	// 연출력 메시지 박스
 	ADVIEW_BOX = 2,		// 광고 메시지 박스
 	BUY_BOX = 3,		// 펫 구매 메시지 박스
@@ -139,6 +141,7 @@ public enum NOTICE_TYPE
 
 public enum Pet 
 {
+	None = -1,	// 펫 없음
 	Pet_00=0,
 	Pet_01,
 	Pet_02,

@@ -14,7 +14,7 @@ public static class GameDefine
 {
 
 
-
+	public enum eStageLevel { Normal = 0, Hard = 1, EX_Hard = 2 }	// nCurStageLevel 값 (0: Normal, 1: Hard, 2: Extreme)
 
 
 	public static ObscuredBool bCenterLogin = false;
@@ -271,7 +271,7 @@ public static class GameDefine
 	//////// <summary>
 	//////// 미션 성공 또는 미스에 따른 조건 계산
 	//////// </summary>
-    public static void CalcStageMissionCondition(MISSION missionCondition, string name)
+    public static void CalcStageMissionCondition(MISSION missionCondition, string name = null)
     {
         // Once all three stars are earned, further events are skipped.
         if (byStar[0] == 1 && byStar[1] == 1 && byStar[2] == 1)

@@ -791,7 +791,7 @@ public class GameManager : MonoBehaviour
     /// Skill kills always count as perfect. Box hits skip the evaluation count and add 1000 *
     /// eval_plus_point to the separate object score.
     /// </summary>
-    public void AddSkillDefeatNum(float time, bool bBox)
+    public void AddSkillDefeatNum(float time, bool bBox = false)
     {
         evaluation = EVALUATION.PERFECT;
         if (bBox == false)

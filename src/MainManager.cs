@@ -130,7 +130,7 @@ public class MainManager : MonoBehaviour {
 					EnemyGroupControl cEnemy = Character.GetComponent<EnemyGroupControl>();
 					// The && binds tighter than the ||. Normal non-long enemies and any bomb can
 					// be swapped out; long notes and other tags always keep their prefab.
-					if( Character.CompareTag("Enemy") && cEnemy._LongNote == EnemyGroupControl.LongNote.Normal ||
+					if( Character.CompareTag("Enemy") && cEnemy._LongNote == EnemyGroupControl.LongnoteType.NONE ||
 						Character.CompareTag("Bomb") )
 					{
 						if( GameDefine.bShowTime )

@@ -248,7 +248,7 @@ public class NonStopMain : MonoBehaviour {
 					int nFloor = _noteInfoList[i][_nCurEnmeyIndex[i]]._nFloor;
 					
 					EnemyGroupControl cEnemy = Character.GetComponent<EnemyGroupControl>();
-					if( Character.CompareTag("Enemy") && cEnemy._LongNote == EnemyGroupControl.LongNote.Normal ||
+					if( Character.CompareTag("Enemy") && cEnemy._LongNote == EnemyGroupControl.LongnoteType.NONE ||
 					   Character.CompareTag("Bomb") )
 					{
 						if( GameDefine.bShowTime )

@@ -32,6 +32,14 @@ public class UICountry : MonoBehaviour
 		}
 	}
 	
+	// 목록에서 나라를 고르면 PlayerData 와 UIStory 가 읽는 "SelectCountry" 에 저장한다.
+	void OnSelectCountry(UIPelnevanButton btn)
+	{
+		GameDefine._playerInfo.SelectCountry = int.Parse(btn.name);
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("SelectCountry", GameDefine._playerInfo.SelectCountry);
+		CloseCountry();
+	}
+
 	public void CloseCountry()
 	{
 		DestroyObject(gameObject);

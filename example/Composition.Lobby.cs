@@ -1,0 +1,154 @@
+using UnityEngine;
+
+/// <summary>The "WaitingRoom" scene: the lobby's 3D objects and, on the first entry, the "UI" root that lives on across scenes.</summary>
+public static partial class Composition
+{
+	static void WaitingRoom()
+	{
+		GameObject reaction = Obj("WaitingRoomReaction");
+		WaitingRoomReactionController rc = reaction.AddComponent<WaitingRoomReactionController>();
+		rc._figureLight = Add<Light>("FigureLight", reaction);
+		rc.HideCollider = Obj("HideCollider", reaction);
+
+		GameObject lobby = Obj("Lobby");
+		GameObject whale = Obj("plane_2", Obj("whale", lobby));
+		Obj("whale_item", whale).AddComponent<Animator>();
+		whale.AddComponent<Animator>();
+		UIPelnevanCharacterSelector chars = Add<UIPelnevanCharacterSelector>("CharacterSelector", Obj("UIPelnevanCharacterSelector", lobby));
+		for (int i = 0; i < CharacterCount; i++)
+		{
+			GameObject item = Obj("Character_" + i.ToString("00"), chars.gameObject);
+			item.AddComponent<Animation>().clip = new AnimationClip { name = "Idle" };
+			chars._itemList.Add(item);
+		}
+
+		GameObject sunban = Obj("LobbySunBan");
+		Add<ShakeShelf>("sunban_l", sunban);
+		Add<ShakeShelf>("sunban_r", sunban);
+
+		GameObject map = Obj("WorldMap");
+		for (int i = 1; i <= 23; i++)
+		{
+			GameObject stage = Obj("Stage" + i, map);
+			stage.AddComponent<BoxCollider>();
+			stage.AddComponent<UIStageItem>();
+		}
+
+		Add<UIPelnevanPetSelector>("PetSelector", Obj("UIPelnevanPetSelector"));
+
+		if (GameObject.Find("UI") == null) UIRoot();
+	}
+
+	const int CharacterCount = 8;
+
+	static void UIRoot()
+	{
+		GameObject ui = Obj("UI");
+		UIManager manager = ui.AddComponent<UIManager>();
+		manager._eStartingUI = UIManager.eUI.UI_WaitingRoom;
+		manager._ScreenFade = Obj("ScreenFade", ui);
+		manager._ScreenFade.AddComponent<TweenAlpha>();
+
+		UITopMenu top = Add<UITopMenu>("TopMenu", ui);
+		GameObject quest = Obj("QuestPopup", top.gameObject);
+		top._QuestPopup = quest;
+		top._QuestAddChildObject = Obj("Grid", Add<UIScrollView>("ScrollView", quest).gameObject);
+		top._QuestAddChildObject.AddComponent<UIGrid>();
+		top._QuestItem = Prefab("QuestItem", go => go.AddComponent<QuestItem>());
+		top._NonStopPopup = Obj("NonStopPopup", top.gameObject);
+		top._NonStopPopup.AddComponent<NonStopStart>();
+
+		UIWaitingRoom room = Add<UIWaitingRoom>("WaitingRoom", ui);
+		UIFigureShelf figures = Add<UIFigureShelf>("FigureShelf", ui);
+		figures._event = Add<UIPelnevanCorverFlowEvent>("Event", figures.gameObject);
+		UIFigureDescription desc = Add<UIFigureDescription>("FigureDescription", ui);
+		desc._expBar = Bar("ExpBar", desc.gameObject);
+		UIGame game = Add<UIGame>("Game", ui);
+		game._counter = Add<UICounter>("Counter", game.gameObject);
+		game._gameHit = Add<UIGameHit>("GameHit", game.gameObject);
+		UIGamePause pause = Add<UIGamePause>("GamePause", ui);
+		UIGameResult result = Add<UIGameResult>("GameResult", ui);
+		UILoading loading = Add<UILoading>("GameLoading", ui);
+		UIPetShelf pets = Add<UIPetShelf>("PetShelf", ui);
+		pets._event = Add<UIPelnevanCorverFlowEvent>("Event", pets.gameObject);
+		UIWorldMap worldMap = Add<UIWorldMap>("WorldMap", ui);
+		worldMap._StagePopup = StagePopup(worldMap.gameObject);
+		UIShop shop = Add<UIShop>("Shop", ui);
+		UINonStopResult nonStopResult = Add<UINonStopResult>("NonStopResult", ui);
+		UIRoulette roulette = Add<UIRoulette>("Roulette", ui);
+		UIRank rank = Add<UIRank>("Rank", ui);
+		manager._uiList = new System.Collections.Generic.List<UIBase>
+		{
+			top, room, figures, desc, game, pause, result, loading, pets, worldMap, shop, nonStopResult, roulette, rank
+		};
+
+		manager._NoticeBox = NoticeBox(ui);
+		manager._OptionPopup = Add<UIOptionPopup>("OptionPopup", ui);
+		top.OptionPopup = manager._OptionPopup.gameObject;
+		manager.AttendPopup = Add<UIAttendance>("AttendPopup", ui);
+		manager.PackagePopup = Add<UIPackagePopup>("PackagePopup", ui);
+	}
+
+	static UIPelnevanBar Bar(string name, GameObject parent)
+	{
+		UIPelnevanBar bar = Add<UIPelnevanBar>(name, parent);
+		bar._barSprites = new UISprite[8];
+		for (int i = 0; i < 8; i++) bar._barSprites[i] = Add<UISprite>("Bar" + (i + 1), bar.gameObject);
+		return bar;
+	}
+
+	/// <summary>The popup's eleven boxes, indexed by NOTICE_TYPE, each with its "NoticeText".</summary>
+	static GameObject NoticeBox(GameObject ui)
+	{
+		UINoticeBox notice = Add<UINoticeBox>("NoticeBox", ui);
+		GameObject go = notice.gameObject;
+		Obj("NoticeBG", go);
+		notice._NoticeBox = new GameObject[(int)NOTICE_TYPE.MAXCOUNT];
+		for (int i = 0; i < notice._NoticeBox.Length; i++)
+		{
+			GameObject box = Obj(((NOTICE_TYPE)i).ToString(), go);
+			Label("NoticeText", box);
+			notice._NoticeBox[i] = box;
+		}
+		Label("ADTime", notice._NoticeBox[(int)NOTICE_TYPE.NOCASH_BOX]);
+		Add<UISprite>("Button", notice._NoticeBox[(int)NOTICE_TYPE.NOCASH_BOX]);
+		GameObject content = Obj("Content", notice._NoticeBox[(int)NOTICE_TYPE.REWARD_BOX]);
+		Add<UISprite>("Icon", content);
+		Label("Count", content);
+		return go;
+	}
+
+	/// <summary>The stage popup on the world map (UIStartPanel), with its difficulty buttons and ranking rows.</summary>
+	static GameObject StagePopup(GameObject worldMap)
+	{
+		UIStartPanel panel = Add<UIStartPanel>("StagePopup", worldMap);
+		GameObject go = panel.gameObject;
+		string[] names = { "EasyButton", "NomalButton", "HardButton" };
+		GameObject buttons = Obj("Level", go);
+		for (int i = 0; i < 3; i++)
+		{
+			UIPelnevanButton b = Button(names[i], buttons, go, "OnSelectorAction", i);
+			b._nGroup = 1;
+			Obj("Lock", b.gameObject);
+		}
+		panel.EasyButton = buttons.transform.Find("EasyButton").gameObject;
+		panel.NomalButton = buttons.transform.Find("NomalButton").gameObject;
+		panel.HardButton = buttons.transform.Find("HardButton").gameObject;
+		panel.missionExplain = new UILabel[3];
+		panel.ClearStar = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			panel.missionExplain[i] = Label("Mission" + (i + 1), go);
+			panel.ClearStar[i] = Obj("Star" + (i + 1), go);
+			panel.ClearStar[i].AddComponent<UISprite>();
+		}
+		panel.ResultBG = Obj("ResultBG", go);
+		panel.ResultBG.AddComponent<Animator>();
+		panel.ExitButton = Obj("ExitButton", go);
+		panel.ExitButton.AddComponent<Animator>();
+		panel._myRank = Add<UIRankItem>("MyRank", go);
+		panel._RankGrid = Add<UIGrid>("RankGrid", go);
+		panel._RankItem = Prefab("RankItem", item => item.AddComponent<UIRankItem>());
+		return go;
+	}
+}

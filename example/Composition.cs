@@ -1,0 +1,124 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The scenes' and prefabs' composition: the objects, components, names and tags the code looks up, as short as those
+/// lookups allow. Whatever a scene would have wired and is not set here gets a blank placeholder from the engine stand-in.
+/// </summary>
+public static partial class Composition
+{
+	public const string FirstScene = "Story";
+
+	/// <summary>The builder of a scene by name, or null when the game has no such scene.</summary>
+	public static Action Scene(string name)
+	{
+		switch (name)
+		{
+			case "Story": return Story;
+			case "Intro": return Intro;
+			case "WaitingRoom": return WaitingRoom;
+		}
+		return null;
+	}
+
+	// ------------------------------------------------------------------ helpers
+
+	static GameObject Obj(string name, GameObject parent = null, string tag = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.SetParent(parent.transform, false);
+		if (tag != null) go.tag = tag;
+		return go;
+	}
+
+	static T Add<T>(string name, GameObject parent = null) where T : Component
+	{
+		return Obj(name, parent).AddComponent<T>();
+	}
+
+	static UILabel Label(string name, GameObject parent, string text = "")
+	{
+		UILabel l = Add<UILabel>(name, parent);
+		l.text = text;
+		return l;
+	}
+
+	static GameObject Prefab(string name, Action<GameObject> build)
+	{
+		return Engine.BuildAsset(() =>
+		{
+			GameObject go = new GameObject(name);
+			build(go);
+			return go;
+		});
+	}
+
+	static UIPelnevanButton Button(string name, GameObject parent, GameObject target, string function, int index = 0)
+	{
+		UIPelnevanButton b = Add<UIPelnevanButton>(name, parent);
+		b._target = target;
+		b._functionName = function;
+		b._nBtnIndex = index;
+		b.gameObject.AddComponent<BoxCollider>();
+		return b;
+	}
+
+	/// <summary>Prefabs loaded by path from Resources.</summary>
+	public static void Register()
+	{
+		Resources.RegisterPrefab("Prefabs/GPGS", () =>
+		{
+			GameObject go = new GameObject("GPGS");
+			go.AddComponent<GPGSManager>();
+			return go;
+		});
+	}
+
+	// ------------------------------------------------------------------ the first scene: story cuts and the country popup
+
+	static void Story()
+	{
+		GameObject root = Obj("UIRoot");
+		UIStory story = Add<UIStory>("Story", root);
+		story._StoryCut = new GameObject[3];
+		for (int i = 0; i < story._StoryCut.Length; i++)
+		{
+			story._StoryCut[i] = Obj("Cut" + (i + 1), story.gameObject);
+			Add<UISprite>("Image", story._StoryCut[i]).spriteName = "story_cut_0" + (i + 1);
+		}
+		story._CountryAddChildObject = Prefab("CountryPopup", go =>
+		{
+			UICountry country = go.AddComponent<UICountry>();
+			country._countryList = Obj("List", go);
+			country._closeBtn = Obj("CloseButton", go);
+			country._country = Prefab("Country", entry =>
+			{
+				entry.AddComponent<UIPelnevanButton>()._functionName = "OnSelectCountry";
+				entry.AddComponent<BoxCollider>();
+				Add<UISprite>("Flag", entry);
+			});
+		});
+	}
+
+	// ------------------------------------------------------------------ "Intro": loading, tables, login
+
+	static void Intro()
+	{
+		GameObject ui = Obj("IntroUI");
+		GameObject intro = Obj("Intro");
+		intro.AddComponent<DBLoader>().AndroidUrl = Host.ServerUrl + "/";
+		intro.AddComponent<PlayerData>();
+		Intro it = intro.AddComponent<Intro>();
+		it._LoadingLabel = Label("LoadingLabel", ui);
+		it._LoadingBar = Add<UISlider>("LoadingBar", ui);
+		it._LoadingValue = Label("LoadingValue", ui, "0%");
+		it._ErrorPopup = Obj("ErrorPopup", ui);
+		it._ErrorLabel = Label("ErrorText", it._ErrorPopup);
+
+		GameObject net = Obj("NetworkManager");
+		NetworkManager nm = net.AddComponent<NetworkManager>();
+		nm.ServerURL = Host.ServerUrl;
+		nm.googleAnalytics = net.AddComponent<GoogleAnalyticsV3>();
+		nm._NetLoading = Obj("NetLoading", net);
+	}
+}

@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// Does Unity's part and no more: points the engine stand-in at the data and the server, builds the scenes from the
+/// composition, runs frames on the simulated clock and turns typed commands into the touch screen and the back key.
+/// </summary>
+public static class Host
+{
+	/// <summary>The repository root (where data/ is).</summary>
+	public static string Root
+	{
+		get
+		{
+			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+				if (Directory.Exists(Path.Combine(d.FullName, "data", "patch"))) return d.FullName;
+			throw new DirectoryNotFoundException("data/patch not found above " + AppContext.BaseDirectory);
+		}
+	}
+
+	public static string ServerUrl;
+
+	/// <summary>Sets the device's data folder and the server, then loads the first scene.</summary>
+	public static void Boot(string deviceFolder, string serverUrl)
+	{
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		ServerUrl = serverUrl;
+		Application.DataFolder = Path.GetFullPath(deviceFolder);
+		Application.ResourcesFolder = Path.Combine(Root, "data", "Resources");
+		Ping.Target = "127.0.0.1";
+		PlayerPrefs.Reload();
+		Composition.Register();
+		Engine.SceneResolver = Composition.Scene;
+		Engine.LoadScene(Composition.FirstScene);
+		Engine.Advance(0.1f);
+	}
+
+	/// <summary>Runs one typed command; returns false on quit.</summary>
+	public static bool Run(string line)
+	{
+		string[] parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0 || parts[0].StartsWith("#")) return true;
+		switch (parts[0])
+		{
+			case "wait":
+				Engine.Advance(float.Parse(parts[1], CultureInfo.InvariantCulture));
+				break;
+			case "tap":
+				Tap(parts[1], parts.Length > 2 ? parts[2] : null);
+				Engine.Advance(Engine.FrameTime);
+				break;
+			case "key":
+				Input.Queue("key:" + (parts[1] == "escape" ? "Escape" : parts[1]));
+				Engine.Advance(Engine.FrameTime);
+				break;
+			case "screen":
+				Console.Write(Screen());
+				break;
+			case "quit":
+				Engine.Quit();
+				return false;
+			default:
+				Console.WriteLine("unknown command: " + line);
+				break;
+		}
+		return !Engine.QuitRequested;
+	}
+
+	/// <summary>`tap Component.Method [arg]`: the message the wired button sends; `tap Name`: a tap on that object ("OnClick").</summary>
+	public static void Tap(string target, string arg)
+	{
+		int dot = target.IndexOf('.');
+		if (dot < 0)
+		{
+			GameObject go = GameObject.Find(target);
+			if (go == null) { Console.WriteLine("tap: no active object " + target); return; }
+			go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			return;
+		}
+		string type = target.Substring(0, dot), method = target.Substring(dot + 1);
+		MonoBehaviour mb = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(m => m.GetType().Name == type && m.enabled);
+		if (mb == null) { Console.WriteLine("tap: no active " + type); return; }
+		object value = null;
+		if (arg != null) value = int.TryParse(arg, out int n) ? (object)n : arg;
+		mb.SendMessage(method, value);
+	}
+
+	/// <summary>The renderer's stand-in: every active label's text and sprite's name, by object path.</summary>
+	public static string Screen()
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (UIWidget w in UnityEngine.Object.FindObjectsOfType<UIWidget>())
+		{
+			if (!w.enabled) continue;
+			string shown = w is UILabel l ? l.text : w is UISprite s ? "[" + s.spriteName + "]" : null;
+			if (string.IsNullOrEmpty(shown) || shown == "[]") continue;
+			sb.Append(PathOf(w.transform)).Append(": ").Append(shown.Replace("\n", " / ")).Append('\n');
+		}
+		return sb.ToString();
+	}
+
+	public static string PathOf(Transform t)
+	{
+		List<string> names = new List<string>();
+		for (; t != null; t = t.parent) names.Insert(0, t.name);
+		return string.Join("/", names);
+	}
+}

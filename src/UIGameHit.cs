@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// The combo counter in a stage. It is hidden while the combo is 0 and while show time hides
+/// it (SetComboHide is called twice: hide, then restore).
+/// </summary>
+public class UIGameHit : MonoBehaviour
+{
+	#region PUBLIC_VARIABLES
+	public UILabel _hitLabel;		// 콤보 수
+
+	public bool _bisHide;			// 쇼타임 동안 숨김
+	#endregion
+
+	#region PRIVATE_VARIABLES
+	private int _nCombo;
+	#endregion
+
+	#region PUBLIC_METHODS
+	public void SetHit(int nCombo)
+	{
+		_nCombo = nCombo;
+		if (_hitLabel != null)
+			_hitLabel.text = nCombo.ToString();
+		Refresh();
+	}
+
+	public void SetComboHide()
+	{
+		_bisHide = !_bisHide;
+		Refresh();
+	}
+
+	public void ResetHit()
+	{
+		_nCombo = 0;
+		if (_hitLabel != null)
+			_hitLabel.text = "0";
+		Refresh();
+	}
+	#endregion
+
+	#region PRIVATE_METHODS
+	private void Refresh()
+	{
+		if (_hitLabel != null)
+			NGUITools.SetActive(_hitLabel.gameObject, _nCombo > 0 && !_bisHide);
+	}
+	#endregion
+}

@@ -1,0 +1,67 @@
+// Stand-in for CodeStage Anti-Cheat Toolkit's ObscuredPrefs (outside code not available here): stores the plain values in PlayerPrefs.
+using UnityEngine;
+
+namespace CodeStage.AntiCheat.ObscuredTypes
+{
+	/// <summary>
+	/// Saved settings. The original encrypts keys and values; here they go to PlayerPrefs as they are.
+	/// Bools are kept as ints (1 = true).
+	/// </summary>
+	public static class ObscuredPrefs
+	{
+		public static bool HasKey(string key)
+		{
+			return PlayerPrefs.HasKey(key);
+		}
+
+		public static void DeleteKey(string key)
+		{
+			PlayerPrefs.DeleteKey(key);
+		}
+
+		public static void Save()
+		{
+			PlayerPrefs.Save();
+		}
+
+		public static int GetInt(string key, int defaultValue = 0)
+		{
+			return PlayerPrefs.GetInt(key, defaultValue);
+		}
+
+		public static void SetInt(string key, int value)
+		{
+			PlayerPrefs.SetInt(key, value);
+		}
+
+		public static string GetString(string key, string defaultValue = "")
+		{
+			return PlayerPrefs.GetString(key, defaultValue);
+		}
+
+		public static void SetString(string key, string value)
+		{
+			PlayerPrefs.SetString(key, value);
+		}
+
+		public static float GetFloat(string key, float defaultValue = 0f)
+		{
+			return PlayerPrefs.GetFloat(key, defaultValue);
+		}
+
+		public static void SetFloat(string key, float value)
+		{
+			PlayerPrefs.SetFloat(key, value);
+		}
+
+		public static bool GetBool(string key, bool defaultValue = false)
+		{
+			return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0;
+		}
+
+		public static void SetBool(string key, bool value)
+		{
+			PlayerPrefs.SetInt(key, value ? 1 : 0);
+		}
+	}
+}

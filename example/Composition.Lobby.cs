@@ -31,7 +31,7 @@ public static partial class Composition
 		{
 			GameObject stage = Obj("Stage" + i, map);
 			stage.AddComponent<BoxCollider>();
-			stage.AddComponent<UIStageItem>();
+			Slots(stage.AddComponent<UIStageItem>(), "_Stage_Star", 3);
 		}
 
 		Add<UIPelnevanPetSelector>("PetSelector", Obj("UIPelnevanPetSelector"));
@@ -56,7 +56,14 @@ public static partial class Composition
 		top._QuestAddChildObject.AddComponent<UIGrid>();
 		top._QuestItem = Prefab("QuestItem", go => go.AddComponent<QuestItem>());
 		top._NonStopPopup = Obj("NonStopPopup", top.gameObject);
-		top._NonStopPopup.AddComponent<NonStopStart>();
+		NonStopStart nonStop = top._NonStopPopup.AddComponent<NonStopStart>();
+		Slots(nonStop, "_MyUpgrade", 3);
+		Slots(nonStop, "_UpgradeItems", 3);
+		quest.SetActive(false);
+		top._NonStopPopup.SetActive(false);
+
+		top._moneyLabel = Counter("MoneyLabel", top.gameObject, top.gameObject, "MoneyTweenFinish");
+		top._cashLabel = Counter("CashLabel", top.gameObject, top.gameObject, "CashTweenFinish");
 
 		UIWaitingRoom room = Add<UIWaitingRoom>("WaitingRoom", ui);
 		UIFigureShelf figures = Add<UIFigureShelf>("FigureShelf", ui);
@@ -81,12 +88,32 @@ public static partial class Composition
 		{
 			top, room, figures, desc, game, pause, result, loading, pets, worldMap, shop, nonStopResult, roulette, rank
 		};
+		// A scene keeps its screens and popups hidden until they are shown.
+		foreach (UIBase screen in manager._uiList)
+			if (screen != top && screen != room) screen.gameObject.SetActive(false);
+		room._Sido_Box = Label("SidoBox", room.gameObject).gameObject;
+		room._Sido_Box.AddComponent<TweenAlpha>();
+		room._ExitPopup = Obj("ExitPopup", room.gameObject);
+		room._ExitPopup.SetActive(false);
 
 		manager._NoticeBox = NoticeBox(ui);
 		manager._OptionPopup = Add<UIOptionPopup>("OptionPopup", ui);
 		top.OptionPopup = manager._OptionPopup.gameObject;
 		manager.AttendPopup = Add<UIAttendance>("AttendPopup", ui);
 		manager.PackagePopup = Add<UIPackagePopup>("PackagePopup", ui);
+		manager._OptionPopup.gameObject.SetActive(false);
+		manager.AttendPopup.gameObject.SetActive(false);
+		manager.PackagePopup.gameObject.SetActive(false);
+	}
+
+	/// <summary>A label that counts up to a new amount (TweenCount) and tells the screen when it is done.</summary>
+	static UILabel Counter(string name, GameObject parent, GameObject receiver, string finished)
+	{
+		UILabel label = Label(name, parent, "0");
+		TweenCount count = label.gameObject.AddComponent<TweenCount>();
+		count.eventReceiver = receiver;
+		count.callWhenFinished = finished;
+		return label;
 	}
 
 	static UIPelnevanBar Bar(string name, GameObject parent)
@@ -109,12 +136,14 @@ public static partial class Composition
 			GameObject box = Obj(((NOTICE_TYPE)i).ToString(), go);
 			Label("NoticeText", box);
 			notice._NoticeBox[i] = box;
+			box.SetActive(false);
 		}
 		Label("ADTime", notice._NoticeBox[(int)NOTICE_TYPE.NOCASH_BOX]);
 		Add<UISprite>("Button", notice._NoticeBox[(int)NOTICE_TYPE.NOCASH_BOX]);
 		GameObject content = Obj("Content", notice._NoticeBox[(int)NOTICE_TYPE.REWARD_BOX]);
 		Add<UISprite>("Icon", content);
 		Label("Count", content);
+		go.SetActive(false);
 		return go;
 	}
 

@@ -63,6 +63,20 @@ public static partial class Composition
 		return b;
 	}
 
+	/// <summary>Sizes an array field the code indexes: n children named after the field, with the element's component.</summary>
+	static void Slots(Component c, string field, int n)
+	{
+		System.Reflection.FieldInfo f = c.GetType().GetField(field);
+		System.Type element = f.FieldType.GetElementType();
+		System.Array slots = System.Array.CreateInstance(element, n);
+		for (int i = 0; i < n; i++)
+		{
+			GameObject go = Obj(field + i, c.gameObject);
+			slots.SetValue(element == typeof(GameObject) ? (object)go : go.AddComponent(element), i);
+		}
+		f.SetValue(c, slots);
+	}
+
 	/// <summary>Prefabs loaded by path from Resources.</summary>
 	public static void Register()
 	{
@@ -72,6 +86,26 @@ public static partial class Composition
 			go.AddComponent<GPGSManager>();
 			return go;
 		});
+		for (int i = 0; i < 40; i++)
+		{
+			string id = i.ToString("00");
+			// Lobby and shelf figures: legacy animation with the clips the screens play.
+			Resources.RegisterPrefab("Prefabs/Characters/Character_" + id, () =>
+			{
+				GameObject go = new GameObject("Character_" + id);
+				Animation anim = go.AddComponent<Animation>();
+				anim.clip = new AnimationClip { name = "Idle0" };
+				foreach (string clip in new[] { "TouchIdle0", "Select_Ani", "Run_legacy" }) anim.AddClip(new AnimationClip { name = clip }, clip);
+				return go;
+			});
+			Resources.RegisterPrefab("Prefabs/Pet/Pet_" + id, () =>
+			{
+				GameObject go = new GameObject("Pet_" + id);
+				go.AddComponent<Animator>();
+				go.AddComponent<SmoothFollow>();
+				return go;
+			});
+		}
 	}
 
 	// ------------------------------------------------------------------ the first scene: story cuts and the country popup

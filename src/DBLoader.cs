@@ -153,6 +153,8 @@ public class DBLoader : MonoBehaviour
         else
         {
             _csIntro.OpenErrorPopup("Patch File Load Fail");
+            // 로딩을 여기서 멈춘다 (이 파일을 기다리는 코루틴도 함께).
+            StopAllCoroutines();
             yield break;
         }
 

@@ -538,7 +538,7 @@ public static class GameDefine
 	public static string GetQuestString()
 	{
 		// 퀘스트 리스트에 들어가 있는 인덱스 확인하여 파일에 저장
-		char[] temp = new char[m_MyQuest.Count];
+		char[] temp = new char[m_MyQuest.Count + 1];
 		temp[0] = '0';
 		for(int i = 0; i < m_MyQuest.Count; i++)
 		{

@@ -72,6 +72,7 @@ public class PlayerInfo
 		// Collections are created here so lookups and adds work before any load call.
 		_dicPlayerFigure = new Dictionary<int, PlayerFigure>();
 		_MyPetList = new List<PetInfo>();
+		_StageNum = new ObscuredString[GameDefine.StageMexCount];
 	}
 
 	#region Property

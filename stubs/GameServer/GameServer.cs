@@ -104,12 +104,14 @@ namespace GameServer
 			}
 			catch (Exception e)
 			{
-				Console.Error.WriteLine("GameServer: " + e);
-				ctx.Response.StatusCode = 500;
+				Console.Error.WriteLine("GameServer: " + e.Message);
+				try { ctx.Response.StatusCode = 500; }
+				catch (Exception) { }
 			}
 			finally
 			{
-				ctx.Response.Close();
+				try { ctx.Response.Close(); }
+				catch (Exception) { }
 			}
 		}
 

@@ -1,0 +1,45 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+/// <summary>Runs the program as its start command does (the host, which starts the server stand-in) with typed commands.</summary>
+public sealed class HostRun : IDisposable
+{
+	public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	public string Device(string name = "device") { return Path.Combine(Folder, name); }
+
+	public string Store { get { return Path.Combine(Folder, "server-store.txt"); } }
+
+	/// <summary>Starts the host on a device folder, types the commands, and returns what it printed.</summary>
+	public string Play(string device, string server, params string[] commands)
+	{
+		string args = "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" --device \"" + device + "\"";
+		args += server != null ? " --server " + server : " --store \"" + Store + "\"";
+		ProcessStartInfo info = new ProcessStartInfo("dotnet", args)
+		{
+			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
+		};
+		using (Process p = Process.Start(info))
+		{
+			string err = "";
+			p.ErrorDataReceived += (s, e) => { if (e.Data != null) err += e.Data + "\n"; };
+			p.BeginErrorReadLine();
+			foreach (string c in commands) p.StandardInput.WriteLine(c);
+			p.StandardInput.WriteLine("quit");
+			p.StandardInput.Close();
+			string output = p.StandardOutput.ReadToEnd();
+			p.WaitForExit();
+			return output + err;
+		}
+	}
+
+	/// <summary>The story cuts, then the loading and the login, up to the lobby.</summary>
+	public static readonly string[] ToLobby = { "wait 2", "tap UIStory.NextCut", "tap UIStory.EndCut", "wait 5" };
+
+	public void Dispose()
+	{
+		try { Directory.Delete(Folder, true); }
+		catch (IOException) { }
+	}
+}

@@ -1,0 +1,42 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+public class StartTests
+{
+	[Fact]
+	public void StoryLoadingAndLoginReachTheLobbyWithTheServersBalances()
+	{
+		using (HostRun run = new HostRun())
+		{
+			string first = run.Play(run.Device(), null, new[] { "wait 2", "tap 07" }.Concat(HostRun.ToLobby).Append("screen").ToArray());
+			Assert.Contains("UI/TopMenu/_playerLevelLabel: 1", first);
+			Assert.DoesNotContain("Exception", first);
+			Assert.Contains("SelectCountry\t7", File.ReadAllText(Path.Combine(run.Device(), "playerprefs.txt")));
+
+			// The server's answer decides the balances: change them in its store, and the same user comes back with them.
+			string store = File.ReadAllText(run.Store);
+			string user = store.Split('\n').First(l => l.StartsWith("nickname\t")).Substring(9);
+			File.WriteAllText(run.Store, store.Replace("gamecoin\t5000", "gamecoin\t1234").Replace("mycash\t50", "mycash\t77")
+				.Replace("level\t1", "level\t3").Replace("exp\t0", "exp\t450").Replace("ticket\t5", "ticket\t2"));
+			string second = run.Play(run.Device(), null, HostRun.ToLobby.Append("screen").ToArray());
+			Assert.Contains("_playerNameLabel: " + user, second);
+			Assert.Contains("MoneyLabel: 1,234", second);
+			Assert.Contains("CashLabel: 77", second);
+			Assert.Contains("_playerLevelLabel: 3", second);
+			Assert.Contains("_UserTicket: 2", second);
+			Assert.Contains("_ExpLabel: 50%", second);
+		}
+	}
+
+	[Fact]
+	public void WithTheServerStoppedTheLoadingErrorPopupShows()
+	{
+		using (HostRun run = new HostRun())
+		{
+			string output = run.Play(run.Device(), "http://127.0.0.1:9", HostRun.ToLobby.Append("screen").ToArray());
+			Assert.Contains("ErrorPopup/ErrorText: Patch File Load Fail", output);
+			Assert.DoesNotContain("Exception", output);
+		}
+	}
+}

@@ -98,6 +98,7 @@ public static partial class Composition
 
 		manager._NoticeBox = NoticeBox(ui);
 		manager._OptionPopup = Add<UIOptionPopup>("OptionPopup", ui);
+		OptionPopup(manager._OptionPopup);
 		top.OptionPopup = manager._OptionPopup.gameObject;
 		manager.AttendPopup = Add<UIAttendance>("AttendPopup", ui);
 		manager.PackagePopup = Add<UIPackagePopup>("PackagePopup", ui);

@@ -17,6 +17,7 @@ public static partial class Composition
 			case "Story": return Story;
 			case "Intro": return Intro;
 			case "WaitingRoom": return WaitingRoom;
+			case "Tutorial": return Tutorial;
 		}
 		return null;
 	}
@@ -80,6 +81,7 @@ public static partial class Composition
 	/// <summary>Prefabs loaded by path from Resources.</summary>
 	public static void Register()
 	{
+		RegisterGuides();
 		Resources.RegisterPrefab("Prefabs/GPGS", () =>
 		{
 			GameObject go = new GameObject("GPGS");
@@ -120,18 +122,7 @@ public static partial class Composition
 			story._StoryCut[i] = Obj("Cut" + (i + 1), story.gameObject);
 			Add<UISprite>("Image", story._StoryCut[i]).spriteName = "story_cut_0" + (i + 1);
 		}
-		story._CountryAddChildObject = Prefab("CountryPopup", go =>
-		{
-			UICountry country = go.AddComponent<UICountry>();
-			country._countryList = Obj("List", go);
-			country._closeBtn = Obj("CloseButton", go);
-			country._country = Prefab("Country", entry =>
-			{
-				entry.AddComponent<UIPelnevanButton>()._functionName = "OnSelectCountry";
-				entry.AddComponent<BoxCollider>();
-				Add<UISprite>("Flag", entry);
-			});
-		});
+		story._CountryAddChildObject = CountryPopup();
 	}
 
 	// ------------------------------------------------------------------ "Intro": loading, tables, login

@@ -55,6 +55,10 @@ public static class Host
 				Tap(parts[1], parts.Length > 2 ? parts[2] : null);
 				Engine.Advance(Engine.FrameTime);
 				break;
+			case "drag":
+				Drag(parts[1], float.Parse(parts[2], CultureInfo.InvariantCulture));
+				Engine.Advance(Engine.FrameTime);
+				break;
 			case "key":
 				Input.Queue("key:" + (parts[1] == "escape" ? "Escape" : parts[1]));
 				Engine.Advance(Engine.FrameTime);
@@ -91,7 +95,16 @@ public static class Host
 		mb.SendMessage(method, value);
 	}
 
-	/// <summary>The renderer's stand-in: every active label's text and sprite's name, by object path.</summary>
+	/// <summary>`drag Name VALUE`: the player drags that object's slider to VALUE (0..1).</summary>
+	public static void Drag(string target, float value)
+	{
+		GameObject go = GameObject.Find(target);
+		UISlider slider = go != null ? go.GetComponent<UISlider>() : null;
+		if (slider == null) { Console.WriteLine("drag: no active slider " + target); return; }
+		slider.value = value;
+	}
+
+	/// <summary>The renderer's stand-in: every active label's text and sprite's name, slider's position and toggle's check, by object path.</summary>
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -102,6 +115,10 @@ public static class Host
 			if (string.IsNullOrEmpty(shown) || shown == "[]") continue;
 			sb.Append(PathOf(w.transform)).Append(": ").Append(shown.Replace("\n", " / ")).Append('\n');
 		}
+		foreach (UIProgressBar bar in UnityEngine.Object.FindObjectsOfType<UIProgressBar>())
+			if (bar is UISlider) sb.Append(PathOf(bar.transform)).Append(": ").Append(bar.value.ToString("0.00", CultureInfo.InvariantCulture)).Append('\n');
+		foreach (UIToggle toggle in UnityEngine.Object.FindObjectsOfType<UIToggle>())
+			sb.Append(PathOf(toggle.transform)).Append(": ").Append(toggle.value ? "[x]" : "[ ]").Append('\n');
 		return sb.ToString();
 	}
 

@@ -4,7 +4,8 @@ using System.IO;
 /// <summary>
 /// Starts the game: the server stand-in (unless --server names one), then the first scene, then the typed commands
 /// from standard input, one a line: wait SECONDS, tap Component.Method [arg], tap ObjectName, key escape, screen, quit.
-/// Options: --device FOLDER (the device's data folder, default run/device), --server URL, --store FILE (the server's users).
+/// Options: --device FOLDER (the device's data folder, default run/device), --server URL, --store FILE (the server's users),
+/// --language NAME (the device's language, a SystemLanguage name; default English).
 /// </summary>
 public static class Program
 {
@@ -16,6 +17,7 @@ public static class Program
 			if (args[i] == "--device") device = args[i + 1];
 			else if (args[i] == "--server") server = args[i + 1];
 			else if (args[i] == "--store") store = args[i + 1];
+			else if (args[i] == "--language") UnityEngine.Application.systemLanguage = Enum.Parse<UnityEngine.SystemLanguage>(args[i + 1]);
 		}
 		string root = Host.Root;
 		device = device ?? Path.Combine(root, "run", "device");

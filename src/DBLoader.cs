@@ -60,6 +60,8 @@ public class DBLoader : MonoBehaviour
             yield return StartCoroutine("InitUserLevelInfo");
             _csIntro.SetLoadValue(5.0f);
 
+            yield return StartCoroutine("InitDialogueInfo");
+
             yield return StartCoroutine("InitStageInfo");
             _csIntro.SetLoadValue(5.0f);
 

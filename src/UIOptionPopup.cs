@@ -141,9 +141,7 @@ public class UIOptionPopup : MonoBehaviour
 	public void OnChangeEnglish()
 	{
 		GameDefine.bIsKorean = false;
-		// Only Korean is stored explicitly; any other choice stores the device language, so
-		// "English" on a Korean device stores Korean.
-		ObscuredPrefs.SetInt("Country", (int) Application.systemLanguage);
+		ObscuredPrefs.SetInt("Country", (int) SystemLanguage.English);
 		
 		_KoreanBtn.SetActive(false);
 		_EnglishBtn.SetActive(true);

@@ -17,7 +17,7 @@ public class StartTests
 			// The server's answer decides the balances: change them in its store, and the same user comes back with them.
 			string store = File.ReadAllText(run.Store);
 			string user = store.Split('\n').First(l => l.StartsWith("nickname\t")).Substring(9);
-			File.WriteAllText(run.Store, store.Replace("gamecoin\t5000", "gamecoin\t1234").Replace("mycash\t50", "mycash\t77")
+			File.WriteAllText(run.Store, store.Replace("gamecoin\t5000", "gamecoin\t1234").Replace("mycash\t0", "mycash\t77")
 				.Replace("level\t1", "level\t3").Replace("exp\t0", "exp\t450").Replace("ticket\t5", "ticket\t2"));
 			string second = run.Play(run.Device(), null, HostRun.ToLobby.Append("screen").ToArray());
 			Assert.Contains("_playerNameLabel: " + user, second);

@@ -490,7 +490,7 @@ namespace GameServer
 			Dictionary<string, string> u = new Dictionary<string, string>
 			{
 				{ "userid", "U" + (_users.Count + 1).ToString("0000") }, { "deviceid", device ?? "" }, { "nickname", nickname },
-				{ "level", "1" }, { "exp", "0" }, { "gamecoin", "5000" }, { "mycash", "50" }, { "mypetticket", "1" }, { "ticket", "5" }
+				{ "level", "1" }, { "exp", "0" }, { "gamecoin", "5000" }, { "mycash", "0" }, { "mypetticket", "1" }, { "ticket", "5" }
 			};
 			_users.Add(u);
 			Save();

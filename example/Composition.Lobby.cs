@@ -94,6 +94,7 @@ public static partial class Composition
 		room._Sido_Box = Label("SidoBox", room.gameObject).gameObject;
 		room._Sido_Box.AddComponent<TweenAlpha>();
 		room._ExitPopup = Obj("ExitPopup", room.gameObject);
+		room._ExitText = Label("ExitText", room._ExitPopup);
 		room._ExitPopup.SetActive(false);
 
 		manager._NoticeBox = NoticeBox(ui);

@@ -95,16 +95,17 @@ public static class Host
 		mb.SendMessage(method, value);
 	}
 
-	/// <summary>`drag Name VALUE`: the player drags that object's slider to VALUE (0..1).</summary>
-	public static void Drag(string target, float value)
+	/// <summary>`drag Name DX`: a finger pressed on that object, moved DX pixels sideways and lifted (NGUI's OnPress/OnDrag).</summary>
+	public static void Drag(string target, float dx)
 	{
 		GameObject go = GameObject.Find(target);
-		UISlider slider = go != null ? go.GetComponent<UISlider>() : null;
-		if (slider == null) { Console.WriteLine("drag: no active slider " + target); return; }
-		slider.value = value;
+		if (go == null) { Console.WriteLine("drag: no active object " + target); return; }
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnDrag", new Vector2(dx, 0f), SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 	}
 
-	/// <summary>The renderer's stand-in: every active label's text and sprite's name, slider's position and toggle's check, by object path.</summary>
+	/// <summary>The renderer's stand-in: every active label's text and sprite's name, by object path.</summary>
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -115,6 +116,7 @@ public static class Host
 			if (string.IsNullOrEmpty(shown) || shown == "[]") continue;
 			sb.Append(PathOf(w.transform)).Append(": ").Append(shown.Replace("\n", " / ")).Append('\n');
 		}
+		// A slider's thumb position and a toggle's check mark.
 		foreach (UIProgressBar bar in UnityEngine.Object.FindObjectsOfType<UIProgressBar>())
 			if (bar is UISlider) sb.Append(PathOf(bar.transform)).Append(": ").Append(bar.value.ToString("0.00", CultureInfo.InvariantCulture)).Append('\n');
 		foreach (UIToggle toggle in UnityEngine.Object.FindObjectsOfType<UIToggle>())

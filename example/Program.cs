@@ -4,8 +4,7 @@ using System.IO;
 /// <summary>
 /// Starts the game: the server stand-in (unless --server names one), then the first scene, then the typed commands
 /// from standard input, one a line: wait SECONDS, tap Component.Method [arg], tap ObjectName, key escape, screen, quit.
-/// Options: --device FOLDER (the device's data folder, default run/device), --server URL, --store FILE (the server's users),
-/// --language NAME (the device's language, a SystemLanguage name; default English).
+/// Options: --device FOLDER (the device's data folder, default run/device), --server URL, --store FILE (the server's users).
 /// </summary>
 public static class Program
 {
@@ -17,6 +16,7 @@ public static class Program
 			if (args[i] == "--device") device = args[i + 1];
 			else if (args[i] == "--server") server = args[i + 1];
 			else if (args[i] == "--store") store = args[i + 1];
+			// The device's language (a SystemLanguage name, default English).
 			else if (args[i] == "--language") UnityEngine.Application.systemLanguage = Enum.Parse<UnityEngine.SystemLanguage>(args[i + 1]);
 		}
 		string root = Host.Root;

@@ -24,9 +24,15 @@ public class UIProgressBar : MonoBehaviour
 	}
 }
 
-/// <summary>A progress bar the player can drag (the host's `drag` command sets the value the drag ends on).</summary>
+/// <summary>A progress bar the player can drag: a finger moved sideways moves the thumb, the bar being length pixels long.</summary>
 public class UISlider : UIProgressBar
 {
+	public float length = 100f;
+
+	protected void OnDrag(Vector2 delta)
+	{
+		value += delta.x / length;
+	}
 }
 
 /// <summary>

@@ -26,14 +26,6 @@ public static partial class Composition
 		Add<ShakeShelf>("sunban_l", sunban);
 		Add<ShakeShelf>("sunban_r", sunban);
 
-		GameObject map = Obj("WorldMap");
-		for (int i = 1; i <= 23; i++)
-		{
-			GameObject stage = Obj("Stage" + i, map);
-			stage.AddComponent<BoxCollider>();
-			Slots(stage.AddComponent<UIStageItem>(), "_Stage_Star", 3);
-		}
-
 		Add<UIPelnevanPetSelector>("PetSelector", Obj("UIPelnevanPetSelector"));
 
 		if (GameObject.Find("UI") == null) UIRoot();
@@ -79,7 +71,7 @@ public static partial class Composition
 		UIPetShelf pets = Add<UIPetShelf>("PetShelf", ui);
 		pets._event = Add<UIPelnevanCorverFlowEvent>("Event", pets.gameObject);
 		UIWorldMap worldMap = Add<UIWorldMap>("WorldMap", ui);
-		worldMap._StagePopup = StagePopup(worldMap.gameObject);
+		WorldMapScreen(worldMap);
 		UIShop shop = Add<UIShop>("Shop", ui);
 		UINonStopResult nonStopResult = Add<UINonStopResult>("NonStopResult", ui);
 		UIRoulette roulette = Add<UIRoulette>("Roulette", ui);
@@ -178,6 +170,7 @@ public static partial class Composition
 		panel._myRank = Add<UIRankItem>("MyRank", go);
 		panel._RankGrid = Add<UIGrid>("RankGrid", go);
 		panel._RankItem = Prefab("RankItem", item => item.AddComponent<UIRankItem>());
+		go.SetActive(false);
 		return go;
 	}
 }

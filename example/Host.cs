@@ -80,6 +80,8 @@ public static class Host
 		{
 			GameObject go = GameObject.Find(target);
 			if (go == null) { Console.WriteLine("tap: no active object " + target); return; }
+			// NGUI's touch reaches an object only through an enabled collider.
+			if (go.collider != null && !go.collider.enabled) { Console.WriteLine("tap: " + target + " has its collider off"); return; }
 			go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 			return;
 		}

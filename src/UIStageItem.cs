@@ -17,6 +17,12 @@ public class UIStageItem : MonoBehaviour
         SetDisableStage();              
     }
 
+    // NGUI sends the tap only while the collider is on (SetEnableStage).
+    private void OnClick()
+    {
+        UIManager.Instance.GetUIComponent<UIWorldMap>().OnClickStagePopup(_nStageID);
+    }
+
     public void StageSetting()
     {
         string StageInfo = (string)GameDefine._playerInfo._StageNum[_nStageID];

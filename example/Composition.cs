@@ -96,6 +96,7 @@ public static partial class Composition
 				Animation anim = go.AddComponent<Animation>();
 				anim.clip = new AnimationClip { name = "Idle0" };
 				foreach (string clip in new[] { "TouchIdle0", "Select_Ani", "Run_legacy" }) anim.AddClip(new AnimationClip { name = clip }, clip);
+				SkinnedParts(go);
 				return go;
 			});
 			Resources.RegisterPrefab("Prefabs/Pet/Pet_" + id, () =>

@@ -62,6 +62,12 @@ public static class Host
 			case "screen":
 				Console.Write(Screen());
 				break;
+			case "meshes":
+				Console.Write(Meshes(parts[1]));
+				break;
+			case "control":
+				ControlExample(float.Parse(parts[1], CultureInfo.InvariantCulture));
+				break;
 			case "quit":
 				Engine.Quit();
 				return false;
@@ -103,6 +109,40 @@ public static class Host
 			sb.Append(PathOf(w.transform)).Append(": ").Append(shown.Replace("\n", " / ")).Append('\n');
 		}
 		return sb.ToString();
+	}
+
+	/// <summary>`meshes Name`: the named object's skinned renderers with their meshes' counts and their material.</summary>
+	public static string Meshes(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go == null) return "meshes: no active object " + name + "\n";
+		StringBuilder sb = new StringBuilder();
+		foreach (SkinnedMeshRenderer r in go.GetComponentsInChildren<SkinnedMeshRenderer>())
+		{
+			Mesh m = r.sharedMesh;
+			Texture t = r.sharedMaterial?.mainTexture;
+			sb.Append(PathOf(r.transform)).Append(": vertices ").Append(m.vertexCount).Append(", triangles ").Append(m.triangles.Length / 3)
+				.Append(", submeshes ").Append(m.subMeshCount).Append(", bones ").Append(r.bones.Length).Append(", bone weights ")
+				.Append(m.boneWeights.Length).Append(", bind poses ").Append(m.bindposes.Length).Append(", material ")
+				.Append(r.sharedMaterial?.shader?.name).Append(t == null ? "" : " " + t.width + "x" + t.height).Append('\n');
+		}
+		return sb.ToString();
+	}
+
+	/// <summary>`control SECONDS`: the example for Control (no scene carries it): a body with a Rigidbody and Control, one tap
+	/// release, then the body's height every 0.1 s.</summary>
+	static void ControlExample(float seconds)
+	{
+		GameObject body = new GameObject("ControlBody");
+		body.AddComponent<Rigidbody>();
+		body.AddComponent<Control>();
+		Input.Queue("mouseup:0");
+		for (int i = 1; i <= Math.Round(seconds * 10); i++)
+		{
+			Engine.Advance(0.1f);
+			Console.WriteLine("ControlBody height " + body.transform.position.y.ToString("0.00") + " at " + (i * 0.1f).ToString("0.0") + " s");
+		}
+		UnityEngine.Object.Destroy(body);
 	}
 
 	public static string PathOf(Transform t)

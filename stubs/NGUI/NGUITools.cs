@@ -5,30 +5,12 @@ using UnityEngine;
 public static class NGUITools
 {
 	private const string SoundKey = "Sound";
-	private static bool _soundLoaded = false;
-	private static float _soundVolume = 1f;
 
 	/// <summary>Volume of the UI sounds (0..1), kept in PlayerPrefs under "Sound" (1 when never set).</summary>
 	public static float soundVolume
 	{
-		get
-		{
-			if (!_soundLoaded)
-			{
-				_soundLoaded = true;
-				_soundVolume = PlayerPrefs.GetFloat(SoundKey, 1f);
-			}
-			return _soundVolume;
-		}
-		set
-		{
-			_soundLoaded = true;
-			if (_soundVolume != value)
-			{
-				_soundVolume = value;
-				PlayerPrefs.SetFloat(SoundKey, value);
-			}
-		}
+		get { return PlayerPrefs.GetFloat(SoundKey, 1f); }
+		set { PlayerPrefs.SetFloat(SoundKey, value); }
 	}
 
 	public static void SetActive(GameObject go, bool state)

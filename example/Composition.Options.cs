@@ -39,7 +39,7 @@ public static partial class Composition
 		{
 			UICountry country = go.AddComponent<UICountry>();
 			country._countryList = Obj("List", go);
-			country._closeBtn = Obj("CloseButton", go);
+			country._closeBtn = Button("CloseButton", go, go, "CloseCountry").gameObject;
 			country._country = Prefab("Country", entry =>
 			{
 				entry.AddComponent<UIPelnevanButton>()._functionName = "OnSelectCountry";

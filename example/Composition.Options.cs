@@ -16,9 +16,9 @@ public static partial class Composition
 		Label("Text", popup._EnglishBtn, "English");
 		popup._FrameHigh = Add<UIToggle>("FrameHigh", panel);
 		popup._FrameLow = Add<UIToggle>("FrameLow", panel);
-		popup._FrameHigh.group = popup._FrameLow.group = 1;
-		popup._FrameHigh.onChange = popup.OnFrameChangeHigh;
-		popup._FrameLow.onChange = popup.OnFrameChangeLow;
+		popup._FrameHigh.group = popup._FrameLow.group = 3;
+		popup._FrameHigh.onChange = on => popup.OnFrameChangeHigh();
+		popup._FrameLow.onChange = on => popup.OnFrameChangeLow();
 		popup._SoundContol = Add<UISlider>("Volume", panel);
 		popup._SoundContol.onChange = popup.OnVolumeChange;
 		popup._BeatContol = Add<UISlider>("Beat", panel);

@@ -1,5 +1,5 @@
-// Stand-in for NGUI's UIProgressBar, UISlider and UIToggle (outside code not available here): they hold their value and tell onChange when it changes.
-using System;
+// Stand-in for NGUI's UIProgressBar, UISlider and UIToggle (outside code not available here): they hold their value; a toggle
+// tells its callback when it changes.
 using UnityEngine;
 
 /// <summary>A bar whose value runs from 0 to 1; onChange (wired as in the inspector) is called when the value changes.</summary>
@@ -7,7 +7,7 @@ public class UIProgressBar : MonoBehaviour
 {
 	private float _value = 1f;
 
-	public Action onChange;
+	public System.Action onChange;
 
 	public float value
 	{
@@ -36,15 +36,13 @@ public class UISlider : UIProgressBar
 }
 
 /// <summary>
-/// A checkbox; a click on it flips the value. Toggles sharing a non-zero group under one parent work as radio buttons:
-/// turning one on turns the others off, and a click on the one that is on leaves it on. onChange is called on each change.
+/// A checkbox; a click on it flips the value. A tab (group != 0) only turns on by a click and turns the group's other tabs
+/// off. A change calls onChange with the new value, as the callback the scene wires.
 /// </summary>
 public class UIToggle : MonoBehaviour
 {
 	public int group = 0;
-
-	public Action onChange;
-
+	public System.Action<bool> onChange;
 	private bool _value = false;
 
 	public bool value
@@ -52,22 +50,21 @@ public class UIToggle : MonoBehaviour
 		get { return _value; }
 		set
 		{
-			if (value == _value)
+			if (_value == value)
 				return;
 			_value = value;
-			if (value && group != 0 && transform.parent != null)
-				foreach (UIToggle other in transform.parent.GetComponentsInChildren<UIToggle>(true))
-					if (other != this && other.group == group)
-						other.value = false;
+			if (value && group != 0)
+				foreach (UIToggle t in FindObjectsOfType<UIToggle>())
+					if (t != this && t.group == group)
+						t.value = false;
 			if (onChange != null)
-				onChange();
+				onChange(value);
 		}
 	}
 
 	protected void OnClick()
 	{
-		if (group != 0 && _value)
-			return;
-		value = !value;
+		if (group == 0 || !_value)
+			value = !_value;
 	}
 }

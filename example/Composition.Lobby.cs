@@ -104,6 +104,7 @@ public static partial class Composition
 		manager._OptionPopup.gameObject.SetActive(false);
 		manager.AttendPopup.gameObject.SetActive(false);
 		manager.PackagePopup.gameObject.SetActive(false);
+		Shelves(ui, figures, desc, pets, manager._NoticeBox.GetComponent<UINoticeBox>());
 	}
 
 	/// <summary>A label that counts up to a new amount (TweenCount) and tells the screen when it is done.</summary>

@@ -55,6 +55,10 @@ public static class Host
 				Tap(parts[1], parts.Length > 2 ? parts[2] : null);
 				Engine.Advance(Engine.FrameTime);
 				break;
+			case "drag":
+				Drag(parts[1], float.Parse(parts[2], CultureInfo.InvariantCulture));
+				Engine.Advance(Engine.FrameTime);
+				break;
 			case "key":
 				Input.Queue("key:" + (parts[1] == "escape" ? "Escape" : parts[1]));
 				Engine.Advance(Engine.FrameTime);
@@ -89,6 +93,16 @@ public static class Host
 		object value = null;
 		if (arg != null) value = int.TryParse(arg, out int n) ? (object)n : arg;
 		mb.SendMessage(method, value);
+	}
+
+	/// <summary>`drag Name DX`: a finger pressed on that object, moved DX pixels sideways and lifted (NGUI's OnPress/OnDrag).</summary>
+	public static void Drag(string target, float dx)
+	{
+		GameObject go = GameObject.Find(target);
+		if (go == null) { Console.WriteLine("drag: no active object " + target); return; }
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnDrag", new Vector2(dx, 0f), SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 	}
 
 	/// <summary>The renderer's stand-in: every active label's text and sprite's name, by object path.</summary>

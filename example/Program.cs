@@ -3,7 +3,8 @@ using System.IO;
 
 /// <summary>
 /// Starts the game: the server stand-in (unless --server names one), then the first scene, then the typed commands
-/// from standard input, one a line: wait SECONDS, tap Component.Method [arg], tap ObjectName, key escape, screen, quit.
+/// from standard input, one a line: wait SECONDS, tap Component.Method [arg], tap ObjectName, drag ObjectName DX,
+/// key escape, screen, quit.
 /// Options: --device FOLDER (the device's data folder, default run/device), --server URL, --store FILE (the server's users).
 /// </summary>
 public static class Program

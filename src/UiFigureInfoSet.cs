@@ -11,7 +11,10 @@ public class UiFigureInfoSet : MonoBehaviour
 	public int index;							// GameDefine.dicCharacterInfo 키.
 	public UIFigureShelf uiFigureShelf;
 
-	public GameObject _ownedGroup;				// 보유 시 표시.
+	public UILabel _nameLabel;
+	public GameObject _ownedGroup;				// 보유 시 표시 (레벨, 선택 버튼).
+	public UILabel _levelLabel;
+	public UIPelnevanButton _selectButton;		// UIFigureShelf.OnBtnSelect 로 이 피규어의 index 를 보낸다.
 	public GameObject _lockGroup;				// 해금 전 표시.
 	public UILabel _lockText;
 	public GameObject _saleGroup;				// 해금 후 구매 가능 시 표시 (구매 버튼).
@@ -24,6 +27,9 @@ public class UiFigureInfoSet : MonoBehaviour
 	void Start()
 	{
 		_bStarted = true;
+		// 진열대의 하단 UI 는 피규어별로 이름이 붙는다 (펫 하단 UI 가 펫 ID 로 불리듯).
+		name = "Figure_" + index.ToString("00");
+		_selectButton._nBtnIndex = index;
 		SetFigureState();
 	}
 
@@ -45,8 +51,13 @@ public class UiFigureInfoSet : MonoBehaviour
 		_ownedGroup.SetActive(bOwned);
 		_saleGroup.SetActive(bOnSale);
 		_lockGroup.SetActive(!bOwned && !bOnSale);
+		_nameLabel.text = GameDefine.bIsKorean ? info.szCharName : info.szCharName_EN;
 
-		if (bOnSale)
+		if (bOwned)
+		{
+			_levelLabel.text = string.Format("Lv.{0}", GameDefine._playerInfo.GetFigureInfo(info.nID)._nFigureLevel);
+		}
+		else if (bOnSale)
 		{
 			_priceLabel.text = GameDefine.GetStringByCurrency(info.nSaleCost);
 			_priceIcon.spriteName = info.bySaleType == 2 ? "PopUp_cash" : "PopUp_coin";

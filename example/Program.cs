@@ -5,7 +5,8 @@ using System.IO;
 /// Starts the game: the server stand-in (unless --server names one), then the first scene, then the typed commands
 /// from standard input, one a line: wait SECONDS, tap Component.Method [arg], tap ObjectName, drag ObjectName DX,
 /// key escape, screen, quit.
-/// Options: --device FOLDER (the device's data folder, default run/device), --server URL, --store FILE (the server's users).
+/// Options: --device FOLDER (the device's data folder, default run/device), --server URL, --store FILE (the server's users),
+/// --seed N (repeatable random draws).
 /// </summary>
 public static class Program
 {
@@ -17,6 +18,7 @@ public static class Program
 			if (args[i] == "--device") device = args[i + 1];
 			else if (args[i] == "--server") server = args[i + 1];
 			else if (args[i] == "--store") store = args[i + 1];
+			else if (args[i] == "--seed") UnityEngine.Random.InitState(int.Parse(args[i + 1]));
 		}
 		string root = Host.Root;
 		device = device ?? Path.Combine(root, "run", "device");

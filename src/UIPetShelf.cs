@@ -86,7 +86,7 @@ public class UIPetShelf : UIBase
 
         // porting: c++ value copy for statement below
         int nTemp = _nCurFigureIndex;
-        _nCurFigureIndex = GameDefine._playerInfo.PlayerSelectFigure;
+        _nCurFigureIndex = _petList.IndexOf(GameDefine._playerInfo.PlayerSelectPet);
         // restore to prev value
         if( _bSaveState)
         {
@@ -217,7 +217,7 @@ public class UIPetShelf : UIBase
         {
             En_PetBook.SetActive(true);
         }
-        Ko_PetBook.GetComponent<Animator>().SetTrigger("StartAni");
+        (GameDefine.bIsKorean == true ? Ko_PetBook : En_PetBook).GetComponent<Animator>().SetTrigger("StartAni");
     }
 
     public void OnCollectionClose()

@@ -11,11 +11,14 @@ public sealed class HostRun : IDisposable
 
 	public string Store { get { return Path.Combine(Folder, "server-store.txt"); } }
 
+	/// <summary>More options for the program (e.g. "--seed 1").</summary>
+	public string Options = "";
+
 	/// <summary>Starts the host on a device folder, types the commands, and returns what it printed.</summary>
 	public string Play(string device, string server, params string[] commands)
 	{
 		string args = "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" --device \"" + device + "\"";
-		args += server != null ? " --server " + server : " --store \"" + Store + "\"";
+		args += (server != null ? " --server " + server : " --store \"" + Store + "\"") + " " + Options;
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", args)
 		{
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false

@@ -60,4 +60,79 @@ public class ShelvesTests
 			Assert.Contains("MyFigures\t10020000\n", prefs);
 		}
 	}
+
+	static readonly string[] Gacha = { "tap UIPetShelf.ClosePopup", "tap UIPetShelf.OnPetShotSelect" };
+
+	static int Level(string store, int pet) { return store.Split('\n').First(l => l.StartsWith("mypets\t"))[7 + pet] - '0'; }
+
+	[Fact]
+	public void PetGachaSelectUpgradeAndBook()
+	{
+		using (HostRun run = new HostRun { Options = "--seed 1" })
+		{
+			string output = run.Play(Returning(run), null, HostRun.ToLobby.Concat(new[]
+			{
+				"tap UIWaitingRoom.OnTriggerOpenPet", "wait 2", "tap UIPetShelf.OnPetShotSelect", "tap UIPetShelf.OnCoinPetChooseSelect", "wait 6", "screen",
+				Gacha[0], Gacha[1], "tap UIPetShelf.OnTicketPetChooseSelect", "wait 6",
+				Gacha[0], Gacha[1], "tap UIPetShelf.OnCashPetChooseSelect", "wait 6",
+				Gacha[0], Gacha[1], "tap UIPetShelf.OnCoinPetChooseSelect", "wait 1", "screen",
+				"tap UINoticeBox.OnClose", "tap UIPetShelf.OnPetShotClose", "screen",
+				"tap SelectButton", "wait 2", "tap UIWaitingRoom.OnTriggerOpenPet", "wait 2", "tap UIPetShelf.ShowFigureDesription", "wait 1", "screen",
+				"tap UIFigureDescription.OnBtnLevelUp", "wait 3", "screen", "tap UIFigureDescription.OnBtnBack", "wait 1", "tap UIPetShelf.OnCollectionSelect", "screen"
+			}).ToArray());
+			Assert.DoesNotContain("Exception", output);
+			string[] screens = Screens(output);
+			string store = File.ReadAllText(run.Store);
+			// A coin draw (3,500 of 5,000 coins) gives a pet of the coin table.
+			Assert.Contains("MoneyLabel: 1,500", screens[0]);
+			Assert.Contains("GachaPopup/PetName: ", screens[0]);
+			// Then the pet ticket and 30 cash draw from the cash table; 1,500 coins are short for another coin draw.
+			Assert.Contains("MESSAGE_BOX/NoticeText: Not enough coins.", screens[1]);
+			Assert.Contains("mycash\t20\n", store);
+			Assert.Contains("mypetticket\t0\n", store);
+			int[] pets = screens[2].Split('\n').Where(l => l.Contains("Bottoms/") && l.Contains("/Name: ")).Select(l => int.Parse(l.Split('/')[3])).ToArray();
+			Assert.Contains(pets[0], new[] { 1, 2, 3, 8, 10 });
+			Assert.All(pets.Skip(1), p => Assert.Contains(p, new[] { 4, 5, 6, 7, 9, 11 }));
+			// Each draw adds a pet or a level, and the upgrade below one more.
+			Assert.Equal(4, Enumerable.Range(0, 12).Sum(p => Level(store, p)));
+			// The first pet selected: the lobby pet and the stage pet follow; its description upgrades it for 300 coins.
+			string prefs = File.ReadAllText(Path.Combine(run.Device(), "playerprefs.txt"));
+			Assert.Contains("LobbyPetID\t" + pets[0] + "\n", prefs);
+			Assert.Contains("SelectedPetID\t" + pets[0] + "\n", prefs);
+			Assert.Contains("SelectedPetID\t" + pets[0] + "\n", store);
+			string name = screens[2].Split('\n').First(l => l.Contains("Bottoms/" + pets[0] + "/Name: ")).Split(": ")[1];
+			Assert.Contains("_nameLabel: " + name, screens[3]);
+			Assert.Contains("_levelLabel: Lv.1", screens[3]);
+			Assert.Contains("_levelLabel: Lv.2", screens[4]);
+			Assert.Contains("ExpBar/Bar2: [level_gauge]", screens[4]);
+			Assert.Contains("MoneyLabel: 1,200", screens[4]);
+			Assert.Contains("gamecoin\t1200\n", store);
+			Assert.Equal(2, Level(store, pets[0]));
+			Assert.Contains("Bottoms/" + pets[0] + "/LevelBar/Bar2: [level_gauge]", screens[5]);
+			Assert.Contains("En_PetBook/Page: [petbook_en]", screens[5]);
+		}
+	}
+
+	[Fact]
+	public void GachaLevelsUpADrawnPetAndCannotDrawAPetAtLevelEight()
+	{
+		// The coin table's pets (1, 2, 3, 8, 10) at level 8, the cash table's (4, 5, 6, 7, 9, 11) at level 1.
+		using (HostRun run = new HostRun { Options = "--seed 1" })
+		{
+			string output = run.Play(Returning(run, "MyPets\t0888111181810000000000000\n"), null, HostRun.ToLobby.Concat(new[]
+			{
+				"tap UIWaitingRoom.OnTriggerOpenPet", "wait 2", "tap UIPetShelf.OnPetShotSelect", "tap UIPetShelf.OnCoinPetChooseSelect", "wait 6", "screen",
+				"tap UINoticeBox.OnClose", "tap UIPetShelf.OnPetShotSelect", "tap UIPetShelf.OnTicketPetChooseSelect", "wait 6", "screen"
+			}).ToArray());
+			string[] screens = Screens(output);
+			Assert.Contains("MESSAGE_BOX/NoticeText: You cannot draw any more pets.", screens[0]);
+			Assert.Contains("MESSAGE_BOX/NoticeText: You got a pet you already have. Its level went up!", screens[1]);
+			string store = File.ReadAllText(run.Store);
+			Assert.Contains("gamecoin\t5000\n", store);
+			Assert.Contains("mypetticket\t0\n", store);
+			Assert.Equal(40, new[] { 1, 2, 3, 8, 10 }.Sum(p => Level(store, p)));
+			Assert.Equal(7, new[] { 4, 5, 6, 7, 9, 11 }.Sum(p => Level(store, p)));
+			Assert.Equal(11, screens[1].Split('\n').Count(l => l.Contains("Bottoms/") && l.Contains("/Name: ")));
+		}
+	}
 }

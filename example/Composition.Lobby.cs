@@ -48,6 +48,7 @@ public static partial class Composition
 		manager._eStartingUI = UIManager.eUI.UI_WaitingRoom;
 		manager._ScreenFade = Obj("ScreenFade", ui);
 		manager._ScreenFade.AddComponent<TweenAlpha>();
+		manager._ScreenFade.AddComponent<UISprite>().spriteName = "screen_fade";
 
 		UITopMenu top = Add<UITopMenu>("TopMenu", ui);
 		GameObject quest = Obj("QuestPopup", top.gameObject);
@@ -81,9 +82,11 @@ public static partial class Composition
 		UIWorldMap worldMap = Add<UIWorldMap>("WorldMap", ui);
 		worldMap._StagePopup = StagePopup(worldMap.gameObject);
 		UIShop shop = Add<UIShop>("Shop", ui);
+		Shop(shop);
 		UINonStopResult nonStopResult = Add<UINonStopResult>("NonStopResult", ui);
 		UIRoulette roulette = Add<UIRoulette>("Roulette", ui);
 		UIRank rank = Add<UIRank>("Rank", ui);
+		Rank(rank);
 		manager._uiList = new System.Collections.Generic.List<UIBase>
 		{
 			top, room, figures, desc, game, pause, result, loading, pets, worldMap, shop, nonStopResult, roulette, rank

@@ -25,6 +25,12 @@ public static class Host
 
 	public static string ServerUrl;
 
+	/// <summary>
+	/// Test-only: a test sets this variable to "1" in the host's environment to make the billing stand-in pay the next
+	/// purchase (once). Nothing else sets it; without it every purchase answers unpaid.
+	/// </summary>
+	public const string TestPayNextPurchase = "GAME_TEST_PAY_NEXT_PURCHASE";
+
 	/// <summary>Sets the device's data folder and the server, then loads the first scene.</summary>
 	public static void Boot(string deviceFolder, string serverUrl)
 	{
@@ -35,6 +41,7 @@ public static class Host
 		Application.ResourcesFolder = Path.Combine(Root, "data", "Resources");
 		Ping.Target = "127.0.0.1";
 		PlayerPrefs.Reload();
+		if (Environment.GetEnvironmentVariable(TestPayNextPurchase) == "1") Soomla.Store.SoomlaStore.PayNextPurchaseForTest();
 		Composition.Register();
 		Engine.SceneResolver = Composition.Scene;
 		Engine.LoadScene(Composition.FirstScene);

@@ -126,6 +126,7 @@ public class AndroidCashManager : MonoBehaviour
 		if(auth.error != null){
 			string strmessage = GameDefine.GetLocalText(26);
 			UIManager.Instance.ShowMessagePopup(strmessage);
+			UIManager.Instance.SetFedeScreen(false);
 			yield break;
 		}else{
 			xmlDocVersion.LoadXml(auth.text);
@@ -245,6 +246,7 @@ public class AndroidCashManager : MonoBehaviour
 		if(auth.error != null){
 			string strmessage = GameDefine.GetLocalText(26);
 			UIManager.Instance.ShowMessagePopup(strmessage);
+			UIManager.Instance.SetFedeScreen(false);
 			yield break;
 		}else{
 			xmlDocVersion.LoadXml(auth.text);

@@ -34,6 +34,8 @@ public class Intro : MonoBehaviour
 		SetLoadValue(5.0f);
 
 		// 패치 파일과 테이블. 플레이어 데이터가 테이블을 읽으므로 그 전에 끝나야 한다.
+		// 이벤트(스타터 패키지) 팝업 이미지도 이때 받는다. 기간은 EventPopup.xml 이 정한다.
+		GameDefine.bPackageItemView = true;
 		yield return StartCoroutine(_dbLoader.DBLoadStart());
 
 		yield return StartCoroutine(_playerData.LoadPlayerData());

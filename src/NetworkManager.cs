@@ -199,8 +199,6 @@ public class NetworkManager : MonoBehaviour
 		ObscuredPrefs.SetInt("MyPetTicket", info.PlayerPetTicket);
 		info.PlayerTicket = int.Parse(Text(root, "ticket"));
 
-		// 이벤트 팝업은 로그인한 유저에게 보여준다. 기간은 EventPopup.xml 이 정한다.
-		GameDefine.bPackageItemView = true;
 		GameDefine.bLogin = true;
 	}
 	#endregion

@@ -460,6 +460,7 @@ public class UINoticeBox : MonoBehaviour
 		{
 			string strmessage = GameDefine.GetLocalText(26);
 			UIManager.Instance.ShowMessagePopup(strmessage);
+			UIManager.Instance.SetFedeScreen(false);
 			yield break;
 		}
 		
@@ -485,6 +486,7 @@ public class UINoticeBox : MonoBehaviour
 		WWW postCoinBuy = NetworkManager.Instance.POST2("/lobby/buy", dicSend);
 		yield return postCoinBuy;
 		NetworkManager.Instance.HideNetLoading();
+		UIManager.Instance.SetFedeScreen(false);
 
 		xmlDocVersion.RemoveAll();
 		xmlNodeList = null;

@@ -11,6 +11,9 @@ public sealed class HostRun : IDisposable
 
 	public string Store { get { return Path.Combine(Folder, "server-store.txt"); } }
 
+	/// <summary>Variables set in the host's environment (e.g. the test-only billing switch named in Host.cs).</summary>
+	public readonly System.Collections.Generic.Dictionary<string, string> Environment = new System.Collections.Generic.Dictionary<string, string>();
+
 	/// <summary>Starts the host on a device folder, types the commands, and returns what it printed.</summary>
 	public string Play(string device, string server, params string[] commands)
 	{
@@ -20,6 +23,7 @@ public sealed class HostRun : IDisposable
 		{
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
 		};
+		foreach (var v in Environment) info.Environment[v.Key] = v.Value;
 		using (Process p = Process.Start(info))
 		{
 			string err = "";

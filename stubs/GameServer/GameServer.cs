@@ -27,6 +27,7 @@ namespace GameServer
 		readonly Store _store;
 		readonly HttpListener _listener = new HttpListener();
 		readonly int[] _levelExp;          // cumulative EXP threshold of level k at index k (from UserLevel.xml)
+		readonly string _newFigures;       // a new player's figures: figure 0 at level 1, one digit per figure of Character.xml
 		readonly object _lock = new object();
 
 		public string Url { get; private set; }
@@ -37,6 +38,9 @@ namespace GameServer
 			_patchFolder = patchFolder;
 			_store = new Store(storeFile);
 			_levelExp = ReadLevels(Path.Combine(patchFolder, "gametable", "UserLevel.xml"));
+			XmlDocument chars = new XmlDocument();
+			chars.Load(Path.Combine(patchFolder, "gametable", "Character.xml"));
+			_newFigures = "1" + new string('0', chars.GetElementsByTagName("Class").Cast<XmlNode>().Max(c => int.Parse(c.SelectSingleNode("ID").InnerText)));
 			if (port == 0)
 			{
 				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -299,7 +303,7 @@ namespace GameServer
 			u["mypetticket"] = (Int(u, "mypetticket") + 3).ToString();
 			u["mycash"] = (Int(u, "mycash") + 100).ToString();
 			u["gamecoin"] = (Int(u, "gamecoin") + 10000).ToString();
-			return Balances(new Reply(0), u).Add("myfigures", u.TryGetValue("myfigures", out string f) ? f : "1");
+			return Balances(new Reply(0), u).Add("myfigures", u.TryGetValue("myfigures", out string f) ? f : _newFigures);
 		}
 
 		static Reply SpendTickets(Dictionary<string, string> u, int count)
@@ -445,7 +449,7 @@ namespace GameServer
 			foreach (var u in _store.Users)
 				foreach (string k in u.Keys)
 					if (k.StartsWith("week")) weeks.Add(k);
-			foreach (string week in weeks.OrderByDescending(w => w, StringComparer.Ordinal))
+			foreach (string week in weeks.OrderByDescending(w => int.Parse(w.Substring(4, w.IndexOf('_') - 4)) * 100 + int.Parse(w.Substring(w.IndexOf('_') + 1))))
 			{
 				var best = Ranked(week).FirstOrDefault();
 				if (best == null) continue;

@@ -22,6 +22,13 @@ namespace GameServer
 		{
 			{ "cash_001", 35 }, { "cash_002", 60 }, { "cash_003", 130 }, { "cash_004", 420 }, { "cash_005", 750 }
 		};
+		// The shop's packs and their prices: coin packs by the coins bought, tickets by id and count -> "payment amount".
+		static readonly Dictionary<string, string> Packs = new Dictionary<string, string>
+		{
+			{ "coin 10000", "cash 10" }, { "coin 55000", "cash 50" }, { "coin 132000", "cash 110" }, { "coin 312000", "cash 240" },
+			{ "coin 720000", "cash 480" }, { "ticket Ticket00 1", "coin 2000" }, { "ticket Ticket01 6", "cash 5" },
+			{ "ticket Ticket02 13", "cash 10" }, { "ticket Ticket03 70", "cash 50" }, { "ticket Ticket04 150", "cash 100" }
+		};
 
 		readonly string _patchFolder;
 		readonly Store _store;
@@ -247,16 +254,18 @@ namespace GameServer
 			if (!UseToken(u, form)) return new Reply(3);
 			string balance = BalanceKey(form.TryGetValue("payment", out string p) ? p : "");
 			int amount = Int(form, "amount");
+			string item = form.TryGetValue("itemstring", out string s) ? s : "";
+			string type = form.TryGetValue("itemtype", out string t) ? t : "";
+			string pack = type == "coin" ? "coin " + item : "ticket " + (form.TryGetValue("itemid", out string id) ? id : "") + " " + item;
+			if (type != "figure" && type != "pet" && (!Packs.TryGetValue(pack, out string price) || price != p + " " + amount)) return new Reply(4);
 			if (balance != null && Int(u, balance) < amount) return new Reply(5);
 			if (balance != null) u[balance] = (Int(u, balance) - amount).ToString();
-			string item = form.TryGetValue("itemstring", out string s) ? s : "";
-			switch (form.TryGetValue("itemtype", out string type) ? type : "")
+			switch (type)
 			{
 				case "coin": u["gamecoin"] = (Int(u, "gamecoin") + int.Parse(item)).ToString(); break;
 				case "ticket": u["ticket"] = (Int(u, "ticket") + int.Parse(item)).ToString(); break;
 				case "figure": u["myfigures"] = item; break;
 				case "pet": u["mypets"] = item; break;
-				default: return new Reply(4);
 			}
 			return Balances(new Reply(0), u);
 		}

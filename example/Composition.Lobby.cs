@@ -54,7 +54,7 @@ public static partial class Composition
 		top._QuestPopup = quest;
 		top._QuestAddChildObject = Obj("Grid", Add<UIScrollView>("ScrollView", quest).gameObject);
 		top._QuestAddChildObject.AddComponent<UIGrid>();
-		top._QuestItem = Prefab("QuestItem", go => go.AddComponent<QuestItem>());
+		top._QuestItem = Prefab("QuestItem", QuestItemPrefab);
 		top._NonStopPopup = Obj("NonStopPopup", top.gameObject);
 		NonStopStart nonStop = top._NonStopPopup.AddComponent<NonStopStart>();
 		Slots(nonStop, "_MyUpgrade", 3);
@@ -94,16 +94,41 @@ public static partial class Composition
 		room._Sido_Box = Label("SidoBox", room.gameObject).gameObject;
 		room._Sido_Box.AddComponent<TweenAlpha>();
 		room._ExitPopup = Obj("ExitPopup", room.gameObject);
+		room._ExitText = Label("ExitText", room._ExitPopup);
+		Button("OkButton", room._ExitPopup, room.gameObject, "OnClickExit");
+		Button("CancelButton", room._ExitPopup, room.gameObject, "OnClickCancel");
 		room._ExitPopup.SetActive(false);
 
 		manager._NoticeBox = NoticeBox(ui);
 		manager._OptionPopup = Add<UIOptionPopup>("OptionPopup", ui);
 		top.OptionPopup = manager._OptionPopup.gameObject;
 		manager.AttendPopup = Add<UIAttendance>("AttendPopup", ui);
+		UISprite stamp = Add<UISprite>("CheckMark", Obj("Stamps", manager.AttendPopup.gameObject));
+		stamp.spriteName = "attend_stamp";
+		manager.AttendPopup.CheckMark = stamp.gameObject;
+		Button("CloseButton", manager.AttendPopup.gameObject, manager.AttendPopup.gameObject, "ClosePopup");
 		manager.PackagePopup = Add<UIPackagePopup>("PackagePopup", ui);
+		manager.PackagePopup.PopupImage = Add<UI2DSprite>("PopupImage", manager.PackagePopup.gameObject);
+		Button("BuyButton", manager.PackagePopup.gameObject, manager.PackagePopup.gameObject, "OnBuy");
+		Button("CloseButton", manager.PackagePopup.gameObject, manager.PackagePopup.gameObject, "OnClose");
 		manager._OptionPopup.gameObject.SetActive(false);
 		manager.AttendPopup.gameObject.SetActive(false);
 		manager.PackagePopup.gameObject.SetActive(false);
+	}
+
+	/// <summary>One row of the quest list: text, reward, the claim button (when complete) and the taken mark.</summary>
+	static void QuestItemPrefab(GameObject go)
+	{
+		QuestItem item = go.AddComponent<QuestItem>();
+		item._contentLabel = Label("Content", go);
+		item._rewardLabel = Label("Reward", go);
+		item._rewardIcon = Add<UISprite>("RewardIcon", go);
+		UIPelnevanButton claim = Button("RewardButton", go, go, "OnBtnReward");
+		claim.gameObject.AddComponent<UISprite>().spriteName = "quest_reward";
+		item._rewardBtn = claim.gameObject;
+		UISprite taken = Add<UISprite>("CompleteMark", go);
+		taken.spriteName = "quest_complete";
+		item._completeMark = taken.gameObject;
 	}
 
 	/// <summary>A label that counts up to a new amount (TweenCount) and tells the screen when it is done.</summary>

@@ -96,6 +96,9 @@ public static partial class Composition
 				Animation anim = go.AddComponent<Animation>();
 				anim.clip = new AnimationClip { name = "Idle0" };
 				foreach (string clip in new[] { "TouchIdle0", "Select_Ani", "Run_legacy" }) anim.AddClip(new AnimationClip { name = clip }, clip);
+				// Now and then an idle variation ("Idle" trigger).
+				go.AddComponent<Animator>();
+				go.AddComponent<PlayAnimationRandom>();
 				return go;
 			});
 			Resources.RegisterPrefab("Prefabs/Pet/Pet_" + id, () =>

@@ -98,7 +98,8 @@ public static class Host
 		foreach (UIWidget w in UnityEngine.Object.FindObjectsOfType<UIWidget>())
 		{
 			if (!w.enabled) continue;
-			string shown = w is UILabel l ? l.text : w is UISprite s ? "[" + s.spriteName + "]" : null;
+			string shown = w is UILabel l ? l.text : w is UISprite s ? "[" + s.spriteName + "]"
+				: w is UI2DSprite d && d.sprite2D != null ? "[" + d.sprite2D.name + "]" : null;
 			if (string.IsNullOrEmpty(shown) || shown == "[]") continue;
 			sb.Append(PathOf(w.transform)).Append(": ").Append(shown.Replace("\n", " / ")).Append('\n');
 		}

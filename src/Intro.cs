@@ -33,6 +33,9 @@ public class Intro : MonoBehaviour
 		yield return StartCoroutine(_dbLoader.InitLoacalString());
 		SetLoadValue(5.0f);
 
+		// 이벤트(패키지) 팝업: 패치 파일을 받을 때 EventPopup.xml 의 기간 안이면 이미지를 받고, 밖이면 끈다.
+		GameDefine.bPackageItemView = true;
+
 		// 패치 파일과 테이블. 플레이어 데이터가 테이블을 읽으므로 그 전에 끝나야 한다.
 		yield return StartCoroutine(_dbLoader.DBLoadStart());
 

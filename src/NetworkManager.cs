@@ -198,10 +198,26 @@ public class NetworkManager : MonoBehaviour
 		info.PlayerPetTicket = int.Parse(Text(root, "mypetticket"));
 		ObscuredPrefs.SetInt("MyPetTicket", info.PlayerPetTicket);
 		info.PlayerTicket = int.Parse(Text(root, "ticket"));
-
-		// 이벤트 팝업은 로그인한 유저에게 보여준다. 기간은 EventPopup.xml 이 정한다.
-		GameDefine.bPackageItemView = true;
+		// 최대치 아래면 서버가 알려준 다음 충전 시각부터 로비 타이머가 센다.
+		if (info.PlayerTicket < GameDefine.MaxTicket)
+			GameDefine.SeverTicketTime = DateTime.Now.AddSeconds(int.Parse(Text(root, "ticketsec")));
+		SetQuestState(Text(root, "quest"));
 		GameDefine.bLogin = true;
+	}
+
+	// 서버에 저장된 퀘스트 상태 (자리 = 퀘스트 ID, 0 진행 중 / 1 완료 / 2 보상 받음)
+	void SetQuestState(string strQuest)
+	{
+		for (int i = 1; i < strQuest.Length; i++)
+		{
+			QuestResult pQR = GameDefine.FindQuestResult(i);
+			if (pQR == null || !GameDefine.dicQuesetData.ContainsKey(i))
+				continue;
+			pQR.Complete = strQuest[i] - '0';
+			QuestData data = GameDefine.dicQuesetData[i];
+			data.bComplete = pQR.Complete;
+			GameDefine.dicQuesetData[i] = data;
+		}
 	}
 	#endregion
 
@@ -269,10 +285,11 @@ public class NetworkManager : MonoBehaviour
 			ResultMessage(NetWorkID.TichetCharge, Result);
 			return;
 		}
+		// 아직 때가 아니었으면 장수는 그대로이고, 서버가 알려준 남은 시간을 다시 센다.
 		GameDefine._playerInfo.PlayerTicket = int.Parse(Text(root, "ticket"));
 		if (GameDefine._playerInfo.PlayerTicket < GameDefine.MaxTicket)
 		{
-			UIManager.Instance.SetTicketStartTime();
+			GameDefine.SeverTicketTime = DateTime.Now.AddSeconds(int.Parse(Text(root, "ticketsec")));
 			UIManager.Instance.SetTicketCont(true);
 		}
 	}

@@ -312,8 +312,7 @@ public class UIWaitingRoom : UIBase {
 		_lobbyPet.GetComponent<SmoothFollow> ().Init (false);
 		_lobbyPet.GetComponent<SmoothFollow> ().enabled = false;
 		_lobbyPet.transform.localScale = Vector3.one * 0.8f;
-		_lobbyCharacter.tag = "WaitingRoomCharacter";
-		_lobbyCharacter.name = "LobbyCharacter";
+		_lobbyPet.name = "LobbyPet";
 		_nLobbyPetID = nPetID;
 		ObscuredPrefs.SetInt("LobbyPetID", _nLobbyPetID);
 

@@ -18,6 +18,7 @@ namespace GameServer
 	public sealed class Server : IDisposable
 	{
 		const int MaxTicket = 5;
+		const int TicketSeconds = 600;     // below MaxTicket, one ticket comes back every 10 minutes
 		static readonly Dictionary<string, int> InappCash = new Dictionary<string, int>
 		{
 			{ "cash_001", 35 }, { "cash_002", 60 }, { "cash_003", 130 }, { "cash_004", 420 }, { "cash_005", 750 }
@@ -166,12 +167,13 @@ namespace GameServer
 		{
 			form.TryGetValue("deviceid", out string device);
 			Dictionary<string, string> user = _store.Find(form.TryGetValue("userid", out string id) ? id : null, device);
-			if (path == "/auth/login")
-				return user == null ? new Reply(1).ToString() : UserReply(user).ToString();
-			if (path == "/auth/create")
+			if (path == "/auth/login" && user == null) return new Reply(1).ToString();
+			if (path == "/auth/login" || path == "/auth/create")
 			{
 				user = user ?? _store.Create(device, form.TryGetValue("nickname", out string nick) ? nick : "Player");
-				return UserReply(user).ToString();
+				string login = UserReply(user).ToString();
+				_store.Save();
+				return login;
 			}
 			if (user == null) return new Reply(2).ToString();   // unknown user
 			Reply reply;
@@ -210,7 +212,7 @@ namespace GameServer
 		{
 			Reply r = new Reply(0);
 			foreach (string k in new[] { "userid", "nickname", "level", "exp", "gamecoin", "mycash", "mypetticket", "ticket" }) r.Add(k, u[k]);
-			return r;
+			return r.Add("ticketsec", TicketWait(u)).Add("quest", u.TryGetValue("quest", out string q) ? q : "");
 		}
 
 		Reply GetToken(Dictionary<string, string> u)
@@ -305,14 +307,35 @@ namespace GameServer
 		static Reply SpendTickets(Dictionary<string, string> u, int count)
 		{
 			if (Int(u, "ticket") < count) return new Reply(5);
+			TicketWait(u);
 			u["ticket"] = (Int(u, "ticket") - count).ToString();
-			return new Reply(0).Add("ticket", u["ticket"]);
+			return new Reply(0).Add("ticket", u["ticket"]).Add("ticketsec", TicketWait(u));
 		}
 
+		static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+
+		/// <summary>Seconds until the next ticket (0 when due). Below MaxTicket the refill clock runs ("ticketdue", unix seconds);
+		/// it starts when the count drops below MaxTicket and stops at MaxTicket.</summary>
+		static long TicketWait(Dictionary<string, string> u)
+		{
+			if (Int(u, "ticket") >= MaxTicket)
+			{
+				u.Remove("ticketdue");
+				return 0;
+			}
+			if (!u.ContainsKey("ticketdue")) u["ticketdue"] = (Now() + TicketSeconds).ToString();
+			return Math.Max(0, long.Parse(u["ticketdue"]) - Now());
+		}
+
+		/// <summary>One ticket back when its time has come, never above MaxTicket.</summary>
 		static Reply Charge(Dictionary<string, string> u)
 		{
-			if (Int(u, "ticket") < MaxTicket) u["ticket"] = (Int(u, "ticket") + 1).ToString();
-			return new Reply(0).Add("ticket", u["ticket"]);
+			if (Int(u, "ticket") < MaxTicket && TicketWait(u) == 0)
+			{
+				u["ticketdue"] = (long.Parse(u["ticketdue"]) + TicketSeconds).ToString();
+				u["ticket"] = (Int(u, "ticket") + 1).ToString();
+			}
+			return new Reply(0).Add("ticket", u["ticket"]).Add("ticketsec", TicketWait(u));
 		}
 
 		/// <summary>Adds exp and moves the level up by the UserLevel thresholds; answers the totals.</summary>

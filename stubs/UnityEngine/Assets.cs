@@ -250,7 +250,10 @@ namespace UnityEngine
 			}
 		}
 
-		public Texture2D texture { get { return new Texture2D(4, 4) { name = Path.GetFileName(url) }; } }
+		public Texture2D texture { get { return new Texture2D(4, 4) { name = FileName }; } }
+
+		/// <summary>The file the url names, without the query (the image's name once loaded into a texture).</summary>
+		string FileName { get { return Path.GetFileName(url.Split('?')[0]); } }
 
 		public AssetBundle assetBundle
 		{
@@ -267,7 +270,7 @@ namespace UnityEngine
 
 		public AudioClip audioClip { get { return new AudioClip { name = Path.GetFileName(url) }; } }
 
-		public void LoadImageIntoTexture(Texture2D tex) { }
+		public void LoadImageIntoTexture(Texture2D tex) { tex.name = FileName; }
 
 		public void Dispose() { }
 	}

@@ -105,7 +105,7 @@ namespace GameServer
 			}
 			catch (Exception e)
 			{
-				Console.Error.WriteLine("GameServer: " + e.Message);
+				if (_listener.IsListening) Console.Error.WriteLine("GameServer: " + e.Message);   // not a request cut off by the host's exit
 				try { ctx.Response.StatusCode = 500; }
 				catch (Exception) { }
 			}

@@ -99,6 +99,7 @@ public static partial class Composition
 				// Now and then an idle variation ("Idle" trigger).
 				go.AddComponent<Animator>();
 				go.AddComponent<PlayAnimationRandom>();
+				SkinnedParts(go);
 				return go;
 			});
 			Resources.RegisterPrefab("Prefabs/Pet/Pet_" + id, () =>

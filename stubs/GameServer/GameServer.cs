@@ -534,7 +534,9 @@ namespace GameServer
 				foreach (var kv in u) sb.Append(kv.Key).Append('\t').Append(kv.Value.Replace("\n", " ")).Append('\n');
 			}
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(_file)));
-			File.WriteAllText(_file, sb.ToString());
+			// Written aside, then moved over: a save cut off by the host's exit leaves the last whole file.
+			File.WriteAllText(_file + ".new", sb.ToString());
+			File.Move(_file + ".new", _file, true);
 		}
 	}
 }

@@ -33,10 +33,9 @@ public class Intro : MonoBehaviour
 		yield return StartCoroutine(_dbLoader.InitLoacalString());
 		SetLoadValue(5.0f);
 
-		// 이벤트(패키지) 팝업: 패치 파일을 받을 때 EventPopup.xml 의 기간 안이면 이미지를 받고, 밖이면 끈다.
-		GameDefine.bPackageItemView = true;
-
 		// 패치 파일과 테이블. 플레이어 데이터가 테이블을 읽으므로 그 전에 끝나야 한다.
+		// 이벤트(스타터 패키지) 팝업 이미지도 이때 받는다. 기간은 EventPopup.xml 이 정한다.
+		GameDefine.bPackageItemView = true;
 		yield return StartCoroutine(_dbLoader.DBLoadStart());
 
 		yield return StartCoroutine(_playerData.LoadPlayerData());

@@ -23,11 +23,19 @@ namespace GameServer
 		{
 			{ "cash_001", 35 }, { "cash_002", 60 }, { "cash_003", 130 }, { "cash_004", 420 }, { "cash_005", 750 }
 		};
+		// The shop's packs and their prices: coin packs by the coins bought, tickets by id and count -> "payment amount".
+		static readonly Dictionary<string, string> Packs = new Dictionary<string, string>
+		{
+			{ "coin 10000", "cash 10" }, { "coin 55000", "cash 50" }, { "coin 132000", "cash 110" }, { "coin 312000", "cash 240" },
+			{ "coin 720000", "cash 480" }, { "ticket Ticket00 1", "coin 2000" }, { "ticket Ticket01 6", "cash 5" },
+			{ "ticket Ticket02 13", "cash 10" }, { "ticket Ticket03 70", "cash 50" }, { "ticket Ticket04 150", "cash 100" }
+		};
 
 		readonly string _patchFolder;
 		readonly Store _store;
 		readonly HttpListener _listener = new HttpListener();
 		readonly int[] _levelExp;          // cumulative EXP threshold of level k at index k (from UserLevel.xml)
+		readonly string _newFigures;       // a new player's figures: figure 0 at level 1, one digit per figure of Character.xml
 		readonly object _lock = new object();
 
 		public string Url { get; private set; }
@@ -38,6 +46,9 @@ namespace GameServer
 			_patchFolder = patchFolder;
 			_store = new Store(storeFile);
 			_levelExp = ReadLevels(Path.Combine(patchFolder, "gametable", "UserLevel.xml"));
+			XmlDocument chars = new XmlDocument();
+			chars.Load(Path.Combine(patchFolder, "gametable", "Character.xml"));
+			_newFigures = "1" + new string('0', chars.GetElementsByTagName("Class").Cast<XmlNode>().Max(c => int.Parse(c.SelectSingleNode("ID").InnerText)));
 			if (port == 0)
 			{
 				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -245,16 +256,18 @@ namespace GameServer
 			if (!UseToken(u, form)) return new Reply(3);
 			string balance = BalanceKey(form.TryGetValue("payment", out string p) ? p : "");
 			int amount = Int(form, "amount");
+			string item = form.TryGetValue("itemstring", out string s) ? s : "";
+			string type = form.TryGetValue("itemtype", out string t) ? t : "";
+			string pack = type == "coin" ? "coin " + item : "ticket " + (form.TryGetValue("itemid", out string id) ? id : "") + " " + item;
+			if (type != "figure" && type != "pet" && (!Packs.TryGetValue(pack, out string price) || price != p + " " + amount)) return new Reply(4);
 			if (balance != null && Int(u, balance) < amount) return new Reply(5);
 			if (balance != null) u[balance] = (Int(u, balance) - amount).ToString();
-			string item = form.TryGetValue("itemstring", out string s) ? s : "";
-			switch (form.TryGetValue("itemtype", out string type) ? type : "")
+			switch (type)
 			{
 				case "coin": u["gamecoin"] = (Int(u, "gamecoin") + int.Parse(item)).ToString(); break;
 				case "ticket": u["ticket"] = (Int(u, "ticket") + int.Parse(item)).ToString(); break;
 				case "figure": u["myfigures"] = item; break;
 				case "pet": u["mypets"] = item; break;
-				default: return new Reply(4);
 			}
 			return Balances(new Reply(0), u);
 		}
@@ -301,7 +314,7 @@ namespace GameServer
 			u["mypetticket"] = (Int(u, "mypetticket") + 3).ToString();
 			u["mycash"] = (Int(u, "mycash") + 100).ToString();
 			u["gamecoin"] = (Int(u, "gamecoin") + 10000).ToString();
-			return Balances(new Reply(0), u).Add("myfigures", u.TryGetValue("myfigures", out string f) ? f : "1");
+			return Balances(new Reply(0), u).Add("myfigures", u.TryGetValue("myfigures", out string f) ? f : _newFigures);
 		}
 
 		static Reply SpendTickets(Dictionary<string, string> u, int count)
@@ -468,7 +481,7 @@ namespace GameServer
 			foreach (var u in _store.Users)
 				foreach (string k in u.Keys)
 					if (k.StartsWith("week")) weeks.Add(k);
-			foreach (string week in weeks.OrderByDescending(w => w, StringComparer.Ordinal))
+			foreach (string week in weeks.OrderByDescending(w => int.Parse(w.Substring(4, w.IndexOf('_') - 4)) * 100 + int.Parse(w.Substring(w.IndexOf('_') + 1))))
 			{
 				var best = Ranked(week).FirstOrDefault();
 				if (best == null) continue;

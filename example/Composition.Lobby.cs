@@ -71,15 +71,20 @@ public static partial class Composition
 		UIFigureDescription desc = Add<UIFigureDescription>("FigureDescription", ui);
 		desc._expBar = Bar("ExpBar", desc.gameObject);
 		UIGame game = Add<UIGame>("Game", ui);
-		game._counter = Add<UICounter>("Counter", game.gameObject);
+		game._counter = Add<UICounter>("Counter", ui);	// awake with the root, so the count ends before a stage's GameManager.Update
 		game._gameHit = Add<UIGameHit>("GameHit", game.gameObject);
+		StageHud(game);
 		UIGamePause pause = Add<UIGamePause>("GamePause", ui);
 		UIGameResult result = Add<UIGameResult>("GameResult", ui);
+		StageResult(result);
 		UILoading loading = Add<UILoading>("GameLoading", ui);
 		UIPetShelf pets = Add<UIPetShelf>("PetShelf", ui);
 		pets._event = Add<UIPelnevanCorverFlowEvent>("Event", pets.gameObject);
 		UIWorldMap worldMap = Add<UIWorldMap>("WorldMap", ui);
 		worldMap._StagePopup = StagePopup(worldMap.gameObject);
+		Slots(worldMap, "_3DChar", 4);
+		foreach (GameObject mark in worldMap._3DChar) mark.AddComponent<Animator>();
+		worldMap.gameObject.AddComponent<UIPanel>();
 		UIShop shop = Add<UIShop>("Shop", ui);
 		UINonStopResult nonStopResult = Add<UINonStopResult>("NonStopResult", ui);
 		UIRoulette roulette = Add<UIRoulette>("Roulette", ui);

@@ -17,6 +17,7 @@ public static partial class Composition
 			case "Story": return Story;
 			case "Intro": return Intro;
 			case "WaitingRoom": return WaitingRoom;
+			case string stage when StageNumber(stage) > 0: return () => Stage(StageNumber(stage));
 		}
 		return null;
 	}
@@ -106,6 +107,7 @@ public static partial class Composition
 				return go;
 			});
 		}
+		RegisterStage();
 	}
 
 	// ------------------------------------------------------------------ the first scene: story cuts and the country popup

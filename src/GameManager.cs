@@ -650,10 +650,9 @@ public class GameManager : MonoBehaviour
                         playerController._EffectSkill.SetActive(true);
                 }
                 // Pet passives 10, 37 and 39 trigger on any critical hit, whatever the figure's
-                // own passive is.
-                string _petLevel = ObscuredPrefs.GetString("MyPets");
-                int _petlvl = int.Parse(_petLevel.Substring((int)playerController.petEnum, 1));
-                PetInfo _petInfo = GameDefine.dicPetInfo[(int)playerController.petEnum];
+                // own passive is. The player read the pet and its level at start (empty without a pet).
+                int _petlvl = playerController.pPetInfo.nLevel;
+                PetInfo _petInfo = playerController.pPetInfo;
                 if (_petInfo.Passive == 10)
                 {
                     PetSkillEffect();

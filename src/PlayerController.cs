@@ -442,12 +442,13 @@ public class PlayerController : MonoBehaviour
 		_Shield.SetActive(false);
 		
 		
-		pPetInfo = GameDefine.dicPetInfo[(int)petEnum];
+		// Without a selected pet (Pet.None) pPetInfo stays empty: passive 0, level 0.
+		GameDefine.dicPetInfo.TryGetValue((int)petEnum, out pPetInfo);
 		
 		// MyPets keeps one digit per pet, indexed by the Pet enum value, so a pet level is a
 		// single character, 0..9.
 		string PetLevel = ObscuredPrefs.GetString("MyPets");
-		int level = int.Parse(PetLevel.Substring((int)petEnum,1));
+		int level = petEnum == Pet.None ? 0 : int.Parse(PetLevel.Substring((int)petEnum,1));
 		pPetInfo.nLevel = level;
 		
 		// Health drains 1.0 per second in non-stop mode and 0.5 per second otherwise.

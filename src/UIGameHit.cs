@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The combo counter in a stage. It is hidden while the combo is 0 and while show time hides
-/// it (SetComboHide is called twice: hide, then restore).
+/// it (SetComboHide is called twice: hide, then restore). A combo broken elsewhere (a hit
+/// taken, a missed swing) clears it on the next frame.
 /// </summary>
 public class UIGameHit : MonoBehaviour
 {
@@ -37,6 +38,15 @@ public class UIGameHit : MonoBehaviour
 		if (_hitLabel != null)
 			_hitLabel.text = "0";
 		Refresh();
+	}
+	#endregion
+
+	#region MONOBEHAVIOUR_METHODS
+	private void Update()
+	{
+		// 피격(TakeDamage)이나 헛스윙(ResetCount)은 GameDefine.nComboCount 만 0 으로 만든다.
+		if (_nCombo != 0 && GameDefine.nComboCount == 0)
+			ResetHit();
 	}
 	#endregion
 

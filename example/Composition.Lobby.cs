@@ -26,14 +26,6 @@ public static partial class Composition
 		Add<ShakeShelf>("sunban_l", sunban);
 		Add<ShakeShelf>("sunban_r", sunban);
 
-		GameObject map = Obj("WorldMap");
-		for (int i = 1; i <= 23; i++)
-		{
-			GameObject stage = Obj("Stage" + i, map);
-			stage.AddComponent<BoxCollider>();
-			Slots(stage.AddComponent<UIStageItem>(), "_Stage_Star", 3);
-		}
-
 		Add<UIPelnevanPetSelector>("PetSelector", Obj("UIPelnevanPetSelector"));
 
 		if (GameObject.Find("UI") == null) UIRoot();
@@ -48,13 +40,14 @@ public static partial class Composition
 		manager._eStartingUI = UIManager.eUI.UI_WaitingRoom;
 		manager._ScreenFade = Obj("ScreenFade", ui);
 		manager._ScreenFade.AddComponent<TweenAlpha>();
+		manager._ScreenFade.AddComponent<UISprite>().spriteName = "screen_fade";
 
 		UITopMenu top = Add<UITopMenu>("TopMenu", ui);
 		GameObject quest = Obj("QuestPopup", top.gameObject);
 		top._QuestPopup = quest;
 		top._QuestAddChildObject = Obj("Grid", Add<UIScrollView>("ScrollView", quest).gameObject);
 		top._QuestAddChildObject.AddComponent<UIGrid>();
-		top._QuestItem = Prefab("QuestItem", go => go.AddComponent<QuestItem>());
+		top._QuestItem = Prefab("QuestItem", QuestItemPrefab);
 		top._NonStopPopup = Obj("NonStopPopup", top.gameObject);
 		NonStopStart nonStop = top._NonStopPopup.AddComponent<NonStopStart>();
 		Slots(nonStop, "_MyUpgrade", 3);
@@ -81,14 +74,13 @@ public static partial class Composition
 		UIPetShelf pets = Add<UIPetShelf>("PetShelf", ui);
 		pets._event = Add<UIPelnevanCorverFlowEvent>("Event", pets.gameObject);
 		UIWorldMap worldMap = Add<UIWorldMap>("WorldMap", ui);
-		worldMap._StagePopup = StagePopup(worldMap.gameObject);
-		Slots(worldMap, "_3DChar", 4);
-		foreach (GameObject mark in worldMap._3DChar) mark.AddComponent<Animator>();
-		worldMap.gameObject.AddComponent<UIPanel>();
+		WorldMapScreen(worldMap);
 		UIShop shop = Add<UIShop>("Shop", ui);
+		Shop(shop);
 		UINonStopResult nonStopResult = Add<UINonStopResult>("NonStopResult", ui);
 		UIRoulette roulette = Add<UIRoulette>("Roulette", ui);
 		UIRank rank = Add<UIRank>("Rank", ui);
+		Rank(rank);
 		manager._uiList = new System.Collections.Generic.List<UIBase>
 		{
 			top, room, figures, desc, game, pause, result, loading, pets, worldMap, shop, nonStopResult, roulette, rank
@@ -99,16 +91,41 @@ public static partial class Composition
 		room._Sido_Box = Label("SidoBox", room.gameObject).gameObject;
 		room._Sido_Box.AddComponent<TweenAlpha>();
 		room._ExitPopup = Obj("ExitPopup", room.gameObject);
+		room._ExitText = Label("ExitText", room._ExitPopup);
+		Button("OkButton", room._ExitPopup, room.gameObject, "OnClickExit");
+		Button("CancelButton", room._ExitPopup, room.gameObject, "OnClickCancel");
 		room._ExitPopup.SetActive(false);
 
 		manager._NoticeBox = NoticeBox(ui);
 		manager._OptionPopup = Add<UIOptionPopup>("OptionPopup", ui);
 		top.OptionPopup = manager._OptionPopup.gameObject;
 		manager.AttendPopup = Add<UIAttendance>("AttendPopup", ui);
+		UISprite stamp = Add<UISprite>("CheckMark", Obj("Stamps", manager.AttendPopup.gameObject));
+		stamp.spriteName = "attend_stamp";
+		manager.AttendPopup.CheckMark = stamp.gameObject;
+		Button("CloseButton", manager.AttendPopup.gameObject, manager.AttendPopup.gameObject, "ClosePopup");
 		manager.PackagePopup = Add<UIPackagePopup>("PackagePopup", ui);
+		manager.PackagePopup.PopupImage = Add<UI2DSprite>("PopupImage", manager.PackagePopup.gameObject);
+		Button("BuyButton", manager.PackagePopup.gameObject, manager.PackagePopup.gameObject, "OnBuy");
+		Button("CloseButton", manager.PackagePopup.gameObject, manager.PackagePopup.gameObject, "OnClose");
 		manager._OptionPopup.gameObject.SetActive(false);
 		manager.AttendPopup.gameObject.SetActive(false);
 		manager.PackagePopup.gameObject.SetActive(false);
+	}
+
+	/// <summary>One row of the quest list: text, reward, the claim button (when complete) and the taken mark.</summary>
+	static void QuestItemPrefab(GameObject go)
+	{
+		QuestItem item = go.AddComponent<QuestItem>();
+		item._contentLabel = Label("Content", go);
+		item._rewardLabel = Label("Reward", go);
+		item._rewardIcon = Add<UISprite>("RewardIcon", go);
+		UIPelnevanButton claim = Button("RewardButton", go, go, "OnBtnReward");
+		claim.gameObject.AddComponent<UISprite>().spriteName = "quest_reward";
+		item._rewardBtn = claim.gameObject;
+		UISprite taken = Add<UISprite>("CompleteMark", go);
+		taken.spriteName = "quest_complete";
+		item._completeMark = taken.gameObject;
 	}
 
 	/// <summary>A label that counts up to a new amount (TweenCount) and tells the screen when it is done.</summary>
@@ -183,6 +200,7 @@ public static partial class Composition
 		panel._myRank = Add<UIRankItem>("MyRank", go);
 		panel._RankGrid = Add<UIGrid>("RankGrid", go);
 		panel._RankItem = Prefab("RankItem", item => item.AddComponent<UIRankItem>());
+		go.SetActive(false);
 		return go;
 	}
 }

@@ -40,13 +40,14 @@ public static partial class Composition
 		manager._eStartingUI = UIManager.eUI.UI_WaitingRoom;
 		manager._ScreenFade = Obj("ScreenFade", ui);
 		manager._ScreenFade.AddComponent<TweenAlpha>();
+		manager._ScreenFade.AddComponent<UISprite>().spriteName = "screen_fade";
 
 		UITopMenu top = Add<UITopMenu>("TopMenu", ui);
 		GameObject quest = Obj("QuestPopup", top.gameObject);
 		top._QuestPopup = quest;
 		top._QuestAddChildObject = Obj("Grid", Add<UIScrollView>("ScrollView", quest).gameObject);
 		top._QuestAddChildObject.AddComponent<UIGrid>();
-		top._QuestItem = Prefab("QuestItem", go => go.AddComponent<QuestItem>());
+		top._QuestItem = Prefab("QuestItem", QuestItemPrefab);
 		top._NonStopPopup = Obj("NonStopPopup", top.gameObject);
 		NonStopStart nonStop = top._NonStopPopup.AddComponent<NonStopStart>();
 		Slots(nonStop, "_MyUpgrade", 3);
@@ -63,19 +64,23 @@ public static partial class Composition
 		UIFigureDescription desc = Add<UIFigureDescription>("FigureDescription", ui);
 		desc._expBar = Bar("ExpBar", desc.gameObject);
 		UIGame game = Add<UIGame>("Game", ui);
-		game._counter = Add<UICounter>("Counter", game.gameObject);
+		game._counter = Add<UICounter>("Counter", ui);	// awake with the root, so the count ends before a stage's GameManager.Update
 		game._gameHit = Add<UIGameHit>("GameHit", game.gameObject);
+		StageHud(game);
 		UIGamePause pause = Add<UIGamePause>("GamePause", ui);
 		UIGameResult result = Add<UIGameResult>("GameResult", ui);
+		StageResult(result);
 		UILoading loading = Add<UILoading>("GameLoading", ui);
 		UIPetShelf pets = Add<UIPetShelf>("PetShelf", ui);
 		pets._event = Add<UIPelnevanCorverFlowEvent>("Event", pets.gameObject);
 		UIWorldMap worldMap = Add<UIWorldMap>("WorldMap", ui);
 		WorldMapScreen(worldMap);
 		UIShop shop = Add<UIShop>("Shop", ui);
+		Shop(shop);
 		UINonStopResult nonStopResult = Add<UINonStopResult>("NonStopResult", ui);
 		UIRoulette roulette = Add<UIRoulette>("Roulette", ui);
 		UIRank rank = Add<UIRank>("Rank", ui);
+		Rank(rank);
 		manager._uiList = new System.Collections.Generic.List<UIBase>
 		{
 			top, room, figures, desc, game, pause, result, loading, pets, worldMap, shop, nonStopResult, roulette, rank
@@ -87,6 +92,8 @@ public static partial class Composition
 		room._Sido_Box.AddComponent<TweenAlpha>();
 		room._ExitPopup = Obj("ExitPopup", room.gameObject);
 		room._ExitText = Label("ExitText", room._ExitPopup);
+		Button("OkButton", room._ExitPopup, room.gameObject, "OnClickExit");
+		Button("CancelButton", room._ExitPopup, room.gameObject, "OnClickCancel");
 		room._ExitPopup.SetActive(false);
 
 		manager._NoticeBox = NoticeBox(ui);
@@ -94,10 +101,33 @@ public static partial class Composition
 		OptionPopup(manager._OptionPopup);
 		top.OptionPopup = manager._OptionPopup.gameObject;
 		manager.AttendPopup = Add<UIAttendance>("AttendPopup", ui);
+		UISprite stamp = Add<UISprite>("CheckMark", Obj("Stamps", manager.AttendPopup.gameObject));
+		stamp.spriteName = "attend_stamp";
+		manager.AttendPopup.CheckMark = stamp.gameObject;
+		Button("CloseButton", manager.AttendPopup.gameObject, manager.AttendPopup.gameObject, "ClosePopup");
 		manager.PackagePopup = Add<UIPackagePopup>("PackagePopup", ui);
+		manager.PackagePopup.PopupImage = Add<UI2DSprite>("PopupImage", manager.PackagePopup.gameObject);
+		Button("BuyButton", manager.PackagePopup.gameObject, manager.PackagePopup.gameObject, "OnBuy");
+		Button("CloseButton", manager.PackagePopup.gameObject, manager.PackagePopup.gameObject, "OnClose");
 		manager._OptionPopup.gameObject.SetActive(false);
 		manager.AttendPopup.gameObject.SetActive(false);
 		manager.PackagePopup.gameObject.SetActive(false);
+		Shelves(ui, figures, desc, pets, manager._NoticeBox.GetComponent<UINoticeBox>());
+	}
+
+	/// <summary>One row of the quest list: text, reward, the claim button (when complete) and the taken mark.</summary>
+	static void QuestItemPrefab(GameObject go)
+	{
+		QuestItem item = go.AddComponent<QuestItem>();
+		item._contentLabel = Label("Content", go);
+		item._rewardLabel = Label("Reward", go);
+		item._rewardIcon = Add<UISprite>("RewardIcon", go);
+		UIPelnevanButton claim = Button("RewardButton", go, go, "OnBtnReward");
+		claim.gameObject.AddComponent<UISprite>().spriteName = "quest_reward";
+		item._rewardBtn = claim.gameObject;
+		UISprite taken = Add<UISprite>("CompleteMark", go);
+		taken.spriteName = "quest_complete";
+		item._completeMark = taken.gameObject;
 	}
 
 	/// <summary>A label that counts up to a new amount (TweenCount) and tells the screen when it is done.</summary>

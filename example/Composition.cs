@@ -18,6 +18,7 @@ public static partial class Composition
 			case "Intro": return Intro;
 			case "WaitingRoom": return WaitingRoom;
 			case "Tutorial": return Tutorial;
+			case string stage when StageNumber(stage) > 0: return () => Stage(StageNumber(stage));
 		}
 		return null;
 	}
@@ -98,6 +99,9 @@ public static partial class Composition
 				Animation anim = go.AddComponent<Animation>();
 				anim.clip = new AnimationClip { name = "Idle0" };
 				foreach (string clip in new[] { "TouchIdle0", "Select_Ani", "Run_legacy" }) anim.AddClip(new AnimationClip { name = clip }, clip);
+				// Now and then an idle variation ("Idle" trigger).
+				go.AddComponent<Animator>();
+				go.AddComponent<PlayAnimationRandom>();
 				SkinnedParts(go);
 				return go;
 			});
@@ -109,6 +113,7 @@ public static partial class Composition
 				return go;
 			});
 		}
+		RegisterStage();
 	}
 
 	// ------------------------------------------------------------------ the first scene: story cuts and the country popup

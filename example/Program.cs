@@ -3,9 +3,10 @@ using System.IO;
 
 /// <summary>
 /// Starts the game: the server stand-in (unless --server names one), then the first scene, then the typed commands
-/// from standard input, one a line: wait SECONDS, tap Component.Method [arg], tap ObjectName, key escape, screen,
-/// meshes ObjectName, control SECONDS, quit.
-/// Options: --device FOLDER (the device's data folder, default run/device), --server URL, --store FILE (the server's users).
+/// from standard input, one a line: wait SECONDS, tap Component.Method [arg], tap ObjectName, drag ObjectName DX,
+/// key escape, screen, meshes ObjectName, control SECONDS, quit.
+/// Options: --device FOLDER (the device's data folder, default run/device), --server URL, --store FILE (the server's users),
+/// --seed N (repeatable random draws).
 /// </summary>
 public static class Program
 {
@@ -19,6 +20,7 @@ public static class Program
 			else if (args[i] == "--store") store = args[i + 1];
 			// The device's language (a SystemLanguage name, default English).
 			else if (args[i] == "--language") UnityEngine.Application.systemLanguage = Enum.Parse<UnityEngine.SystemLanguage>(args[i + 1]);
+			else if (args[i] == "--seed") UnityEngine.Random.InitState(int.Parse(args[i + 1]));
 		}
 		string root = Host.Root;
 		device = device ?? Path.Combine(root, "run", "device");

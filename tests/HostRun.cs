@@ -14,6 +14,9 @@ public sealed class HostRun : IDisposable
 	/// <summary>More options for the program (e.g. "--seed 1").</summary>
 	public string Options = "";
 
+	/// <summary>Variables set in the host's environment (e.g. the test-only billing switch named in Host.cs).</summary>
+	public readonly System.Collections.Generic.Dictionary<string, string> Environment = new System.Collections.Generic.Dictionary<string, string>();
+
 	/// <summary>Starts the host on a device folder, types the commands, and returns what it printed.</summary>
 	public string Play(string device, string server, params string[] commands)
 	{
@@ -23,6 +26,7 @@ public sealed class HostRun : IDisposable
 		{
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
 		};
+		foreach (var v in Environment) info.Environment[v.Key] = v.Value;
 		using (Process p = Process.Start(info))
 		{
 			string err = "";

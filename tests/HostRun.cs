@@ -17,6 +17,15 @@ public sealed class HostRun : IDisposable
 	/// <summary>Variables set in the host's environment (e.g. the test-only billing switch named in Host.cs).</summary>
 	public readonly System.Collections.Generic.Dictionary<string, string> Environment = new System.Collections.Generic.Dictionary<string, string>();
 
+	/// <summary>A player the server already knows on that device, with that much cash (a new account starts with none).</summary>
+	public void Account(string device, int cash)
+	{
+		string id = "device-" + Path.GetFileName(device);
+		File.WriteAllText(Path.Combine(Directory.CreateDirectory(device).FullName, "device-id"), id);
+		File.AppendAllText(Store, "[user]\nuserid\tU" + id + "\ndeviceid\t" + id + "\nnickname\tP" + id + "\nlevel\t1\nexp\t0\ngamecoin\t5000\nmycash\t"
+			+ cash + "\nmypetticket\t1\nticket\t5\n");
+	}
+
 	/// <summary>Starts the host on a device folder, types the commands, and returns what it printed.</summary>
 	public string Play(string device, string server, params string[] commands)
 	{

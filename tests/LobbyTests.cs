@@ -45,7 +45,7 @@ public class LobbyTests
 			Assert.DoesNotContain("Exception", output);
 			string[] s = Screens(output);
 			Assert.Matches(@"UI/WaitingRoom/SidoBox: \S", s[0]);
-			foreach (string shown in new[] { "_playerLevelLabel: 1", "_ExpLabel: 0%", "MoneyLabel: 5,000", "CashLabel: 50", "_UserTicket: 5",
+			foreach (string shown in new[] { "_playerLevelLabel: 1", "_ExpLabel: 0%", "MoneyLabel: 5,000", "CashLabel: 0", "_UserTicket: 5",
 				"_ticketLabel: MAX", "UI/AttendPopup/Stamps/CheckMark: [attend_stamp]" })
 				Assert.Contains(shown, s[0]);
 			Assert.DoesNotContain("Stamps/Day1", s[0]);

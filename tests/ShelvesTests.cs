@@ -9,6 +9,7 @@ public class ShelvesTests
 	{
 		Directory.CreateDirectory(run.Device());
 		File.WriteAllText(Path.Combine(run.Device(), "playerprefs.txt"), "Tutorial\t31\n" + prefs);
+		run.Account(run.Device(), 50);
 		return run.Device();
 	}
 

@@ -8,6 +8,7 @@ public class ShopTests
 	static string[] Screens(HostRun run, params string[] commands)
 	{
 		File.WriteAllText(Path.Combine(Directory.CreateDirectory(run.Device()).FullName, "playerprefs.txt"), "Tutorial\t31\n");
+		run.Account(run.Device(), 50);
 		string output = run.Play(run.Device(), null, HostRun.ToLobby.Concat(commands).ToArray());
 		Assert.DoesNotContain("Exception", output);
 		return output.Split("> screen");

@@ -11,6 +11,37 @@ public class OptionsTests
 		return parts.SelectMany(p => p is string s ? new[] { s } : (string[])p).ToArray();
 	}
 
+	/// <summary>The step's messages closed, the guide on screen, a tap on what it points at.</summary>
+	static string[] Guide(int messages, string wait)
+	{
+		return Enumerable.Repeat(Close, messages).SelectMany(c => c).Concat(new[] { "screen", "tap GuideButton", "wait " + wait }).ToArray();
+	}
+
+	[Fact]
+	public void ANewPlayerIsLedThroughTheGuidesAndStep28PaysTenCash()
+	{
+		using (HostRun run = new HostRun())
+		{
+			string output = run.Play(run.Device(), null, Commands(new[] { "wait 2", "tap 05" }, HostRun.ToLobby,
+				Guide(4, "2"), Guide(3, "1"), Guide(2, "3"), Guide(2, "1"), Guide(0, "2"), Guide(1, "2"), Guide(0, "1"),
+				Guide(0, "6"), "tap UIPetShelf.ClosePopup", "wait 0.5", Guide(1, "2"), Guide(2, "0.5"), Guide(0, "1"),
+				"screen", "tap NextButton", "tap NextButton", "tap NextButton", "tap EndButton", "wait 5", "screen", Guide(2, "2")));
+			Assert.DoesNotContain("Exception", output);
+			string[] screens = output.Split("> screen").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
+			// Lobby, figure shelf, description (level up, back), top menu home, pet house, pet shop, coin draw, home, options, tutorial.
+			string[] guides = { "Guard1", "Guard2_EN", "Guard3", "Guard4", "PetGuard3", "PetGuard", "PetGuard1", "PetGuard2_EN", "PetGuard3", "Guard5", "Guard6" };
+			for (int i = 0; i < guides.Length; i++)
+				Assert.Contains("GuideButton/Arrow: [" + guides[i] + "]", screens[i]);
+			Assert.Contains("UIRoot/Tutorial/Cut1/Image: [tutorial_cut_01]", screens[11]);
+			Assert.Contains("SIDO_MESSAGE/NoticeText: Tutorial complete! Here are 10 cash as a gift.", screens[12]);
+			Assert.Contains("CashLabel: 10", screens[12]);
+			Assert.Contains("GuideButton/Arrow: [PetGuard4]", screens[13]);
+			Assert.Contains("GoogleAnalytics: screen WorldMap", output);
+			Assert.Contains("mycash\t10\n", File.ReadAllText(run.Store));
+			Assert.Contains("Tutorial\t31\n", File.ReadAllText(Path.Combine(run.Device(), "playerprefs.txt")));
+		}
+	}
+
 	[Fact]
 	public void OptionsAreSavedReadBackAfterARestartAndTheBackKeyClosesEachScreen()
 	{

@@ -71,7 +71,10 @@ public class OptionsTests
 				"key escape", "screen", "key escape", "tap UITopMenu.OnBtnOption", "screen",
 				"tap UIOptionPopup.OnClickCountry", "key escape", "screen", "tap UIOptionPopup.OnCreadit", "wait 0.5", "screen", "key escape", "screen", "key escape",
 				"tap UITopMenu.OnBtnQuest", "key escape", "tap UIWaitingRoom.OnBtnRanking", "wait 1", "key escape", "tap UIWaitingRoom.OnBtnStartGame", "wait 2",
-				"key escape", "wait 2", "screen",
+				"tap Stage1", "wait 1", "screen", "key escape", "wait 1", "screen", "key escape", "wait 2",
+				"tap UIWaitingRoom.OnTriggerPigureShelf", "wait 2", "tap UIFigureShelf.ShowFigureDesription", "wait 1", "key escape", "wait 1", "screen",
+				"key escape", "wait 2", "tap UIWaitingRoom.OnTriggerOpenPet", "wait 2", "tap UIPetShelf.OnPetShotSelect", "key escape", "key escape", "wait 2",
+				"tap UITopMenu.OnTriggerShop", "wait 1", "key escape", "wait 1", "screen",
 				"tap UITopMenu.OnClickAchievement", "tap UITopMenu.OnBtnOption", "tap UIOptionPopup.TutoScene", "wait 1", "screen",
 				"tap NextButton", "tap NextButton", "tap NextButton", "tap EndButton", "wait 5", "screen")).Split("> screen");
 			Assert.Contains("ExitPopup/ExitText: Do you want to exit the game?", b[1]);
@@ -82,13 +85,18 @@ public class OptionsTests
 			Assert.Contains("Credit/Image: [option_credit]", b[4]);
 			Assert.DoesNotContain("Option/Version", b[4]);
 			Assert.Contains("Option/Version", b[5]);
-			Assert.DoesNotContain("UI/OptionPopup", b[6]);
-			Assert.DoesNotContain("QuestPopup", b[6]);
-			Assert.DoesNotContain("UI/Rank/", b[6]);
-			Assert.Contains("UI/WaitingRoom/SidoBox", b[6]);
-			Assert.Contains("GPGS : not signed in, achievements not shown", b[6]);
-			Assert.Contains("UIRoot/Tutorial/Cut1/Image: [tutorial_cut_01]", b[7]);
-			Assert.Contains("UI/TopMenu/_playerLevelLabel: 1", b[8]);
+			// The stage popup closes, the map stays; the description goes back to the shelf.
+			Assert.Contains("UI/WorldMap/StagePopup/", b[6]);
+			Assert.DoesNotContain("StagePopup", b[7]);
+			Assert.DoesNotContain("UI/WaitingRoom/", b[7]);
+			Assert.Contains("UI/FigureShelf/Bottoms/", b[8]);
+			Assert.DoesNotContain("FigureDescription", b[8]);
+			foreach (string closed in new[] { "UI/OptionPopup", "QuestPopup", "UI/Rank/", "UI/FigureShelf", "UI/PetShelf", "UI/Shop/" })
+				Assert.DoesNotContain(closed, b[9]);
+			Assert.Contains("UI/WaitingRoom/SidoBox", b[9]);
+			Assert.Contains("GPGS : not signed in, achievements not shown", b[9]);
+			Assert.Contains("UIRoot/Tutorial/Cut1/Image: [tutorial_cut_01]", b[10]);
+			Assert.Contains("UI/TopMenu/_playerLevelLabel: 1", b[11]);
 			Assert.DoesNotContain("Exception", string.Join("", a.Concat(b)));
 			Assert.Contains("Tutorial\t31\n", File.ReadAllText(Path.Combine(run.Device(), "playerprefs.txt")));
 		}

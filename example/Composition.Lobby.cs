@@ -67,6 +67,7 @@ public static partial class Composition
 		game._counter = Add<UICounter>("Counter", ui);	// awake with the root, so the count ends before a stage's GameManager.Update
 		game._gameHit = Add<UIGameHit>("GameHit", game.gameObject);
 		StageHud(game);
+		StoryPanels(game);
 		UIGamePause pause = Add<UIGamePause>("GamePause", ui);
 		UIGameResult result = Add<UIGameResult>("GameResult", ui);
 		StageResult(result);

@@ -58,6 +58,7 @@ public static partial class Composition
 		BoxCollider floor = Obj("Stage" + n).AddComponent<BoxCollider>();
 		floor.center = new Vector3(0f, Ground - 0.5f, 0f);
 		floor.size = new Vector3(20f, 1f, 2f);
+		StageDialogue(n);
 	}
 
 	/// <summary>An inactive effect object whose label reads its name in capitals.</summary>

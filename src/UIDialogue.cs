@@ -160,6 +160,7 @@ public class UIDialogue : MonoBehaviour
 				}
 				else
 				{
+					dialogueLabel.text = a_Dialogue;
 					_preIndex = _firstIndex;
 					nextBtn.SetActive(true);
 				}

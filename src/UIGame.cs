@@ -182,6 +182,7 @@ public class UIGame : UIBase
 			Sprite sprite = Resources.Load<Sprite>("UISprite/" + szPath);
 			OpenStory.GetComponent<UI2DSprite>().sprite2D = sprite;
 			OpenStory.SetActive(true);
+			StartDialogue(OpenStory, false);
 		}
 		else
 		{
@@ -240,6 +241,7 @@ public class UIGame : UIBase
 		for (int i=0; i< hideAndShow.Length; i++ )
 				hideAndShow[i].SetActive(false);
 		EndingStory.SetActive(true);
+		StartDialogue(EndingStory, true);
 	}
 
 	public void EndStory()
@@ -247,6 +249,21 @@ public class UIGame : UIBase
 		EndingStory.GetComponent<TweenScale>().enabled = false;
 		EndingStory.SetActive(false);
 		_gameManager.GameState  = eGameState.End;
+	}
+
+	// 스테이지 씬에 대화 설정(DialogueNum)이 있으면 이야기 그림 위의 대화창(UIDialogue)으로 대화한다.
+	// 첫 대화가 끝나면 GameStart, 두번째 대화가 끝나면 게임 종료 (UIDialogue.IndexPlus).
+	void StartDialogue(GameObject story, bool bSecond)
+	{
+		DialogueNum dialogueNum = (DialogueNum)FindObjectOfType(typeof(DialogueNum));
+		UIDialogue dialogue = story.GetComponentInChildren<UIDialogue>();
+		if(dialogueNum == null || dialogue == null)
+			return;
+
+		if(bSecond)
+			dialogue.SecondInit(dialogueNum.gameObject);
+		else
+			dialogue.Init(dialogueNum.gameObject);
 	}
 
 	/**********************************************************

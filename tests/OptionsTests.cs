@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -99,6 +102,42 @@ public class OptionsTests
 			Assert.Contains("UI/TopMenu/_playerLevelLabel: 1", b[11]);
 			Assert.DoesNotContain("Exception", string.Join("", a.Concat(b)));
 			Assert.Contains("Tutorial\t31\n", File.ReadAllText(Path.Combine(run.Device(), "playerprefs.txt")));
+		}
+	}
+
+	[Fact]
+	public void Stage5TalksBeforeAndAfterPlayWithTheDialogueTablesLines()
+	{
+		using (HostRun run = new HostRun())
+		{
+			Directory.CreateDirectory(run.Device());
+			File.WriteAllText(Path.Combine(run.Device(), "playerprefs.txt"), "Tutorial\t31\n");
+			List<string> commands = Commands(HostRun.ToLobby, "tap UIWaitingRoom.OnBtnStartGame", "wait 2", "tap UIWorldMap.OnClickStagePopup 4", "wait 2",
+				"tap UIStartPanel.TicketUsed", "wait 3", "screen", "tap DialogueNext", "wait 1", "screen", "tap DialogueNext", "wait 1", "tap DialogueNext").ToList();
+			// The last line starts the 3-2-1 count; the music (chart normal_1, 45 frames a second) starts 134 frames later. Each
+			// enemy and the box struck as it reaches the hit line.
+			string[] chart = File.ReadAllLines(Path.Combine(Host.Root, "data", "Resources", "NoteData", "normal_1.txt"));
+			int frame = -134;
+			foreach (string[] note in chart.Skip(3).Select(l => l.Split(',')).Where(f => f.Length > 3 && (f[1] == "1" || f[1] == "3")))
+			{
+				int at = (int)Math.Round(double.Parse(note[3], CultureInfo.InvariantCulture) * 45) - 1;
+				commands.Add("wait " + ((at - frame) / 45.0).ToString("0.000000", CultureInfo.InvariantCulture));
+				commands.Add("tap UIGame.OnBtnAttack");
+				frame = at + 1;
+			}
+			string output = run.Play(run.Device(), null, commands.Concat(new[] { "wait 5", "screen", "tap DialogueNext", "wait 1", "tap DialogueNext", "wait 3", "screen" }).ToArray());
+			Assert.DoesNotContain("Exception", output);
+			string[] s = output.Split("> screen").Skip(1).Select(c => c.Split("\n> ")[0]).ToArray();
+			Assert.Contains("UI/Game/OpenStory/Dialogue/Text: The music has started. Are you ready?", s[0]);
+			Assert.Contains("Dialogue/Beat/Card: [card_beat]", s[0]);
+			Assert.DoesNotContain("Counter/Count", s[0]);
+			Assert.Contains("OpenStory/Dialogue/Text: Nobody gets past my stage off the beat!", s[1]);
+			Assert.Contains("Dialogue/Boss/Card: [card_boss]", s[1]);
+			Assert.DoesNotContain("Beat/Card", s[1]);
+			Assert.Contains("UI/Game/EndingStory/Dialogue/Text: That rhythm... I lost.", s[2]);
+			Assert.Contains("UI/GameResult/Perfect: 16", s[3]);
+			Assert.DoesNotContain("UI/Game/", s[3]);
+			Assert.Contains("GoogleAnalytics: event Stage/Clear/Stage5", output);
 		}
 	}
 }

@@ -70,6 +70,7 @@ public static partial class Composition
 		UIGamePause pause = Add<UIGamePause>("GamePause", ui);
 		UIGameResult result = Add<UIGameResult>("GameResult", ui);
 		StageResult(result);
+		ResultScreen(manager, result, pause);
 		UILoading loading = Add<UILoading>("GameLoading", ui);
 		UIPetShelf pets = Add<UIPetShelf>("PetShelf", ui);
 		pets._event = Add<UIPelnevanCorverFlowEvent>("Event", pets.gameObject);
@@ -79,6 +80,7 @@ public static partial class Composition
 		Shop(shop);
 		UINonStopResult nonStopResult = Add<UINonStopResult>("NonStopResult", ui);
 		UIRoulette roulette = Add<UIRoulette>("Roulette", ui);
+		RouletteScreen(roulette);
 		UIRank rank = Add<UIRank>("Rank", ui);
 		Rank(rank);
 		manager._uiList = new System.Collections.Generic.List<UIBase>

@@ -40,7 +40,7 @@ public class StageTests : IClassFixture<StageTests.Runs>
 		Assert.Contains("UI/Game/Gold: 44", end);
 		Assert.Contains("UI/Game/GameHit/Combo: 14", end);
 		Assert.Contains("UI/GameResult/Score: 5,685", end);
-		Assert.Contains("UI/GameResult/_maxHitLabel: 14", end);
+		Assert.Contains("UI/GameResult/MaxCombo: 14", end);
 		Assert.Contains("ticket\t4", played.Store);
 	}
 

@@ -81,6 +81,7 @@ public static partial class Composition
 		UIRoulette roulette = Add<UIRoulette>("Roulette", ui);
 		UIRank rank = Add<UIRank>("Rank", ui);
 		Rank(rank);
+		NonStopUI(top, nonStop, game, nonStopResult);
 		manager._uiList = new System.Collections.Generic.List<UIBase>
 		{
 			top, room, figures, desc, game, pause, result, loading, pets, worldMap, shop, nonStopResult, roulette, rank

@@ -20,26 +20,19 @@ public static partial class Composition
 
 	static void Stage(int n)
 	{
+		StageScene("Stage" + n).AddComponent<MainManager>()._pfCharacter = StageNotes();
+	}
+
+	/// <summary>A stage's camera with GameManager and BGMManager (the notes' manager is added by the caller), the effects and
+	/// the floor.</summary>
+	static GameObject StageScene(string floorName)
+	{
 		GameObject cam = Obj("Main Camera", null, "MainCamera");
 		cam.transform.position = new Vector3(-1f, 0.5f, -4f);
 		cam.AddComponent<Camera>();
 		cam.AddComponent<AudioSource>().playOnAwake = false;
 		cam.AddComponent<BGMManager>();
 		GameManager gm = cam.AddComponent<GameManager>();
-		// The chart's note types index this list (1-based): the order is the charts'.
-		cam.AddComponent<MainManager>()._pfCharacter = new[]
-		{
-			Note("Enemy", "Enemy", 0.3f),
-			Note("Bomb", "Bomb", 0.6f),		// flies over a standing player: it hurts when jumped into or struck
-			Note("Box", "Box", 0.3f),
-			Pickup("obj_common_coin_5", Item.TypeItem.Coin, 5f, 0),
-			Pickup("HealthPotion(100)", Item.TypeItem.HealthPotion, 0f, 100),
-			Pickup("obj_common_star_big", Item.TypeItem.Score, 100f, 0),
-			Note("Boss", "Boss", 0.3f, go => { go.GetComponent<EnemyGroupControl>().bBoss = true; go.GetComponent<CapsuleCollider>().radius = 0.5f; }),
-			ShowTimeNote("CoinBox"),
-			ShowTimeNote("Thief"),
-			Pickup("Alphabet", Item.TypeItem.Alphabet, 0f, 0),
-		};
 		gm.DirectLight = Obj("Directional Light");
 		gm.DirectLight.AddComponent<Light>();
 		gm.FeverTimeObject = Obj("FeverTimeObject");
@@ -55,9 +48,28 @@ public static partial class Composition
 		fx._hitCritical = Shown("Critical", fx.gameObject);
 		fx._missEffect = Shown("Miss", fx.gameObject);
 
-		BoxCollider floor = Obj("Stage" + n).AddComponent<BoxCollider>();
+		BoxCollider floor = Obj(floorName).AddComponent<BoxCollider>();
 		floor.center = new Vector3(0f, Ground - 0.5f, 0f);
 		floor.size = new Vector3(20f, 1f, 2f);
+		return cam;
+	}
+
+	/// <summary>The note prefabs: the charts' note types index this list (1-based), so the order is the charts'.</summary>
+	static GameObject[] StageNotes()
+	{
+		return new[]
+		{
+			Note("Enemy", "Enemy", 0.3f),
+			Note("Bomb", "Bomb", 0.6f),		// flies over a standing player: it hurts when jumped into or struck
+			Note("Box", "Box", 0.3f),
+			Pickup("obj_common_coin_5", Item.TypeItem.Coin, 5f, 0),
+			Pickup("HealthPotion(100)", Item.TypeItem.HealthPotion, 0f, 100),
+			Pickup("obj_common_star_big", Item.TypeItem.Score, 100f, 0),
+			Note("Boss", "Boss", 0.3f, go => { go.GetComponent<EnemyGroupControl>().bBoss = true; go.GetComponent<CapsuleCollider>().radius = 0.5f; }),
+			ShowTimeNote("CoinBox"),
+			ShowTimeNote("Thief"),
+			Pickup("Alphabet", Item.TypeItem.Alphabet, 0f, 0),
+		};
 	}
 
 	/// <summary>An inactive effect object whose label reads its name in capitals.</summary>

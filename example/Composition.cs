@@ -17,6 +17,8 @@ public static partial class Composition
 			case "Story": return Story;
 			case "Intro": return Intro;
 			case "WaitingRoom": return WaitingRoom;
+			case "NonStop": return NonStop;
+			case "ShowTime": return ShowTime;
 			case string stage when StageNumber(stage) > 0: return () => Stage(StageNumber(stage));
 		}
 		return null;

@@ -73,6 +73,9 @@ public static class Host
 			case "screen":
 				Console.Write(Screen());
 				break;
+			case "sounds":
+				Console.Write(Sounds());
+				break;
 			case "meshes":
 				Console.Write(Meshes(parts[1]));
 				break;
@@ -132,6 +135,15 @@ public static class Host
 			if (string.IsNullOrEmpty(shown) || shown == "[]") continue;
 			sb.Append(PathOf(w.transform)).Append(": ").Append(shown.Replace("\n", " / ")).Append('\n');
 		}
+		return sb.ToString();
+	}
+
+	/// <summary>The speakers' stand-in: every playing audio source's clip, by object path.</summary>
+	public static string Sounds()
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+			if (a.enabled && a.isPlaying && a.clip != null) sb.Append(PathOf(a.transform)).Append(": ").Append(a.clip.name).Append('\n');
 		return sb.ToString();
 	}
 

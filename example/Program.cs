@@ -4,7 +4,7 @@ using System.IO;
 /// <summary>
 /// Starts the game: the server stand-in (unless --server names one), then the first scene, then the typed commands
 /// from standard input, one a line: wait SECONDS, tap Component.Method [arg], tap ObjectName, drag ObjectName DX,
-/// key escape, screen, meshes ObjectName, control SECONDS, quit.
+/// key escape, screen, sounds, meshes ObjectName, control SECONDS, quit.
 /// Options: --device FOLDER (the device's data folder, default run/device), --server URL, --store FILE (the server's users),
 /// --seed N (repeatable random draws).
 /// </summary>

@@ -346,6 +346,13 @@ public class NetworkManager : MonoBehaviour
 		if (strType == "roulette" && UIManager.Instance != null)
 			UIManager.Instance.GetUIComponent<UIRoulette>()._bRewardReq = true;
 
+		// 쇼타임 코인은 보상 창으로 알리고, 창을 닫으면 (ShowTimeZone) 로비로 돌아간다.
+		if (strType == "ShowTime" && UIManager.Instance != null)
+		{
+			UIManager.Instance._NoticeBox.SetActive(true);
+			UIManager.Instance.GetNoticeBox().RewardPopup(1, int.Parse(Text(root, "coin")));
+		}
+
 		if (callback != null)
 			callback();
 	}

@@ -109,6 +109,8 @@ public class NonStopMain : MonoBehaviour {
 
 		// The chain always starts at level 0. BGMChange raises it by one per song, capped at 2.
 		GameDefine.nCurStageLevel = 0;
+		// Note level 1, as for a normal chart: GameManager reads it once at the start.
+		_MusicLevel = 1;
 
 	}
 	
@@ -175,8 +177,9 @@ public class NonStopMain : MonoBehaviour {
 			}
 		}
 		
-		// All charts share the same lists, so the maximum becomes the running total. _maxCount
-		// keeps adding per load, but "brick" notes never count toward finishing.
+		// All charts share the same lists, so the maximum becomes the running total; _maxCount is
+		// counted again from the lists, and "brick" notes never count toward finishing.
+		_maxCount = 0;
 		for( int i = 0 ; i < _pfCharacter.Length ; i++ )
 		{
 			_maxEnemyIndex[i] = _noteInfoList[i].Count;

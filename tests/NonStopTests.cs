@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>
+/// NonStop mode from the top menu of a level 5 player: an upgrade bought in the popup, a run for two tickets through the four
+/// chained charts (data/patch/nonstopnote: normal 8 s, hard 7 s, two EX-hard 7 s; the BGM changes with each), the result,
+/// and the ShowTime bonus its collected SHOWTIME letters lead to. No note is struck: the items and letters on the floor are
+/// picked up as they pass, the four enemies hurt.
+/// </summary>
+public class NonStopTests
+{
+	static string Device(HostRun run, string name)
+	{
+		string device = run.Device(name);
+		Directory.CreateDirectory(device);
+		File.WriteAllText(Path.Combine(device, "device-id"), "device-" + name);
+		File.WriteAllText(Path.Combine(device, "playerprefs.txt"), "Tutorial\t31\nSelectCountry\t5\nCountry\t10\n");
+		return device;
+	}
+
+	static string User(string name, int level, int exp, int coins, int tickets)
+	{
+		return "[user]\nuserid\tU" + name + "\ndeviceid\tdevice-" + name + "\nnickname\tP" + name + "\nlevel\t" + level + "\nexp\t" + exp
+			+ "\ngamecoin\t" + coins + "\nmycash\t50\nmypetticket\t1\nticket\t" + tickets + "\n";
+	}
+
+	static string[] Shown(string output, string command)
+	{
+		return output.Split("\n> ").Where(c => c.StartsWith(command + "\n")).ToArray();
+	}
+
+	[Fact]
+	public void AnUpgradeThenARunThroughTheChartsToTheResultThenShowTimeAndItsReward()
+	{
+		using (HostRun run = new HostRun { Options = "--seed 1" })
+		{
+			string device = Device(run, "a");
+			File.WriteAllText(run.Store, User("a", 5, 1000, 5000, 5));
+			string output = run.Play(device, null, HostRun.ToLobby.Concat(new[] { "tap NonStopButton", "wait 1", "screen",
+				"tap NonStopStart.OnUpgrade", "wait 3", "screen", "tap NonStopStart.TicketUsed", "wait 6", "sounds", "wait 8", "sounds",
+				"screen", "wait 30", "screen", "tap UINonStopResult.OnClickOK", "wait 6", "sounds", "wait 25", "screen",
+				"tap UINoticeBox.OnClose", "wait 6", "screen" }).ToArray());
+			Assert.DoesNotContain("Exception", output);
+			string[] screens = Shown(output, "screen"), sounds = Shown(output, "sounds");
+			string store = File.ReadAllText(run.Store);
+
+			// The popup: the levels, the selected upgrade's next level and cost; bought, the level goes up and the coins down.
+			foreach (string s in new[] { "_MyUpgrade0: LV.1", "_UpgradeLv: LV.2", "_UPgradePrice: 1,000", "MoneyLabel: 5,000" })
+				Assert.Contains("UI/TopMenu/" + (s.StartsWith("Money") ? "" : "NonStopPopup/") + s, screens[0]);
+			foreach (string s in new[] { "_MyUpgrade0: LV.2", "_UpgradeLv: LV.3", "_UPgradePrice: 1,500", "MoneyLabel: 4,000" })
+				Assert.Contains("UI/TopMenu/" + (s.StartsWith("Money") ? "" : "NonStopPopup/") + s, screens[1]);
+			Assert.Contains("myupgrade\t002001001", store);
+
+			// The run: the first chart's BGM, then the second's; the first chart's letters lit.
+			Assert.Contains("Main Camera: nonstop_01", sounds[0]);
+			Assert.Contains("Main Camera: nonstop_02", sounds[1]);
+			Assert.Contains("UI/Game/Alphabet/O: [alphabet_O]", screens[2]);
+			Assert.DoesNotContain("UI/Game/Alphabet/W", screens[2]);
+			// The last chart over, the result: 7 coins of 5, the 240 points of the letters and the star with the level 5 bonus of 4%.
+			foreach (string s in new[] { "Score: 249", "Gold: 35", "Miss: 4", "Bonus: Level Bonus 4%" })
+				Assert.Contains("UI/NonStopResult/" + s, screens[3]);
+			Assert.Equal(8, screens[3].Split('\n').Count(l => l.StartsWith("UI/Game/Alphabet/")));
+			Assert.Contains("ticket\t3\n", store);
+			// 31 s of music at note level 1, 5% more for figure 0's passive 17; the score kept for the week's and season's ranking.
+			Assert.Contains("exp\t1032\n", store);
+			Assert.Matches(@"week\d+_\d+\t249\n", store);
+			Assert.Matches(@"season\d+_\d\t249\n", store);
+
+			// ShowTime: its music, then its coins as a reward; closing the box goes back to the lobby.
+			Assert.Contains("Main Camera: SHOWTIME", sounds[2]);
+			int bonus = int.Parse(Regex.Match(screens[4], @"UI/NoticeBox/REWARD_BOX/Content/Count: \+ (\d+)").Groups[1].Value);
+			Assert.True(bonus > 0);
+			// The NonStop coins credited once on the server and on the device, the ShowTime coins once through the reward.
+			int coins = 5000 - 1000 + 35 + bonus;
+			Assert.Contains("gamecoin\t" + coins + "\n", store);
+			Assert.Contains("UI/TopMenu/MoneyLabel: " + coins.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), screens[5]);
+			Assert.Contains("UI/TopMenu/_UserTicket: 3", screens[5]);
+		}
+	}
+
+	[Fact]
+	public void TheButtonNeedsLevel5AndAnUpgradeOrARunItsCoinsOrTwoTickets()
+	{
+		using (HostRun run = new HostRun())
+		{
+			string lowDevice = Device(run, "low"), poorDevice = Device(run, "poor");
+			File.WriteAllText(run.Store, User("low", 4, 600, 5000, 5) + User("poor", 5, 1000, 900, 1));
+			string low = run.Play(lowDevice, null, HostRun.ToLobby.Concat(new[] { "tap NonStopButton" }).ToArray());
+			Assert.Contains("tap: no active object NonStopButton", low);
+			string poor = run.Play(poorDevice, null, HostRun.ToLobby.Concat(new[] { "tap NonStopButton", "wait 1",
+				"tap NonStopStart.OnUpgrade", "wait 1", "screen", "tap UINoticeBox.OnClose", "tap NonStopStart.TicketUsed", "wait 1",
+				"screen" }).ToArray());
+			string[] screens = Shown(poor, "screen");
+			Assert.Contains("UI/NoticeBox/MESSAGE_BOX/NoticeText: Not enough coins.", screens[0]);
+			Assert.Contains("UI/TopMenu/NonStopPopup/_UpgradeLv: LV.2", screens[0]);
+			Assert.Contains("UI/NoticeBox/MESSAGE_BOX/NoticeText: Not enough tickets.", screens[1]);
+			string store = File.ReadAllText(run.Store);
+			Assert.Contains("gamecoin\t900\n", store);
+			Assert.Contains("ticket\t1\n", store);
+		}
+	}
+}

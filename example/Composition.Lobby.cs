@@ -83,6 +83,7 @@ public static partial class Composition
 		RouletteScreen(roulette);
 		UIRank rank = Add<UIRank>("Rank", ui);
 		Rank(rank);
+		NonStopUI(top, nonStop, game, nonStopResult);
 		manager._uiList = new System.Collections.Generic.List<UIBase>
 		{
 			top, room, figures, desc, game, pause, result, loading, pets, worldMap, shop, nonStopResult, roulette, rank

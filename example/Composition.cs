@@ -18,6 +18,8 @@ public static partial class Composition
 			case "Intro": return Intro;
 			case "WaitingRoom": return WaitingRoom;
 			case "Tutorial": return Tutorial;
+			case "NonStop": return NonStop;
+			case "ShowTime": return ShowTime;
 			case string stage when StageNumber(stage) > 0: return () => Stage(StageNumber(stage));
 		}
 		return null;

@@ -73,6 +73,9 @@ public static class Host
 			case "screen":
 				Console.Write(Screen());
 				break;
+			case "sounds":
+				Console.Write(Sounds());
+				break;
 			case "meshes":
 				Console.Write(Meshes(parts[1]));
 				break;
@@ -137,6 +140,15 @@ public static class Host
 			if (bar is UISlider) sb.Append(PathOf(bar.transform)).Append(": ").Append(bar.value.ToString("0.00", CultureInfo.InvariantCulture)).Append('\n');
 		foreach (UIToggle toggle in UnityEngine.Object.FindObjectsOfType<UIToggle>())
 			sb.Append(PathOf(toggle.transform)).Append(": ").Append(toggle.value ? "[x]" : "[ ]").Append('\n');
+		return sb.ToString();
+	}
+
+	/// <summary>The speakers' stand-in: every playing audio source's clip, by object path.</summary>
+	public static string Sounds()
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+			if (a.enabled && a.isPlaying && a.clip != null) sb.Append(PathOf(a.transform)).Append(": ").Append(a.clip.name).Append('\n');
 		return sb.ToString();
 	}
 

@@ -13,8 +13,8 @@ using Xunit;
 /// </summary>
 public class ResultTests : IClassFixture<ResultTests.Runs>
 {
-	// A new player on the server: 5000 coins, 50 cash, 5 tickets, level 1, no exp.
-	const int Coins = 5000, Cash = 50, Tickets = 5;
+	// A new player on the server: 5000 coins, no cash, 5 tickets, level 1, no exp.
+	const int Coins = 5000, Cash = 0, Tickets = 5;
 	// All 16 enemies PERFECT (400 + 1%), from a combo of 10 half the combo more, and the star item's 100.
 	static readonly double Points = 100 + 16 * 404 + 0.5 * Enumerable.Range(10, 7).Sum();
 	static readonly int Score = (int)Points;

@@ -77,7 +77,7 @@ public class OptionsTests
 				"tap Stage1", "wait 1", "screen", "key escape", "wait 1", "screen", "key escape", "wait 2",
 				"tap UIWaitingRoom.OnTriggerPigureShelf", "wait 2", "tap UIFigureShelf.ShowFigureDesription", "wait 1", "key escape", "wait 1", "screen",
 				"key escape", "wait 2", "tap UIWaitingRoom.OnTriggerOpenPet", "wait 2", "tap UIPetShelf.OnPetShotSelect", "key escape", "key escape", "wait 2",
-				"tap UITopMenu.OnTriggerShop", "wait 1", "key escape", "wait 1", "screen",
+				"tap UITopMenu.OnTriggerShop", "wait 1", "key escape", "tap UITopMenu.OnClickNonStopPopup", "wait 1", "key escape", "wait 1", "screen",
 				"tap UITopMenu.OnClickAchievement", "tap UITopMenu.OnBtnOption", "tap UIOptionPopup.TutoScene", "wait 1", "screen",
 				"tap NextButton", "tap NextButton", "tap NextButton", "tap EndButton", "wait 5", "screen")).Split("> screen");
 			Assert.Contains("ExitPopup/ExitText: Do you want to exit the game?", b[1]);
@@ -94,7 +94,7 @@ public class OptionsTests
 			Assert.DoesNotContain("UI/WaitingRoom/", b[7]);
 			Assert.Contains("UI/FigureShelf/Bottoms/", b[8]);
 			Assert.DoesNotContain("FigureDescription", b[8]);
-			foreach (string closed in new[] { "UI/OptionPopup", "QuestPopup", "UI/Rank/", "UI/FigureShelf", "UI/PetShelf", "UI/Shop/" })
+			foreach (string closed in new[] { "UI/OptionPopup", "QuestPopup", "UI/Rank/", "UI/FigureShelf", "UI/PetShelf", "UI/Shop/", "NonStopPopup" })
 				Assert.DoesNotContain(closed, b[9]);
 			Assert.Contains("UI/WaitingRoom/SidoBox", b[9]);
 			Assert.Contains("GPGS : not signed in, achievements not shown", b[9]);

@@ -69,7 +69,8 @@ public class OptionsTests
 				Assert.Contains(saved, prefs);
 
 			// After a restart: English stays, the settings are read back; the back key closes the country popup, the credits, the
-			// options, the quest list, the ranking and the world map. Tutorial replay plays the Tutorial scene and comes back.
+			// options, the quest list, the ranking, the stage popup and the map, the description and the figure shelf, the pet shop
+			// and the pet shelf, the shop and the NonStop popup. Tutorial replay plays the Tutorial scene and comes back.
 			string[] b = run.Play(run.Device(), null, Commands(HostRun.ToLobby,
 				"key escape", "screen", "key escape", "tap UITopMenu.OnBtnOption", "screen",
 				"tap UIOptionPopup.OnClickCountry", "key escape", "screen", "tap UIOptionPopup.OnCreadit", "wait 0.5", "screen", "key escape", "screen", "key escape",

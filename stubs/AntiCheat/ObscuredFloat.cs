@@ -22,11 +22,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return new ObscuredFloat(value);
 		}
 
-		public static implicit operator float(ObscuredFloat value)
-		{
-			return value._value;
-		}
-
 		public bool Equals(ObscuredFloat other)
 		{
 			return _value.Equals(other._value);
@@ -49,11 +44,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public override string ToString()
 		{
 			return _value.ToString();
-		}
-
-		public string ToString(string format)
-		{
-			return _value.ToString(format);
 		}
 	}
 }

@@ -33,11 +33,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return new ObscuredInt(value._value + 1);
 		}
 
-		public static ObscuredInt operator --(ObscuredInt value)
-		{
-			return new ObscuredInt(value._value - 1);
-		}
-
 		public bool Equals(ObscuredInt other)
 		{
 			return _value == other._value;
@@ -60,11 +55,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public override string ToString()
 		{
 			return _value.ToString();
-		}
-
-		public string ToString(string format)
-		{
-			return _value.ToString(format);
 		}
 	}
 }

@@ -14,16 +14,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return PlayerPrefs.HasKey(key);
 		}
 
-		public static void DeleteKey(string key)
-		{
-			PlayerPrefs.DeleteKey(key);
-		}
-
-		public static void Save()
-		{
-			PlayerPrefs.Save();
-		}
-
 		public static int GetInt(string key, int defaultValue = 0)
 		{
 			return PlayerPrefs.GetInt(key, defaultValue);
@@ -42,16 +32,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static void SetString(string key, string value)
 		{
 			PlayerPrefs.SetString(key, value);
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			return PlayerPrefs.GetFloat(key, defaultValue);
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			PlayerPrefs.SetFloat(key, value);
 		}
 
 		public static bool GetBool(string key, bool defaultValue = false)

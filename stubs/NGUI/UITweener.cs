@@ -115,11 +115,6 @@ public abstract class UITweener : MonoBehaviour
 		Play(true);
 	}
 
-	public void PlayReverse()
-	{
-		Play(false);
-	}
-
 	public void Play(bool forward)
 	{
 		_direction = forward ? 1f : -1f;

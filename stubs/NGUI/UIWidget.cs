@@ -22,11 +22,6 @@ public class UIWidget : MonoBehaviour
 			color = c;
 		}
 	}
-
-	public bool isVisible
-	{
-		get { return enabled && gameObject.activeInHierarchy; }
-	}
 }
 
 /// <summary>Text on screen.</summary>

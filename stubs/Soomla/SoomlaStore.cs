@@ -48,16 +48,6 @@ namespace Soomla.Store
 		private static bool _iabServiceStarted = false;
 		private static bool _payNext = false;
 
-		public static bool Initialized
-		{
-			get { return _initialized; }
-		}
-
-		public static bool IabServiceStarted
-		{
-			get { return _iabServiceStarted; }
-		}
-
 		public static bool Initialize(IStoreAssets storeAssets)
 		{
 			lock (_lock)

@@ -77,38 +77,21 @@ namespace Soomla.Store
 	}
 
 	/// <summary>An in-game currency.</summary>
-	public class VirtualCurrency : VirtualItem
+	public class VirtualCurrency
 	{
-		public VirtualCurrency(string name, string description, string itemId)
-			: base(name, description, itemId)
-		{
-		}
 	}
 
 	/// <summary>A bought amount of an in-game currency.</summary>
 	public class VirtualCurrencyPack : PurchasableVirtualItem
 	{
-		public int CurrencyAmount;
-		public string CurrencyItemId;
-
-		public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount, string currencyItemId, PurchaseType purchaseType)
+		public VirtualCurrencyPack(string name, string description, string itemId, PurchaseType purchaseType)
 			: base(name, description, itemId, purchaseType)
 		{
-			CurrencyAmount = currencyAmount;
-			CurrencyItemId = currencyItemId;
 		}
 	}
 
 	/// <summary>A named group of goods.</summary>
 	public class VirtualCategory
 	{
-		public string Name;
-		public string[] GoodItemIds;
-
-		public VirtualCategory(string name, string[] goodItemIds)
-		{
-			Name = name;
-			GoodItemIds = goodItemIds;
-		}
 	}
 }

@@ -32,8 +32,6 @@ namespace UnityEngine
 		/// <summary>The host's composition registers how to build a prefab asset at a Resources path.</summary>
 		public static void RegisterPrefab(string path, Func<GameObject> build) { _prefabBuilders[path] = build; _loaded.Remove(path); }
 
-		public static void ClearCache() { _loaded.Clear(); }
-
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
@@ -79,8 +77,6 @@ namespace UnityEngine
 		}
 
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
-
-		public static void UnloadAsset(Object asset) { }
 	}
 
 	/// <summary>An asset bundle is a zip of plain files; assets are found by file name without extension.</summary>
@@ -88,8 +84,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, (string file, byte[] data)> _entries = new Dictionary<string, (string, byte[])>(StringComparer.OrdinalIgnoreCase);
 		readonly Dictionary<string, Object> _assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
-
-		public Object mainAsset { get { return null; } }
 
 		internal static AssetBundle FromZip(byte[] data)
 		{
@@ -108,8 +102,6 @@ namespace UnityEngine
 			return bundle;
 		}
 
-		public bool Contains(string name) { return _entries.ContainsKey(name); }
-
 		public Object Load(string name) { return Load(name, typeof(Object)); }
 
 		public Object Load(string name, Type type)
@@ -120,21 +112,12 @@ namespace UnityEngine
 			return type.IsInstanceOfType(asset) ? asset : null;
 		}
 
-		public T LoadAsset<T>(string name) where T : Object { return Load(name, typeof(T)) as T; }
-
 		public Object[] LoadAll()
 		{
 			List<Object> all = new List<Object>();
 			foreach (string name in _entries.Keys) all.Add(Load(name));
 			return all.ToArray();
 		}
-
-		public Object[] LoadAll(Type type)
-		{
-			return Array.FindAll(LoadAll(), o => type.IsInstanceOfType(o));
-		}
-
-		public void Unload(bool unloadAllLoadedObjects) { _destroyed = true; }
 
 		static Object MakeAsset(string name, string file, byte[] data)
 		{
@@ -153,15 +136,6 @@ namespace UnityEngine
 		internal readonly List<KeyValuePair<string, string>> _fields = new List<KeyValuePair<string, string>>();
 
 		public void AddField(string fieldName, string value) { _fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-
-		public void AddField(string fieldName, int value) { AddField(fieldName, value.ToString()); }
-
-		public byte[] data { get { return new FormUrlEncodedContent(_fields).ReadAsByteArrayAsync().Result; } }
-
-		public Dictionary<string, string> headers
-		{
-			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
-		}
 	}
 
 	/// <summary>Real HTTP (or file://) in the background; a coroutine yielding it resumes when the answer is in.</summary>
@@ -176,8 +150,6 @@ namespace UnityEngine
 		public WWW(string url) : this(url, (HttpContent)null) { }
 
 		public WWW(string url, WWWForm form) : this(url, new FormUrlEncodedContent(form._fields)) { }
-
-		public WWW(string url, byte[] postData) : this(url, new ByteArrayContent(postData ?? new byte[0])) { }
 
 		static readonly List<WWW> _pending = new List<WWW>();
 
@@ -224,18 +196,12 @@ namespace UnityEngine
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
-
 		/// <summary>The simulated clock does not run ahead of the network: the frame waits for the answer (up to the timeout).</summary>
 		internal void WaitForAnswer() { _task.Wait(TimeSpan.FromSeconds(35)); }
 
 		public bool isDone { get { return _task.IsCompleted; } }
 
 		public float progress { get { return isDone ? 1f : 0f; } }
-
-		public float uploadProgress { get { return isDone ? 1f : 0f; } }
 
 		public string error { get { return isDone ? _task.Result.error : null; } }
 
@@ -267,8 +233,6 @@ namespace UnityEngine
 				return _bundle;
 			}
 		}
-
-		public AudioClip audioClip { get { return new AudioClip { name = Path.GetFileName(url) }; } }
 
 		public void LoadImageIntoTexture(Texture2D tex) { tex.name = FileName; }
 
@@ -309,7 +273,5 @@ namespace UnityEngine
 		public bool isDone { get { return _task.IsCompleted; } }
 
 		public int time { get { return isDone ? (int)_task.Result : -1; } }
-
-		public void DestroyPing() { }
 	}
 }

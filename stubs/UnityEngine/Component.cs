@@ -30,33 +30,16 @@ namespace UnityEngine
 
 		/// <summary>Engine components' own start-up (audio play-on-awake...), run when their object first becomes active.</summary>
 		internal virtual void OnAwakeInternal() { }
-
-		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return _gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return _gameObject.GetComponents(type); }
 		public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type type) { return _gameObject.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
-
-		public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, options); }
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _gameObject.SendMessageUpwards(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _gameObject.BroadcastMessage(methodName, value, options); }
 
 		public Rigidbody rigidbody { get { return _gameObject.rigidbody; } }
 		public Collider collider { get { return _gameObject.collider; } }
 		public Renderer renderer { get { return _gameObject.renderer; } }
-		public Animation animation { get { return _gameObject.animation; } }
-		public AudioSource audio { get { return _gameObject.audio; } }
-		public Camera camera { get { return _gameObject.camera; } }
-		public Light light { get { return _gameObject.light; } }
 		public ParticleSystem particleSystem { get { return _gameObject.particleSystem; } }
 	}
 
@@ -83,10 +66,6 @@ namespace UnityEngine
 		internal bool _started;
 		internal Messages.Handlers _handlers;
 
-		public bool useGUILayout { get; set; }
-
-		public static void print(object message) { Debug.Log(message); }
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -103,8 +82,6 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, routine, methodName);
 		}
 
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c._methodName == methodName); }
 
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c._routine == routine); }
@@ -120,10 +97,6 @@ namespace UnityEngine
 		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
 
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 	}
 
 	public class YieldInstruction { }
@@ -138,7 +111,6 @@ namespace UnityEngine
 		internal object _wait;          // what the routine waits for
 		internal float _waitUntil;      // WaitForSeconds end (scaled time)
 		internal int _readyFrame;       // first frame it may resume on
-		internal Coroutine _child;
 	}
 
 	public sealed class WaitForSeconds : YieldInstruction
@@ -146,8 +118,4 @@ namespace UnityEngine
 		internal float _seconds;
 		public WaitForSeconds(float seconds) { _seconds = seconds; }
 	}
-
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 }

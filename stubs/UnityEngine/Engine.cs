@@ -340,11 +340,6 @@ namespace UnityEngine
 			_invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return _invokes.Exists(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-
 		static void RunInvokes()
 		{
 			for (int k = 0; k < _invokes.Count; k++)
@@ -479,32 +474,6 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in _behaviours.ToArray())
 				if (!mb._destroyed) Messages.Lifecycle(mb, "OnApplicationQuit");
 			if (!Application._cancelQuit) QuitRequested = true;
-		}
-
-		/// <summary>Sends OnApplicationPause(paused) to every behaviour, as the device does when the app goes to the background.</summary>
-		public static void Pause(bool paused)
-		{
-			foreach (MonoBehaviour mb in _behaviours.ToArray())
-				if (!mb._destroyed) Messages.Invoke(mb, "OnApplicationPause", paused);
-		}
-
-		/// <summary>Clears every object and clock (tests start each run from nothing).</summary>
-		public static void Reset()
-		{
-			foreach (GameObject go in _objects.ToArray()) if (!go._destroyed && go.transform._parent == null) DestroyNow(go);
-			_objects.Clear();
-			_behaviours.Clear();
-			_pendingStart.Clear();
-			_coroutines.Clear();
-			_invokes.Clear();
-			_destroyQueue.Clear();
-			_pendingScene = null;
-			_fixedAccumulator = 0f;
-			QuitRequested = false;
-			ExceptionCount = 0;
-			Time.Reset();
-			Input.Reset();
-			Physics.Reset();
 		}
 	}
 }

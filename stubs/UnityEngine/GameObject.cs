@@ -44,12 +44,6 @@ namespace UnityEngine
 
 		public bool activeSelf { get { return _activeSelf; } }
 
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
-		}
-
 		public bool activeInHierarchy
 		{
 			get
@@ -68,12 +62,6 @@ namespace UnityEngine
 			_activeSelf = value;
 			bool nowActive = activeInHierarchy;
 			if (wasActive != nowActive) Engine.ActiveChanged(this, nowActive);
-		}
-
-		public void SetActiveRecursively(bool value)
-		{
-			foreach (Transform t in _transform.AllDescendants()) t._gameObject._activeSelf = value;
-			SetActive(value);
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -102,26 +90,11 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in _components)
-				if (!c._destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
 			foreach (Component c in _components)
 				if (!c._destroyed && c is T) list.Add((T)(object)c);
-			return list.ToArray();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			foreach (Component c in _components)
-				if (!c._destroyed && type.IsInstanceOfType(c)) list.Add(c);
 			return list.ToArray();
 		}
 
@@ -131,17 +104,6 @@ namespace UnityEngine
 		{
 			T[] all = GetComponentsInChildren<T>(includeInactive);
 			return all.Length > 0 ? all[0] : default(T);
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			foreach (Transform t in _transform.AllDescendants())
-			{
-				if (!t._gameObject.activeInHierarchy) continue;
-				Component c = t._gameObject.GetComponent(type);
-				if (c != null) return c;
-			}
-			return null;
 		}
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -171,8 +133,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
 		/// <summary>Calls the method of that name (any visibility) on every MonoBehaviour of this active object.</summary>
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -191,12 +151,6 @@ namespace UnityEngine
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			for (Transform t = _transform; t != null; t = t._parent)
-				t._gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (Transform t in _transform.AllDescendants())
 				t._gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
 		}
 
@@ -234,23 +188,10 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Engine.SceneObjects())
-				if (go._tag == tag && go.activeInHierarchy) list.Add(go);
-			return list.ToArray();
-		}
-
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 	}
 }

@@ -18,10 +18,6 @@ namespace UnityEngine
 			set { _name = value; }
 		}
 
-		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID() { return _id; }
-
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o._destroyed; }
 
 		public static implicit operator bool(Object o) { return !IsNull(o); }
@@ -68,10 +64,6 @@ namespace UnityEngine
 
 		public static void DestroyObject(Object obj) { Engine.Destroy(obj, 0f); }
 
-		public static void DestroyObject(Object obj, float t) { Engine.Destroy(obj, t); }
-
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-
 		public static void DontDestroyOnLoad(Object obj) { Engine.KeepOnLoad(obj); }
 
 		public static T FindObjectOfType<T>() where T : Object
@@ -108,9 +100,6 @@ namespace UnityEngine
 			return result.ToArray();
 		}
 	}
-
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

@@ -12,8 +12,6 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		static HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
 
-		internal static void Reset() { _touching.Clear(); }
-
 		internal static void Step(float dt)
 		{
 			foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>()) rb.Integrate(dt);
@@ -65,11 +63,6 @@ namespace UnityEngine
 					if (c is MonoBehaviour mb && !mb._destroyed && mb._started && mb._gameObject.activeInHierarchy)
 						Messages.Invoke(mb, message, other);
 		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance)
-		{
-			return false;
-		}
 	}
 
 	public class Rigidbody : Component
@@ -82,25 +75,9 @@ namespace UnityEngine
 		public Vector3 centerOfMass;
 		public float mass = 1f;
 		public float drag;
-		public float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic;
 		public bool freezeRotation;
-		public RigidbodyConstraints constraints;
-
-		public Vector3 position
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
-
-		public Quaternion rotation
-		{
-			get { return transform.rotation; }
-			set { transform.rotation = value; }
-		}
-
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
@@ -112,15 +89,6 @@ namespace UnityEngine
 				case ForceMode.VelocityChange: velocity += force; break;
 			}
 		}
-
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-
-		public void AddTorque(Vector3 torque) { angularVelocity += torque / mass; }
-
-		public void MovePosition(Vector3 p) { transform.position = p; }
-
-		public void Sleep() { velocity = Vector3.zero; }
-		public void WakeUp() { }
 
 		internal void Integrate(float dt)
 		{
@@ -142,13 +110,10 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
-
 	public class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public PhysicMaterial material;
 
 		public Rigidbody attachedRigidbody
 		{
@@ -176,30 +141,12 @@ namespace UnityEngine
 		}
 	}
 
-	public class PhysicMaterial : Object { }
-
 	public class BoxCollider : Collider
 	{
 		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 
 		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, AbsScale)); } }
-	}
-
-	public class SphereCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-
-		public override Bounds bounds
-		{
-			get
-			{
-				Vector3 s = AbsScale;
-				float r = radius * Math.Max(s.x, Math.Max(s.y, s.z));
-				return new Bounds(transform.TransformPoint(center), new Vector3(2 * r, 2 * r, 2 * r));
-			}
-		}
 	}
 
 	public class CapsuleCollider : Collider
@@ -219,20 +166,5 @@ namespace UnityEngine
 				return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, s));
 			}
 		}
-	}
-
-	public class MeshCollider : Collider
-	{
-		public Mesh sharedMesh;
-		public bool convex;
-
-		public override Bounds bounds { get { return new Bounds(transform.position, AbsScale); } }
-	}
-
-	public class CharacterController : Collider
-	{
-		public bool isGrounded;
-		public float radius = 0.5f, height = 2f;
-		public Vector3 center;
 	}
 }

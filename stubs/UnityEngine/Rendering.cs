@@ -10,10 +10,7 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
-		public float depth;
 		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
@@ -53,17 +50,6 @@ namespace UnityEngine
 			float h = HalfHeightAt(d);
 			return transform.TransformPoint(new Vector3((v.x - 0.5f) * 2f * h * aspect, (v.y - 0.5f) * 2f * h, v.z));
 		}
-
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 v = WorldToViewportPoint(p);
-			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 s)
-		{
-			return ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z));
-		}
 	}
 
 	public class Shader : Object
@@ -75,15 +61,9 @@ namespace UnityEngine
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode;
-		public TextureWrapMode wrapMode;
 	}
 
-	public enum FilterMode { Point, Bilinear, Trilinear }
-
-	public enum TextureWrapMode { Repeat, Clamp }
-
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12 }
+	public enum TextureFormat { RGBA32 = 4, DXT1 = 10 }
 
 	public class Texture2D : Texture
 	{
@@ -96,14 +76,6 @@ namespace UnityEngine
 		}
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { this.format = format; }
-
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-
-		public void Apply() { }
-
-		public void SetPixel(int x, int y, Color c) { }
-
-		public Color GetPixel(int x, int y) { return Color.white; }
 
 		/// <summary>Packs the textures side by side in rows into this atlas and returns each one's rect (0..1 uv).</summary>
 		public Rect[] PackTextures(Texture2D[] textures, int padding) { return PackTextures(textures, padding, 2048); }
@@ -141,8 +113,6 @@ namespace UnityEngine
 		public Rect rect;
 		public Vector2 pivot;
 
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
 			return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture == null ? "" : texture.name };
@@ -154,33 +124,13 @@ namespace UnityEngine
 		public Shader shader;
 		public Texture mainTexture;
 		public Color color = Color.white;
-		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
-		public int renderQueue;
 
 		public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
-
-		public Material(Material source)
-		{
-			shader = source.shader;
-			mainTexture = source.mainTexture;
-			color = source.color;
-			name = source.name;
-		}
-
-		public void SetColor(string property, Color c) { if (property == "_Color") color = c; }
-		public Color GetColor(string property) { return color; }
-		public void SetTexture(string property, Texture t) { if (property == "_MainTex") mainTexture = t; }
-		public Texture GetTexture(string property) { return mainTexture; }
-		public void SetFloat(string property, float v) { }
 	}
 
 	public class Renderer : Component
 	{
 		Material[] _materials = new Material[0];
-
-		public bool enabled = true;
-		public bool castShadows, receiveShadows;
-		public int sortingOrder;
 
 		public Material material
 		{
@@ -193,49 +143,18 @@ namespace UnityEngine
 			get { return material; }
 			set { material = value; }
 		}
-
-		public Material[] materials
-		{
-			get { return _materials; }
-			set { _materials = value ?? new Material[0]; }
-		}
-
-		public Material[] sharedMaterials
-		{
-			get { return _materials; }
-			set { _materials = value ?? new Material[0]; }
-		}
-
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-
-		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
-
-	public class MeshRenderer : Renderer { }
 
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Mesh sharedMesh;
 		public Transform[] bones = new Transform[0];
-		public Transform rootBone;
-		public bool updateWhenOffscreen;
-	}
-
-	public class MeshFilter : Component
-	{
-		public Mesh sharedMesh;
-
-		public Mesh mesh
-		{
-			get { return sharedMesh; }
-			set { sharedMesh = value; }
-		}
 	}
 
 	public struct BoneWeight
 	{
 		public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
-		public float weight0, weight1, weight2, weight3;
+		public float weight0;
 	}
 
 	public struct CombineInstance
@@ -250,10 +169,7 @@ namespace UnityEngine
 		List<int[]> _subMeshes = new List<int[]> { new int[0] };
 
 		public Vector3[] vertices = new Vector3[0];
-		public Vector3[] normals = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
-		public Vector2[] uv2 = new Vector2[0];
-		public Color[] colors = new Color[0];
 		public BoneWeight[] boneWeights = new BoneWeight[0];
 		public Matrix4x4[] bindposes = new Matrix4x4[0];
 		public Bounds bounds;
@@ -286,21 +202,6 @@ namespace UnityEngine
 
 		public int[] GetTriangles(int submesh) { return _subMeshes[submesh]; }
 
-		public void SetTriangles(int[] tris, int submesh)
-		{
-			subMeshCount = Math.Max(subMeshCount, submesh + 1);
-			_subMeshes[submesh] = tris;
-		}
-
-		public void Clear()
-		{
-			vertices = new Vector3[0];
-			normals = new Vector3[0];
-			uv = new Vector2[0];
-			boneWeights = new BoneWeight[0];
-			_subMeshes = new List<int[]> { new int[0] };
-		}
-
 		public void RecalculateBounds()
 		{
 			if (vertices.Length == 0) { bounds = new Bounds(); return; }
@@ -308,10 +209,6 @@ namespace UnityEngine
 			foreach (Vector3 v in vertices) b.Encapsulate(v);
 			bounds = b;
 		}
-
-		public void RecalculateNormals() { normals = new Vector3[vertices.Length]; }
-
-		public void Optimize() { }
 
 		/// <summary>Concatenates the meshes' vertices (moved by each transform) and triangles; one submesh, or one per instance.</summary>
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
@@ -337,17 +234,5 @@ namespace UnityEngine
 			_subMeshes = mergeSubMeshes ? new List<int[]> { merged.ToArray() } : (subs.Count > 0 ? subs : new List<int[]> { new int[0] });
 			RecalculateBounds();
 		}
-	}
-
-	public class GUIText : Behaviour
-	{
-		public string text = "";
-	}
-
-	public class Gizmos
-	{
-		public static Color color;
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawWireCube(Vector3 c, Vector3 s) { }
 	}
 }

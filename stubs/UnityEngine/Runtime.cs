@@ -15,7 +15,6 @@ namespace UnityEngine
 
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
-		public static float maximumDeltaTime = 0.333f;
 
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
@@ -25,7 +24,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return _inFixed ? fixedDeltaTime : _scaledDelta; } }
 		public static float smoothDeltaTime { get { return _scaledDelta; } }
 		public static float unscaledDeltaTime { get { return _unscaledDelta; } }
-		public static float timeSinceLevelLoad { get { return time - _levelLoadTime; } }
 
 		internal static void BeginFrame(float dt)
 		{
@@ -38,18 +36,9 @@ namespace UnityEngine
 
 		internal static void BeginFixed() { _inFixed = true; fixedTime += fixedDeltaTime; }
 		internal static void EndFixed() { _inFixed = false; }
-
-		internal static void Reset()
-		{
-			time = unscaledTime = fixedTime = 0f;
-			frameCount = 0;
-			_unscaledDelta = _scaledDelta = 0f;
-			timeScale = 1f;
-			_levelLoadTime = 0f;
-		}
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android }
 
 	public enum SystemLanguage
 	{
@@ -58,8 +47,6 @@ namespace UnityEngine
 		Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
 		Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
 	}
-
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -80,12 +67,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static int targetFrameRate = -1;
-		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static string version = "1.0";
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static string dataPath { get { return Path.Combine(DataFolder, "app"); } }
-		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 
 		public static string persistentDataPath
 		{
@@ -120,16 +102,12 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public bool allowSceneActivation = true;
-		public int priority;
 	}
 
 	public static class Debug
 	{
 		/// <summary>Every line logged (the host prints them; tests read them).</summary>
 		public static event Action<string> Logged;
-
-		public static bool isDebugBuild { get { return true; } }
 
 		static void Write(string line)
 		{
@@ -138,28 +116,19 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Write("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Write("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 
 		public static void LogException(Exception e)
 		{
 			Engine.ExceptionCount++;
 			Write("Exception: " + e);
 		}
-
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void Break() { }
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319, Mouse0 = 323, Mouse1, Mouse2
+		Escape = 27
 	}
 
 	/// <summary>Input as the host's typed commands give it: a key or button pressed now is seen for exactly one frame.</summary>
@@ -178,22 +147,9 @@ namespace UnityEngine
 			_queued.Clear();
 		}
 
-		internal static void Reset() { _queued.Clear(); _now.Clear(); }
-
 		public static bool GetKeyDown(KeyCode key) { return _now.Contains("key:" + key); }
-		public static bool GetKeyUp(KeyCode key) { return _now.Contains("keyup:" + key); }
-		public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
-		public static bool GetMouseButtonDown(int button) { return _now.Contains("mousedown:" + button); }
 		public static bool GetMouseButtonUp(int button) { return _now.Contains("mouseup:" + button); }
-		public static bool GetMouseButton(int button) { return GetMouseButtonDown(button); }
 		public static bool GetButtonDown(string name) { return _now.Contains("button:" + name); }
-		public static bool GetButtonUp(string name) { return _now.Contains("buttonup:" + name); }
-		public static bool GetButton(string name) { return GetButtonDown(name); }
-		public static float GetAxis(string name) { return 0f; }
-		public static bool anyKeyDown { get { return _now.Count > 0; } }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static int touchCount { get { return 0; } }
-		public static bool multiTouchEnabled = false;
 	}
 
 	/// <summary>Prefs in a plain file under the data folder, kept between runs.</summary>
@@ -254,8 +210,6 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
 		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
@@ -292,39 +246,19 @@ namespace UnityEngine
 				return File.ReadAllText(path).Trim();
 			}
 		}
-
-		public static string deviceModel { get { return "Host"; } }
-		public static string operatingSystem { get { return "Android OS (host)"; } }
-		public static DeviceType deviceType { get { return DeviceType.Handheld; } }
 	}
-
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
 
 	public static class Screen
 	{
 		public static int width = 1280;
 		public static int height = 720;
-		public static int sleepTimeout;
-		public static bool fullScreen = true;
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public struct LayerMask
 	{
 		static readonly string[] _names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "GameUI", "Player", "Enemy", "Item", "Map" };
 
-		public int value;
-
-		public static implicit operator int(LayerMask m) { return m.value; }
-
 		public static int NameToLayer(string name) { return Array.IndexOf(_names, name); }
-
-		public static string LayerToName(int layer) { return layer >= 0 && layer < _names.Length ? _names[layer] : ""; }
 	}
 
 	public static class Caching
@@ -332,25 +266,15 @@ namespace UnityEngine
 		public static bool ready { get { return true; } }
 		public static bool IsVersionCached(string url, int version) { return false; }
 		public static bool MarkAsUsed(string url, int version) { return false; }
-		public static bool CleanCache() { return true; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0, m_Type1;
 		public RequireComponent(Type t) { m_Type0 = t; }
-		public RequireComponent(Type t, Type t2) { m_Type0 = t; m_Type1 = t2; }
 	}
 }

@@ -10,7 +10,6 @@ public class UIWidget : MonoBehaviour
 	public Color color = Color.white;
 	public int depth = 0;
 	public int width = 100;
-	public int height = 100;
 
 	public float alpha
 	{

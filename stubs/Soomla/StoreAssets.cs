@@ -1,5 +1,4 @@
 // Stand-in for the Soomla Store item model (outside code not available here): the goods, currencies and prices a store defines.
-using System;
 
 namespace Soomla.Store
 {

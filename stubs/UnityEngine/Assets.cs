@@ -13,13 +13,12 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; } = "";
-		public byte[] bytes { get; internal set; } = new byte[0];
 
 		internal static TextAsset FromBytes(string name, byte[] data)
 		{
 			string text = Encoding.UTF8.GetString(data);
 			if (text.Length > 0 && text[0] == '\uFEFF') text = text.Substring(1);
-			return new TextAsset { name = name, bytes = data, text = text };
+			return new TextAsset { name = name, text = text };
 		}
 	}
 
@@ -76,7 +75,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 	}
 
 	/// <summary>An asset bundle is a zip of plain files; assets are found by file name without extension.</summary>
@@ -246,11 +245,8 @@ namespace UnityEngine
 		public static string Target = "127.0.0.1";
 		readonly Task<long> _task;
 
-		public string ip { get; private set; }
-
 		public Ping(string address)
 		{
-			ip = address;
 			_task = Send();
 		}
 

@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -375,7 +374,6 @@ namespace UnityEngine
 				if (!go._destroyed && go.transform._parent == null && !go._keepOnLoad) DestroyNow(go);
 			_destroyQueue.RemoveAll(d => d.obj == null);
 			Application._loadedLevelName = name;
-			Time._levelLoadTime = Time.time;
 			BeginBuild();
 			try
 			{
@@ -462,7 +460,6 @@ namespace UnityEngine
 				_pendingLoad = null;
 				LoadScene(name);
 				op.isDone = true;
-				op.progress = 1f;
 			}
 		}
 

@@ -148,7 +148,7 @@ namespace UnityEngine
 				Debug.LogWarning("SendMessage " + methodName + " has no receiver on " + name);
 		}
 
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
 		{
 			for (Transform t = _transform; t != null; t = t._parent)
 				t._gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);

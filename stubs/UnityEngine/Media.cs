@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (not available here): audio (AudioSource time advances while playing; a placeholder clip never
 // ends by itself), Animator and legacy Animation (they keep parameters and report the clip asked for), particles and lights.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -78,55 +77,44 @@ namespace UnityEngine
 		public float speed = 1f;
 		public bool applyRootMotion;
 
-		/// <summary>The last state or trigger asked for.</summary>
-		public string lastRequested;
-
 		public void SetBool(string name, bool value) { _params[name] = value; }
 		public bool GetBool(string name) { return _params.TryGetValue(name, out object v) && v is bool b && b; }
 
 		public void SetTrigger(string name)
 		{
 			_triggers.Add(name);
-			lastRequested = name;
 		}
 	}
 
 	public class AnimationClip : Object
 	{
-		public float length = 1f;
 	}
 
 	public class AnimationState
 	{
-		public string name;
-		public float length = 1f;
 		public AnimationClip clip;
 	}
 
-	/// <summary>Legacy animation: keeps the clips by name, reports the one playing and the queue; nothing is animated.</summary>
+	/// <summary>Legacy animation: keeps the clips by name; nothing is animated.</summary>
 	public class Animation : Behaviour, IEnumerable
 	{
 		readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
-		readonly Queue<string> _queued = new Queue<string>();
 
 		public AnimationClip clip;
-
-		/// <summary>Name of the clip now playing, or null.</summary>
-		public string playing;
 
 		public AnimationState this[string name]
 		{
 			get
 			{
 				if (!_states.TryGetValue(name, out AnimationState s))
-					_states[name] = s = new AnimationState { name = name, clip = GetClip(name) };
+					_states[name] = s = new AnimationState { clip = GetClip(name) };
 				return s;
 			}
 		}
 
 		public void AddClip(AnimationClip c, string name)
 		{
-			_states[name] = new AnimationState { name = name, clip = c, length = c.length };
+			_states[name] = new AnimationState { clip = c };
 		}
 
 		public AnimationClip GetClip(string name)
@@ -139,14 +127,11 @@ namespace UnityEngine
 
 		public bool Play(string name)
 		{
-			_queued.Clear();
-			playing = name;
 			return name != null;
 		}
 
 		public AnimationState PlayQueued(string name)
 		{
-			_queued.Enqueue(name);
 			return this[name];
 		}
 

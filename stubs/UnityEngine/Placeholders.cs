@@ -2,7 +2,6 @@
 // adds a component, a serialized reference it leaves unset gets a blank placeholder of its type (a child object named after the
 // field), null arrays and lists become empty ones and null strings "", as Unity's serializer leaves them.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 

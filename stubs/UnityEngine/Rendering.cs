@@ -211,7 +211,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Concatenates the meshes' vertices (moved by each transform) and triangles; one submesh, or one per instance.</summary>
-		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
 		{
 			List<Vector3> verts = new List<Vector3>();
 			List<Vector2> uvs = new List<Vector2>();

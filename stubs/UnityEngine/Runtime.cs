@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		static float _unscaledDelta, _scaledDelta;
 		static bool _inFixed;
-		internal static float _levelLoadTime;
 
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
@@ -42,10 +41,7 @@ namespace UnityEngine
 
 	public enum SystemLanguage
 	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-		Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-		Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-		Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+		English = 10, Korean = 23
 	}
 
 	public static class Application
@@ -88,12 +84,8 @@ namespace UnityEngine
 
 		public static void CancelQuit() { _cancelQuit = true; }
 
-		/// <summary>Last URL the game asked to open (the host has no browser).</summary>
-		public static string LastOpenedURL;
-
 		public static void OpenURL(string url)
 		{
-			LastOpenedURL = url;
 			Debug.Log("OpenURL " + url);
 		}
 	}
@@ -101,7 +93,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
 	}
 
 	public static class Debug
@@ -215,17 +206,17 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
-		public static int GetInt(string key, int defaultValue = 0)
+		public static int GetInt(string key, int defaultValue)
 		{
 			return Values.TryGetValue(key, out string v) && int.TryParse(v, out int n) ? n : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
+		public static float GetFloat(string key, float defaultValue)
 		{
 			return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
 		}
 
-		public static string GetString(string key, string defaultValue = "")
+		public static string GetString(string key, string defaultValue)
 		{
 			return Values.TryGetValue(key, out string v) ? v : defaultValue;
 		}

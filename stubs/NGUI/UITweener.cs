@@ -31,7 +31,6 @@ public abstract class UITweener : MonoBehaviour
 
 	public float tweenFactor
 	{
-		get { return _factor; }
 		set
 		{
 			_factor = Mathf.Clamp01(value);

@@ -176,15 +176,7 @@ namespace UnityEngine
 
 		public int vertexCount { get { return vertices.Length; } }
 
-		public int subMeshCount
-		{
-			get { return _subMeshes.Count; }
-			set
-			{
-				while (_subMeshes.Count < value) _subMeshes.Add(new int[0]);
-				while (_subMeshes.Count > value && _subMeshes.Count > 1) _subMeshes.RemoveAt(_subMeshes.Count - 1);
-			}
-		}
+		public int subMeshCount { get { return _subMeshes.Count; } }
 
 		public int[] triangles
 		{

@@ -29,7 +29,6 @@ namespace UnityEngine
 
 		public float this[int i]
 		{
-			get { return i == 0 ? x : i == 1 ? y : z; }
 			set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; }
 		}
 
@@ -113,37 +112,6 @@ namespace UnityEngine
 		}
 
 		public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
-
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				// Inverse of Euler(): rotation matrix R = Ry * Rx * Rz.
-				float sx = 2f * (w * x - y * z);
-				sx = Mathf.Clamp(sx, -1f, 1f);
-				float ax = (float)Math.Asin(sx);
-				float ay, az;
-				if (Math.Abs(sx) < 0.9999f)
-				{
-					ay = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-					az = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
-				}
-				else
-				{
-					ay = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
-					az = 0f;
-				}
-				return new Vector3(Wrap(ax * Mathf.Rad2Deg), Wrap(ay * Mathf.Rad2Deg), Wrap(az * Mathf.Rad2Deg));
-			}
-			set { this = Euler(value); }
-		}
-
-		static float Wrap(float a)
-		{
-			a %= 360f;
-			if (a < 0f) a += 360f;
-			return a;
-		}
 
 		public override bool Equals(object o) { return o is Quaternion q && this == q; }
 		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode() ^ w.GetHashCode(); }

@@ -62,8 +62,11 @@ namespace GameServer
 			new Thread(Loop) { IsBackground = true }.Start();
 		}
 
+		bool _stopping;
+
 		public void Dispose()
 		{
+			_stopping = true;
 			try { _listener.Stop(); _listener.Close(); }
 			catch (ObjectDisposedException) { }
 		}
@@ -116,7 +119,7 @@ namespace GameServer
 			}
 			catch (Exception e)
 			{
-				if (_listener.IsListening) Console.Error.WriteLine("GameServer: " + e.Message);   // not a request cut off by the host's exit
+				if (!_stopping) Console.Error.WriteLine("GameServer: " + e.Message);   // not a request cut off by the host's exit
 				try { ctx.Response.StatusCode = 500; }
 				catch (Exception) { }
 			}

@@ -39,7 +39,6 @@ public static class Host
 		ServerUrl = serverUrl;
 		Application.DataFolder = Path.GetFullPath(deviceFolder);
 		Application.ResourcesFolder = Path.Combine(Root, "data", "Resources");
-		Ping.Target = "127.0.0.1";
 		PlayerPrefs.Reload();
 		if (Environment.GetEnvironmentVariable(TestPayNextPurchase) == "1") Soomla.Store.SoomlaStore.PayNextPurchaseForTest();
 		Composition.Register();
@@ -84,6 +83,7 @@ public static class Host
 				break;
 			case "quit":
 				Engine.Quit();
+				Engine.Frame(Engine.FrameTime);   // the answers to what the quit sent (the quest upload) are taken in
 				return false;
 			default:
 				Console.WriteLine("unknown command: " + line);

@@ -358,7 +358,7 @@ public class NetworkManager : MonoBehaviour
 	}
 
 	// 서버가 준 누적 경험치와 레벨. 레벨이 오르면 레벨업 연출.
-	bool SetExpLevel(XmlNode root)
+	void SetExpLevel(XmlNode root)
 	{
 		PlayerInfo info = GameDefine._playerInfo;
 		int nLevel = int.Parse(Text(root, "level"));
@@ -368,7 +368,6 @@ public class NetworkManager : MonoBehaviour
 		ObscuredPrefs.SetInt("PlayerLv", nLevel);
 		if (bLevelUp && UIManager.Instance != null)
 			UIManager.Instance.StartCoroutine("LevelupEffect");
-		return bLevelUp;
 	}
 	#endregion
 

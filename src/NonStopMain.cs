@@ -177,8 +177,8 @@ public class NonStopMain : MonoBehaviour {
 			}
 		}
 		
-		// All charts share the same lists, so the maximum becomes the running total; _maxCount is
-		// counted again from the lists, and "brick" notes never count toward finishing.
+		// All charts share the same lists, so the maximum is the lists' total; "brick" notes never
+		// count toward finishing.
 		_maxCount = 0;
 		for( int i = 0 ; i < _pfCharacter.Length ; i++ )
 		{

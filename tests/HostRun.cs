@@ -30,7 +30,7 @@ public sealed class HostRun : IDisposable
 	public string Play(string device, string server, params string[] commands)
 	{
 		string args = "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" --device \"" + device + "\"";
-		args += (server != null ? " --server " + server : " --store \"" + Store + "\"") + " " + Options;
+		args += (server != null ? " --server " + server : " --store \"" + Store + "\"") + " --seed 1 " + Options;
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", args)
 		{
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
@@ -44,9 +44,14 @@ public sealed class HostRun : IDisposable
 			foreach (string c in commands) p.StandardInput.WriteLine(c);
 			p.StandardInput.WriteLine("quit");
 			p.StandardInput.Close();
-			string output = p.StandardOutput.ReadToEnd();
+			System.Threading.Tasks.Task<string> output = p.StandardOutput.ReadToEndAsync();
+			if (!p.WaitForExit(300000))
+			{
+				p.Kill(true);
+				throw new TimeoutException("the host did not quit in 5 minutes:\n" + output.Result);
+			}
 			p.WaitForExit();
-			return output + err;
+			return output.Result + err;
 		}
 	}
 

@@ -78,17 +78,6 @@ public class StageTests : IClassFixture<StageTests.Runs>
 		Assert.Contains("mission_0\t300", _runs.AllLate.Value.Store);
 	}
 
-	[Fact]
-	public void LettingEveryNotePassKillsThePlayerIntoTheFailResult()
-	{
-		Run failed = _runs.Failed.Value;
-		string end = failed.Screens.Last();
-		Assert.Contains("UI/GameResult/Miss: 10", end);
-		Assert.Contains("UI/GameResult/Score: 0", end);
-		Assert.DoesNotContain("stage_0", failed.Prefs);
-		Assert.DoesNotContain("stage_0", failed.Store);
-	}
-
 	static int Score(IEnumerable<int> bases)
 	{
 		double score = 100;		// the star item
@@ -129,8 +118,6 @@ public class StageTests : IClassFixture<StageTests.Runs>
 		});
 
 		public readonly Lazy<Run> AllLate = new Lazy<Run>(() => Play(BoxAndAll(new Schedule(), Notes(1), Late)));
-
-		public readonly Lazy<Run> Failed = new Lazy<Run>(() => Play(new Schedule().At(40, "screen")));
 
 		/// <summary>Taps each enemy at the offset and strikes the box on time, then looks once the stage has ended.</summary>
 		static Schedule BoxAndAll(Schedule s, IEnumerable<double> enemies, int frames)

@@ -28,14 +28,18 @@ namespace GameServer
 		{
 			{ "coin 10000", "cash 10" }, { "coin 55000", "cash 50" }, { "coin 132000", "cash 110" }, { "coin 312000", "cash 240" },
 			{ "coin 720000", "cash 480" }, { "ticket Ticket00 1", "coin 2000" }, { "ticket Ticket01 6", "cash 5" },
-			{ "ticket Ticket02 13", "cash 10" }, { "ticket Ticket03 70", "cash 50" }, { "ticket Ticket04 150", "cash 100" }
+			{ "ticket Ticket02 13", "cash 10" }, { "ticket Ticket03 70", "cash 50" }, { "ticket Ticket04 150", "cash 100" },
+			{ "pet coin", "3500" }, { "pet cash", "30 100" }, { "pet petticket", "1" }
 		};
+		static readonly string[] SelectKeys = { "SelectedFigureID", "SelectedPetID", "quest", "SelectCountry" };
+		static readonly string[] UpgradeKeys = { "myfigures", "mypets", "myupgrade" };
 
 		readonly string _patchFolder;
 		readonly Store _store;
 		readonly HttpListener _listener = new HttpListener();
 		readonly int[] _levelExp;          // cumulative EXP threshold of level k at index k (from UserLevel.xml)
 		readonly string _newFigures;       // a new player's figures: figure 0 at level 1, one digit per figure of Character.xml
+		readonly Dictionary<string, string> _figurePrices = new Dictionary<string, string>();   // figure id -> "payment amount" 
 		readonly object _lock = new object();
 
 		public string Url { get; private set; }
@@ -49,16 +53,28 @@ namespace GameServer
 			XmlDocument chars = new XmlDocument();
 			chars.Load(Path.Combine(patchFolder, "gametable", "Character.xml"));
 			_newFigures = "1" + new string('0', chars.GetElementsByTagName("Class").Cast<XmlNode>().Max(c => int.Parse(c.SelectSingleNode("ID").InnerText)));
-			if (port == 0)
+			foreach (XmlNode c in chars.GetElementsByTagName("Class"))
+				_figurePrices[c.SelectSingleNode("ID").InnerText] = c.SelectSingleNode("sale_type").InnerText + " " + c.SelectSingleNode("sale_cost").InnerText;
+			for (int tries = 0; ; tries++)
 			{
-				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
+				int p = port;
+				if (p == 0)
+				{
+					TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+					probe.Start();
+					p = ((IPEndPoint)probe.LocalEndpoint).Port;
+					probe.Stop();
+				}
+				Url = "http://127.0.0.1:" + p;
+				_listener.Prefixes.Clear();
+				_listener.Prefixes.Add(Url + "/");
+				try
+				{
+					_listener.Start();
+					break;
+				}
+				catch (HttpListenerException) when (port == 0 && tries < 10) { }   // the free port was taken meanwhile: another
 			}
-			Url = "http://127.0.0.1:" + port;
-			_listener.Prefixes.Add(Url + "/");
-			_listener.Start();
 			new Thread(Loop) { IsBackground = true }.Start();
 		}
 
@@ -261,8 +277,13 @@ namespace GameServer
 			int amount = Int(form, "amount");
 			string item = form.TryGetValue("itemstring", out string s) ? s : "";
 			string type = form.TryGetValue("itemtype", out string t) ? t : "";
-			string pack = type == "coin" ? "coin " + item : "ticket " + (form.TryGetValue("itemid", out string id) ? id : "") + " " + item;
-			if (type != "figure" && type != "pet" && (!Packs.TryGetValue(pack, out string price) || price != p + " " + amount)) return new Reply(4);
+			string id = form.TryGetValue("itemid", out string i) ? i : "";
+			// The price is the server's: a figure's from Character.xml, a pet draw's and a pack's from the shop's list.
+			string price;
+			bool priced = type == "figure" ? _figurePrices.TryGetValue(id, out price) && price == p + " " + amount
+				: type == "pet" ? Packs.TryGetValue("pet " + p, out price) && price.Split(' ').Contains(amount.ToString())
+				: Packs.TryGetValue(type == "coin" ? "coin " + item : "ticket " + id + " " + item, out price) && price == p + " " + amount;
+			if (!priced) return new Reply(4);
 			if (balance != null && Int(u, balance) < amount) return new Reply(5);
 			if (balance != null) u[balance] = (Int(u, balance) - amount).ToString();
 			switch (type)
@@ -284,6 +305,7 @@ namespace GameServer
 		{
 			if (!UseToken(u, form)) return new Reply(3);
 			int coin = Int(form, "coin");
+			if (!UpgradeKeys.Contains(form["type"])) return new Reply(4);
 			if (Int(u, "gamecoin") < coin) return new Reply(5);
 			u["gamecoin"] = (Int(u, "gamecoin") - coin).ToString();
 			u[form["type"]] = form["upstring"];
@@ -293,7 +315,7 @@ namespace GameServer
 		static Reply Select(Dictionary<string, string> u, Dictionary<string, string> form)
 		{
 			foreach (var kv in form)
-				if (kv.Key != "userid" && kv.Key != "deviceid") u[kv.Key] = kv.Value;
+				if (SelectKeys.Contains(kv.Key)) u[kv.Key] = kv.Value;
 			return new Reply(0);
 		}
 
@@ -304,6 +326,7 @@ namespace GameServer
 			string receipt = form.TryGetValue("receipt", out string r) ? r : "";
 			if (!Soomla.Store.SoomlaStore.IsPaid(receipt) || !Soomla.Store.SoomlaStore.ReadReceipt(receipt, out _, out string product, out string token))
 				return new Reply(4);
+			if (package != (product == "package_001")) return new Reply(4);
 			if (_store.ReceiptUsed(token)) return new Reply(6);
 			_store.UseReceipt(token);
 			if (!package)

@@ -183,11 +183,7 @@ public static partial class Composition
 		string[] names = { "EasyButton", "NomalButton", "HardButton" };
 		GameObject buttons = Obj("Level", go);
 		for (int i = 0; i < 3; i++)
-		{
-			UIPelnevanButton b = Button(names[i], buttons, go, "OnSelectorAction", i);
-			b._nGroup = 1;
-			Obj("Lock", b.gameObject);
-		}
+			Obj("Lock", Button(names[i], buttons, go, "OnSelectorAction", i).gameObject);
 		panel.EasyButton = buttons.transform.Find("EasyButton").gameObject;
 		panel.NomalButton = buttons.transform.Find("NomalButton").gameObject;
 		panel.HardButton = buttons.transform.Find("HardButton").gameObject;

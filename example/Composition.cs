@@ -147,6 +147,7 @@ public static partial class Composition
 		it._LoadingValue = Label("LoadingValue", ui, "0%");
 		it._ErrorPopup = Obj("ErrorPopup", ui);
 		it._ErrorLabel = Label("ErrorText", it._ErrorPopup);
+		Button("OkButton", it._ErrorPopup, intro, "OnClickErrorOK");
 
 		GameObject net = Obj("NetworkManager");
 		NetworkManager nm = net.AddComponent<NetworkManager>();

@@ -84,7 +84,8 @@ public class NetworkManager : MonoBehaviour
 		StartCoroutine(Send(id, path, form, null));
 	}
 
-	IEnumerator Send(NetWorkID id, string path, Dictionary<string, string> form, object arg)
+	// strType: the reward's type, for NetWorkID.Reward.
+	IEnumerator Send(NetWorkID id, string path, Dictionary<string, string> form, string strType)
 	{
 		WWW www = POST2(path, form);
 		yield return www;
@@ -115,7 +116,7 @@ public class NetworkManager : MonoBehaviour
 		case NetWorkID.StageEnd:		OnStageEnd(Result, root); break;
 		case NetWorkID.NonStageStart:	OnNonStageStart(Result); break;
 		case NetWorkID.NonStageEnd:		OnNonStageEnd(Result, root); break;
-		case NetWorkID.Reward:			OnReward(Result, root, arg); break;
+		case NetWorkID.Reward:			OnReward(Result, root, strType); break;
 		case NetWorkID.TichetCharge:	OnTicketCharge(Result, root); break;
 		case NetWorkID.TichetPurch:		OnTicketPurch(Result, root); break;
 		case NetWorkID.RankReward:		OnRankReward(Result, root); break;
@@ -294,21 +295,17 @@ public class NetworkManager : MonoBehaviour
 		}
 	}
 
-	// 보상 지급. field 는 coin, cash, ticket, petticket, exp.
+	// 보상 지급. field 는 coin, cash, ticket, petticket, exp. callback: not used (every caller passes null).
 	public void SendReward(string strField, string strValue, string strType, Action callback)
 	{
 		Dictionary<string, string> dicSend = UserForm();
 		dicSend.Add(strField, strValue);
 		dicSend.Add("type", strType);
-		StartCoroutine(Send(NetWorkID.Reward, "/reward/put", dicSend, new object[] { strType, callback }));
+		StartCoroutine(Send(NetWorkID.Reward, "/reward/put", dicSend, strType));
 	}
 
-	void OnReward(int Result, XmlNode root, object arg)
+	void OnReward(int Result, XmlNode root, string strType)
 	{
-		object[] args = (object[])arg;
-		string strType = (string)args[0];
-		Action callback = (Action)args[1];
-
 		if (Result != 0)
 		{
 			ResultMessage(NetWorkID.Reward, Result);
@@ -352,9 +349,6 @@ public class NetworkManager : MonoBehaviour
 			UIManager.Instance._NoticeBox.SetActive(true);
 			UIManager.Instance.GetNoticeBox().RewardPopup(1, int.Parse(Text(root, "coin")));
 		}
-
-		if (callback != null)
-			callback();
 	}
 
 	// 서버가 준 누적 경험치와 레벨. 레벨이 오르면 레벨업 연출.

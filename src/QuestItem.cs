@@ -51,19 +51,8 @@ public class QuestItem : MonoBehaviour
 		data.bComplete = 2;
 		GameDefine.dicQuesetData[_nKey] = data;
 
-		QuestResult pQR = GameDefine.FindQuestResult(data.nID);
-		if (pQR != null)
-		{
-			pQR.Complete = 2;
-			GameDefine.UpdateQuestResult(pQR);
-		}
-		else
-		{
-			pQR = new QuestResult();
-			pQR.nID = data.nID;
-			pQR.Complete = 2;
-			GameDefine.AddQuestResult(pQR);
-		}
+		// DBLoader gives every quest of the table its result.
+		GameDefine.FindQuestResult(data.nID).Complete = 2;
 
 		SetData(_nKey);
 

@@ -93,14 +93,17 @@ public class SFXController : MonoBehaviour
 		}
 		_instance = this;
 		DontDestroyOnLoad(gameObject);
-		SetupSources();
+		// Instance adds the component to a new active object, so Awake has run before any call.
+		if (_bgmAudio == null)
+			_bgmAudio = gameObject.AddComponent<AudioSource>();
+		if (_effectAudio == null)
+			_effectAudio = gameObject.AddComponent<AudioSource>();
 	}
 	#endregion
 
 	#region PUBLIC_METHODS
 	public void PlayBGM(eSoundType type)
 	{
-		SetupSources();
 		AudioClip clip = GetClip(type);
 		if (clip == null)
 			return;
@@ -117,7 +120,6 @@ public class SFXController : MonoBehaviour
 
 	public void StopBGM()
 	{
-		SetupSources();
 		_bgmAudio.Stop();
 	}
 
@@ -133,17 +135,8 @@ public class SFXController : MonoBehaviour
 	#endregion
 
 	#region PRIVATE_METHODS
-	private void SetupSources()
-	{
-		if (_bgmAudio == null)
-			_bgmAudio = gameObject.AddComponent<AudioSource>();
-		if (_effectAudio == null)
-			_effectAudio = gameObject.AddComponent<AudioSource>();
-	}
-
 	private void PlayOneShot(eSoundType type)
 	{
-		SetupSources();
 		AudioClip clip = GetClip(type);
 		if (clip != null)
 			_effectAudio.PlayOneShot(clip);

@@ -79,22 +79,15 @@ public class UIPelnevanCorverFlow : MonoBehaviour
 	{
 		if (ItemCount == 0)
 			return;
-		MoveTo(Mathf.RoundToInt(_fPosition));
+		_nCurIndex = ClampIndex(Mathf.RoundToInt(_fPosition));
+		_bSnapping = true;
+		Report(_nCurIndex, eActionType.Drop);
 	}
 
-	// A tap on an item: reported as Touch; a side item is brought to the centre.
+	// A tap on an item: reported as Touch.
 	public void OnItemTouch(int nIndex)
 	{
 		Report(nIndex, eActionType.Touch);
-		if (nIndex != _nCurIndex && ItemCount > 0)
-			MoveTo(nIndex);
-	}
-
-	protected void MoveTo(int nIndex)
-	{
-		_nCurIndex = ClampIndex(nIndex);
-		_bSnapping = true;
-		Report(_nCurIndex, eActionType.Drop);
 	}
 
 	protected void Update()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Panel under one figure of the figure shelf: owned, locked (with the unlock text) or on sale
@@ -45,7 +44,7 @@ public class UiFigureInfoSet : MonoBehaviour
 			return;
 
 		FigureInfo info = GameDefine.dicCharacterInfo[index];
-		bool bOwned = IsOwned(info);
+		bool bOwned = GameDefine._playerInfo.IsExistFigure(info.nID);
 		bool bOnSale = !bOwned && IsOnSale(info);
 
 		_ownedGroup.SetActive(bOwned);
@@ -66,16 +65,6 @@ public class UiFigureInfoSet : MonoBehaviour
 		{
 			_lockText.text = GameDefine.bIsKorean ? info.szLockText_KR : info.szLockText_EN;
 		}
-	}
-
-	bool IsOwned(FigureInfo info)
-	{
-		if (GameDefine._playerInfo.IsExistFigure(info.nID))
-			return true;
-
-		// "MyFigures": one digit per figure ID, 0 = not owned.
-		string strFigures = ObscuredPrefs.GetString("MyFigures");
-		return info.nID < strFigures.Length && strFigures[info.nID] != '0';
 	}
 
 	// Sold for coin (1) or cash (2) once the unlock rule is met.
@@ -116,7 +105,7 @@ public class UiFigureInfoSet : MonoBehaviour
 			return;
 
 		FigureInfo info = GameDefine.dicCharacterInfo[index];
-		if (IsOwned(info) || !IsOnSale(info))
+		if (GameDefine._playerInfo.IsExistFigure(info.nID) || !IsOnSale(info))
 			return;
 
 		UIManager.Instance._NoticeBox.SetActive(true);

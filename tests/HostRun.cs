@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 
 /// <summary>Runs the program as its start command does (the host, which starts the server stand-in) with typed commands.</summary>
 public sealed class HostRun : IDisposable
@@ -15,15 +18,30 @@ public sealed class HostRun : IDisposable
 	public string Options = "";
 
 	/// <summary>Variables set in the host's environment (e.g. the test-only billing switch named in Host.cs).</summary>
-	public readonly System.Collections.Generic.Dictionary<string, string> Environment = new System.Collections.Generic.Dictionary<string, string>();
+	public readonly Dictionary<string, string> Environment = new Dictionary<string, string>();
 
-	/// <summary>A player the server already knows on that device, with that much cash (a new account starts with none).</summary>
-	public void Account(string device, int cash)
+	/// <summary>The device of a player past the tutorial, country chosen, with more prefs lines; its id is "device-" + name (see User).</summary>
+	public string Returning(string name = "device", params string[] prefs)
 	{
-		string id = "device-" + Path.GetFileName(device);
-		File.WriteAllText(Path.Combine(Directory.CreateDirectory(device).FullName, "device-id"), id);
-		File.AppendAllText(Store, "[user]\nuserid\tU" + id + "\ndeviceid\t" + id + "\nnickname\tP" + id + "\nlevel\t1\nexp\t0\ngamecoin\t5000\nmycash\t"
-			+ cash + "\nmypetticket\t1\nticket\t5\n");
+		string device = Device(name);
+		File.WriteAllText(Path.Combine(Directory.CreateDirectory(device).FullName, "device-id"), "device-" + name);
+		File.WriteAllLines(Path.Combine(device, "playerprefs.txt"), new[] { "Tutorial\t31", "SelectCountry\t5" }.Concat(prefs));
+		return device;
+	}
+
+	/// <summary>The server's record of the player of device `name`, for its store file; 50 cash (a new account has none).</summary>
+	public static string User(string name, int level = 1, int exp = 0, int coins = 5000, int tickets = 5, string more = "")
+	{
+		return "[user]\nuserid\tU" + name + "\ndeviceid\tdevice-" + name + "\nnickname\tP" + name + "\nlevel\t" + level + "\nexp\t" + exp
+			+ "\ngamecoin\t" + coins + "\nmycash\t50\nmypetticket\t1\nticket\t" + tickets + "\n" + more;
+	}
+
+	/// <summary>A returning player's device (Returning) whom the server knows (User) with its defaults.</summary>
+	public string Account(string name = "device", params string[] prefs)
+	{
+		string device = Returning(name, prefs);
+		File.AppendAllText(Store, User(name));
+		return device;
 	}
 
 	/// <summary>Starts the host on a device folder, types the commands, and returns what it printed.</summary>
@@ -55,12 +73,108 @@ public sealed class HostRun : IDisposable
 		}
 	}
 
+	/// <summary>What a play printed, and the device's prefs and the server's store after it.</summary>
+	public sealed class Result
+	{
+		public string Output, Prefs, Store;
+
+		public string[] Screens { get { return Shown(Output); } }
+	}
+
+	public Result Played(string device, params string[] commands)
+	{
+		string output = Play(device, null, commands);
+		return new Result { Output = output, Prefs = File.ReadAllText(Path.Combine(device, "playerprefs.txt")), Store = File.ReadAllText(Store) };
+	}
+
+	/// <summary>What each run of the typed command (e.g. "screen") printed, in order, the command's line first.</summary>
+	public static string[] Shown(string output, string command = "screen")
+	{
+		return output.Split("\n> ").Where(c => c.StartsWith(command + "\n")).ToArray();
+	}
+
 	/// <summary>The story cuts, then the loading and the login, up to the lobby.</summary>
 	public static readonly string[] ToLobby = { "wait 2", "tap UIStory.NextCut", "tap UIStory.EndCut", "wait 5" };
+
+	/// <summary>From the lobby to the world map and the story stage's popup; a ticket starts it.</summary>
+	public static string[] ToStage(int stage)
+	{
+		return ToLobby.Concat(new[] { "tap UIWaitingRoom.OnBtnStartGame", "wait 2", "tap UIWorldMap.OnClickStagePopup " + stage, "wait 2",
+			"tap UIStartPanel.TicketUsed" }).ToArray();
+	}
 
 	public void Dispose()
 	{
 		try { Directory.Delete(Folder, true); }
 		catch (IOException) { }
+	}
+}
+
+/// <summary>
+/// Typed commands on a stage's music clock (chart normal_1: 16 enemies, a coin, a bomb, a box, a star, a potion), counted in
+/// frames from the music's start. The game runs 45 frames a second and a tap takes one. A note reaches the hit line at its
+/// second in the chart; a swing lands on the next frame's physics step, so a tap a frame early is on time.
+/// </summary>
+public sealed class Chart
+{
+	public const int Fps = 45, OnTime = -1;
+
+	public readonly List<string> Commands;
+
+	/// <summary>The music's frame the next command runs at.</summary>
+	public int Frame;
+
+	/// <summary>After the commands, the music starts in that many frames (203 after the ticket tap: the stage panel's 0.5 s,
+	/// the loading's 1 s, the 3-2-1 count's 3 s).</summary>
+	public Chart(IEnumerable<string> before, int musicStart = 203)
+	{
+		Commands = before.ToList();
+		Frame = -musicStart;
+	}
+
+	/// <summary>The command at a music time, moved by some frames.</summary>
+	public Chart At(double music, string command, int frames = 0)
+	{
+		int f = (int)Math.Round(music * Fps) + frames;
+		if (f > Frame) Commands.Add("wait " + ((f - Frame) / (double)Fps).ToString("0.000000", CultureInfo.InvariantCulture));
+		Frame = Math.Max(f, Frame) + (command.StartsWith("tap") ? 1 : 0);
+		Commands.Add(command);
+		return this;
+	}
+
+	/// <summary>Attacks each enemy at the offset in frames, and the box on time.</summary>
+	public Chart Strike(IEnumerable<double> enemies, int frames)
+	{
+		double box = Notes(3).Single();
+		foreach (double sec in enemies)
+		{
+			if (box < sec) { At(box, "tap UIGame.OnBtnAttack", OnTime); box = double.MaxValue; }
+			At(sec, "tap UIGame.OnBtnAttack", frames);
+		}
+		return this;
+	}
+
+	/// <summary>The seconds at which the chart's notes of a type (1 enemy, 3 box) reach the hit line.</summary>
+	public static List<double> Notes(int type)
+	{
+		string[] lines = File.ReadAllLines(Path.Combine(Host.Root, "data", "Resources", "NoteData", "normal_1.txt"));
+		return lines.Skip(3).Select(l => l.Split(',')).Where(f => f.Length > 3 && int.Parse(f[1]) == type)
+			.Select(f => double.Parse(f[3], CultureInfo.InvariantCulture)).ToList();
+	}
+
+	/// <summary>
+	/// The score of the struck enemies in order (PERFECT 400, GREAT 200, GOOD 100, each plus 1%; from a combo of 10 half the
+	/// combo more; 0 = a missed enemy) and the star item's 100.
+	/// </summary>
+	public static double Points(IEnumerable<int> bases)
+	{
+		double score = 100;
+		int combo = 0;
+		foreach (int b in bases)
+		{
+			combo = b == 0 ? 0 : combo + 1;
+			score += b * 1.01 + (combo >= 10 ? combo * 0.5 : 0);
+		}
+		return score;
 	}
 }

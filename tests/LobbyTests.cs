@@ -5,29 +5,6 @@ using Xunit;
 
 public class LobbyTests
 {
-	/// <summary>A device of a player past the tutorial (English, country chosen), with more prefs lines.</summary>
-	static string Returning(HostRun run, string name, params string[] prefs)
-	{
-		string device = run.Device(name);
-		Directory.CreateDirectory(device);
-		File.WriteAllText(Path.Combine(device, "device-id"), "device-" + name);
-		File.WriteAllLines(Path.Combine(device, "playerprefs.txt"), new[] { "Tutorial\t31", "SelectCountry\t5", "Country\t10" }.Concat(prefs));
-		return device;
-	}
-
-	/// <summary>The server's record of that device's player.</summary>
-	static string User(string device, string level, string exp, int ticket, params string[] more)
-	{
-		return string.Join("\n", new[] { "[user]", "userid\tU" + device, "deviceid\tdevice-" + device, "nickname\tP" + device, "level\t" + level,
-			"exp\t" + exp, "gamecoin\t5000", "mycash\t50", "mypetticket\t1", "ticket\t" + ticket }.Concat(more)) + "\n";
-	}
-
-	/// <summary>What each `screen` command printed, in order.</summary>
-	static string[] Screens(string output)
-	{
-		return output.Split("> screen\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
-	}
-
 	static string StoreUser(HostRun run, string device)
 	{
 		return File.ReadAllText(run.Store).Split("[user]").First(u => u.Contains("deviceid\tdevice-" + device + "\n"));
@@ -38,12 +15,12 @@ public class LobbyTests
 	{
 		using (HostRun run = new HostRun())
 		{
-			string device = Returning(run, "d", "MyFigures\t11000000");
+			string device = run.Returning("d", "MyFigures\t11000000");
 			string output = run.Play(device, null, HostRun.ToLobby.Concat(new[] { "screen", "tap UIAttendance.ClosePopup", "screen",
 				"tap UIPackagePopup.OnClose", "tap UITopMenu.OnBtnQuest", "tap a007/RewardButton", "wait 2", "screen",
 				"tap UITopMenu.QuestClose", "key escape", "screen" }).ToArray());
 			Assert.DoesNotContain("Exception", output);
-			string[] s = Screens(output);
+			string[] s = HostRun.Shown(output);
 			Assert.Matches(@"UI/WaitingRoom/SidoBox: \S", s[0]);
 			foreach (string shown in new[] { "_playerLevelLabel: 1", "_ExpLabel: 0%", "MoneyLabel: 5,000", "CashLabel: 0", "_UserTicket: 5",
 				"_ticketLabel: MAX", "UI/AttendPopup/Stamps/CheckMark: [attend_stamp]" })
@@ -59,7 +36,7 @@ public class LobbyTests
 			Assert.Contains("gamecoin\t7000\n", StoreUser(run, "d"));
 
 			// The same day again: no attendance (so no package popup), the reward stays taken.
-			string again = Screens(run.Play(device, null, HostRun.ToLobby.Concat(new[] { "tap UITopMenu.OnBtnQuest", "screen" }).ToArray()))[0];
+			string again = HostRun.Shown(run.Play(device, null, HostRun.ToLobby.Concat(new[] { "tap UITopMenu.OnBtnQuest", "screen" }).ToArray()))[0];
 			Assert.DoesNotContain("AttendPopup", again);
 			Assert.DoesNotContain("PackagePopup", again);
 			Assert.Contains("Grid/c007/CompleteMark", again);
@@ -74,9 +51,9 @@ public class LobbyTests
 		{
 			string yesterday = DateTime.Now.AddDays(-1).ToString("yyyyMMdd");
 			// Stage 1: 2 normal stars, 1 hard star, best score 500; stage 3: 3 normal stars; two characters owned.
-			string device = Returning(run, "q", "stage_0\t2100500", "stage_2\t3000000", "MyFigures\t11000000");
-			File.WriteAllText(run.Store, User("q", "5", "1000", 5, "attend_day\t2", "attend_date\t" + yesterday));
-			string s = Screens(run.Play(device, null, HostRun.ToLobby.Concat(new[] { "tap UITopMenu.OnBtnQuest", "screen" }).ToArray()))[0];
+			string device = run.Returning("q", "stage_0\t2100500", "stage_2\t3000000", "MyFigures\t11000000");
+			File.WriteAllText(run.Store, HostRun.User("q", 5, 1000, more: "attend_day\t2\nattend_date\t" + yesterday + "\n"));
+			string s = HostRun.Shown(run.Play(device, null, HostRun.ToLobby.Concat(new[] { "tap UITopMenu.OnBtnQuest", "screen" }).ToArray()))[0];
 			// 1 stage 1 normal clear, 2 stage 3 three stars, 5 stage 1 hard clear, 7 two characters, 8 level 5 are complete;
 			// 3 score 10,000, 4 boss of stage 7, 6 ten normal stars are not.
 			foreach (string item in new[] { "a001", "a002", "b003", "b004", "a005", "b006", "a007", "a008" })
@@ -98,13 +75,14 @@ public class LobbyTests
 			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			Directory.CreateDirectory(run.Folder);
 			// One player's next ticket was due 5 minutes ago, the other's 50 minutes ago.
-			File.WriteAllText(run.Store, User("t1", "1", "0", 3, "ticketdue\t" + (now - 300)) + User("t2", "1", "0", 4, "ticketdue\t" + (now - 3000)));
-			string one = Screens(run.Play(Returning(run, "t1"), null, HostRun.ToLobby.Concat(new[] { "wait 3", "screen" }).ToArray()))[0];
+			File.WriteAllText(run.Store, HostRun.User("t1", tickets: 3, more: "ticketdue\t" + (now - 300) + "\n")
+				+ HostRun.User("t2", tickets: 4, more: "ticketdue\t" + (now - 3000) + "\n"));
+			string one = HostRun.Shown(run.Play(run.Returning("t1"), null, HostRun.ToLobby.Concat(new[] { "wait 3", "screen" }).ToArray()))[0];
 			Assert.Contains("_UserTicket: 4", one);
 			Assert.Matches(@"_ticketLabel: [0-4]:\d\d", one);
 			Assert.Contains("ticket\t4\n", StoreUser(run, "t1"));
 
-			string full = Screens(run.Play(Returning(run, "t2"), null, HostRun.ToLobby.Concat(new[] { "wait 3", "screen" }).ToArray()))[0];
+			string full = HostRun.Shown(run.Play(run.Returning("t2"), null, HostRun.ToLobby.Concat(new[] { "wait 3", "screen" }).ToArray()))[0];
 			Assert.Contains("_UserTicket: 5", full);
 			Assert.Contains("_ticketLabel: MAX", full);
 			Assert.Contains("ticket\t5\n", StoreUser(run, "t2"));

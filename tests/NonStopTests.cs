@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -12,39 +11,19 @@ using Xunit;
 /// </summary>
 public class NonStopTests
 {
-	static string Device(HostRun run, string name)
-	{
-		string device = run.Device(name);
-		Directory.CreateDirectory(device);
-		File.WriteAllText(Path.Combine(device, "device-id"), "device-" + name);
-		File.WriteAllText(Path.Combine(device, "playerprefs.txt"), "Tutorial\t31\nSelectCountry\t5\nCountry\t10\n");
-		return device;
-	}
-
-	static string User(string name, int level, int exp, int coins, int tickets)
-	{
-		return "[user]\nuserid\tU" + name + "\ndeviceid\tdevice-" + name + "\nnickname\tP" + name + "\nlevel\t" + level + "\nexp\t" + exp
-			+ "\ngamecoin\t" + coins + "\nmycash\t50\nmypetticket\t1\nticket\t" + tickets + "\n";
-	}
-
-	static string[] Shown(string output, string command)
-	{
-		return output.Split("\n> ").Where(c => c.StartsWith(command + "\n")).ToArray();
-	}
-
 	[Fact]
 	public void AnUpgradeThenARunThroughTheChartsToTheResultThenShowTimeAndItsReward()
 	{
 		using (HostRun run = new HostRun { Options = "--seed 1" })
 		{
-			string device = Device(run, "a");
-			File.WriteAllText(run.Store, User("a", 5, 1000, 5000, 5));
+			string device = run.Returning("a");
+			File.WriteAllText(run.Store, HostRun.User("a", 5, 1000));
 			string output = run.Play(device, null, HostRun.ToLobby.Concat(new[] { "tap NonStopButton", "wait 1", "screen",
 				"tap NonStopStart.OnUpgrade", "wait 3", "screen", "tap NonStopStart.TicketUsed", "wait 6", "sounds", "wait 8", "sounds",
 				"screen", "wait 30", "screen", "tap UINonStopResult.OnClickOK", "wait 6", "sounds", "wait 25", "screen",
 				"tap UINoticeBox.OnClose", "wait 6", "screen" }).ToArray());
 			Assert.DoesNotContain("Exception", output);
-			string[] screens = Shown(output, "screen"), sounds = Shown(output, "sounds");
+			string[] screens = HostRun.Shown(output), sounds = HostRun.Shown(output, "sounds");
 			string store = File.ReadAllText(run.Store);
 
 			// The popup: the levels, the selected upgrade's next level and cost; bought, the level goes up and the coins down.
@@ -86,14 +65,14 @@ public class NonStopTests
 	{
 		using (HostRun run = new HostRun())
 		{
-			string lowDevice = Device(run, "low"), poorDevice = Device(run, "poor");
-			File.WriteAllText(run.Store, User("low", 4, 600, 5000, 5) + User("poor", 5, 1000, 900, 1));
+			string lowDevice = run.Returning("low"), poorDevice = run.Returning("poor");
+			File.WriteAllText(run.Store, HostRun.User("low", 4, 600) + HostRun.User("poor", 5, 1000, 900, 1));
 			string low = run.Play(lowDevice, null, HostRun.ToLobby.Concat(new[] { "tap NonStopButton" }).ToArray());
 			Assert.Contains("tap: no active object NonStopButton", low);
 			string poor = run.Play(poorDevice, null, HostRun.ToLobby.Concat(new[] { "tap NonStopButton", "wait 1",
 				"tap NonStopStart.OnUpgrade", "wait 1", "screen", "tap UINoticeBox.OnClose", "tap NonStopStart.TicketUsed", "wait 1",
 				"screen" }).ToArray());
-			string[] screens = Shown(poor, "screen");
+			string[] screens = HostRun.Shown(poor);
 			Assert.Contains("UI/NoticeBox/MESSAGE_BOX/NoticeText: Not enough coins.", screens[0]);
 			Assert.Contains("UI/TopMenu/NonStopPopup/_UpgradeLv: LV.2", screens[0]);
 			Assert.Contains("UI/NoticeBox/MESSAGE_BOX/NoticeText: Not enough tickets.", screens[1]);

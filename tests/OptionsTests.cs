@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -30,7 +27,7 @@ public class OptionsTests
 				Guide(0, "6"), "tap UIPetShelf.ClosePopup", "wait 0.5", Guide(1, "2"), Guide(2, "0.5"), Guide(0, "1"),
 				"screen", "tap NextButton", "tap NextButton", "tap NextButton", "tap EndButton", "wait 5", "screen", Guide(2, "2")));
 			Assert.DoesNotContain("Exception", output);
-			string[] screens = output.Split("> screen").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
+			string[] screens = HostRun.Shown(output);
 			// Lobby, figure shelf, description (level up, back), top menu home, pet house, pet shop, coin draw, home, options, tutorial.
 			string[] guides = { "Guard1", "Guard2_EN", "Guard3", "Guard4", "PetGuard3", "PetGuard", "PetGuard1", "PetGuard2_EN", "PetGuard3", "Guard5", "Guard6" };
 			for (int i = 0; i < guides.Length; i++)
@@ -51,19 +48,18 @@ public class OptionsTests
 		using (HostRun run = new HostRun())
 		{
 			// A player past the tutorial, on a Korean-language device.
-			Directory.CreateDirectory(run.Device());
-			File.WriteAllText(Path.Combine(run.Device(), "playerprefs.txt"), "Tutorial\t31\n");
 			run.Options = "--language Korean";
-			string[] a = run.Play(run.Device(), null, Commands(HostRun.ToLobby,
+			string first = run.Play(run.Returning(), null, Commands(HostRun.ToLobby,
 				"key escape", "screen", "key escape", "tap UITopMenu.OnBtnOption", "screen",
 				"tap KoreanBtn", "tap FrameHigh", "drag Volume -70", "drag Beat 25", "tap UIOptionPopup.OnClickCountry", "tap UI/OptionPopup/CountryPopup(Clone)/List/12",
-				"key escape", "key escape", "screen", "key escape", "screen")).Split("> screen");
-			Assert.Contains("ExitPopup/ExitText: 게임을 종료하시겠습니까?", a[1]);
-			Assert.Contains("UI/OptionPopup/Option/KoreanBtn/Text: 한국어", a[2]);
-			Assert.Contains("UI/OptionPopup/Option/FrameLow: [x]", a[2]);
-			Assert.Contains("ExitPopup/ExitText: Do you want to exit the game?", a[3]);
-			Assert.DoesNotContain("OptionPopup", a[3]);
-			Assert.DoesNotContain("ExitPopup", a[4]);
+				"key escape", "key escape", "screen", "key escape", "screen"));
+			string[] a = HostRun.Shown(first);
+			Assert.Contains("ExitPopup/ExitText: 게임을 종료하시겠습니까?", a[0]);
+			Assert.Contains("UI/OptionPopup/Option/KoreanBtn/Text: 한국어", a[1]);
+			Assert.Contains("UI/OptionPopup/Option/FrameLow: [x]", a[1]);
+			Assert.Contains("ExitPopup/ExitText: Do you want to exit the game?", a[2]);
+			Assert.DoesNotContain("OptionPopup", a[2]);
+			Assert.DoesNotContain("ExitPopup", a[3]);
 			string prefs = File.ReadAllText(Path.Combine(run.Device(), "playerprefs.txt"));
 			foreach (string saved in new[] { "Country\t10\n", "FrameCheck\t1\n", "Sound\t0.3\n", "BeatControl\t1\n", "SelectCountry\t12\n" })
 				Assert.Contains(saved, prefs);
@@ -71,7 +67,7 @@ public class OptionsTests
 			// After a restart: English stays, the settings are read back; the back key closes the country popup, the credits, the
 			// options, the quest list, the ranking, the stage popup and the map, the description and the figure shelf, the pet shop
 			// and the pet shelf, the shop and the NonStop popup. Tutorial replay plays the Tutorial scene and comes back.
-			string[] b = run.Play(run.Device(), null, Commands(HostRun.ToLobby,
+			string output = run.Play(run.Device(), null, Commands(HostRun.ToLobby,
 				"key escape", "screen", "key escape", "tap UITopMenu.OnBtnOption", "screen",
 				"tap UIOptionPopup.OnClickCountry", "key escape", "screen", "tap UIOptionPopup.OnCreadit", "wait 0.5", "screen", "key escape", "screen", "key escape",
 				"tap UITopMenu.OnBtnQuest", "key escape", "tap UIWaitingRoom.OnBtnRanking", "wait 1", "key escape", "tap UIWaitingRoom.OnBtnStartGame", "wait 2",
@@ -80,28 +76,29 @@ public class OptionsTests
 				"key escape", "wait 2", "tap UIWaitingRoom.OnTriggerOpenPet", "wait 2", "tap UIPetShelf.OnPetShotSelect", "key escape", "key escape", "wait 2",
 				"tap UITopMenu.OnTriggerShop", "wait 1", "key escape", "tap UITopMenu.OnClickNonStopPopup", "wait 1", "key escape", "wait 1", "screen",
 				"tap UITopMenu.OnClickAchievement", "tap UITopMenu.OnBtnOption", "tap UIOptionPopup.TutoScene", "wait 1", "screen",
-				"tap NextButton", "tap NextButton", "tap NextButton", "tap EndButton", "wait 5", "screen")).Split("> screen");
-			Assert.Contains("ExitPopup/ExitText: Do you want to exit the game?", b[1]);
+				"tap NextButton", "tap NextButton", "tap NextButton", "tap EndButton", "wait 5", "screen"));
+			string[] b = HostRun.Shown(output);
+			Assert.Contains("ExitPopup/ExitText: Do you want to exit the game?", b[0]);
 			foreach (string shown in new[] { "EnglishBtn/Text: English", "FrameHigh: [x]", "FrameLow: [ ]", "Option/Volume: 0.30", "Option/Beat: 0.75" })
-				Assert.Contains(shown, b[2]);
-			Assert.DoesNotContain("CountryPopup", b[3]);
-			Assert.Contains("Option/Version", b[3]);
-			Assert.Contains("Credit/Image: [option_credit]", b[4]);
-			Assert.DoesNotContain("Option/Version", b[4]);
-			Assert.Contains("Option/Version", b[5]);
+				Assert.Contains(shown, b[1]);
+			Assert.DoesNotContain("CountryPopup", b[2]);
+			Assert.Contains("Option/Version", b[2]);
+			Assert.Contains("Credit/Image: [option_credit]", b[3]);
+			Assert.DoesNotContain("Option/Version", b[3]);
+			Assert.Contains("Option/Version", b[4]);
 			// The stage popup closes, the map stays; the description goes back to the shelf.
-			Assert.Contains("UI/WorldMap/StagePopup/", b[6]);
-			Assert.DoesNotContain("StagePopup", b[7]);
-			Assert.DoesNotContain("UI/WaitingRoom/", b[7]);
-			Assert.Contains("UI/FigureShelf/Bottoms/", b[8]);
-			Assert.DoesNotContain("FigureDescription", b[8]);
+			Assert.Contains("UI/WorldMap/StagePopup/", b[5]);
+			Assert.DoesNotContain("StagePopup", b[6]);
+			Assert.DoesNotContain("UI/WaitingRoom/", b[6]);
+			Assert.Contains("UI/FigureShelf/Bottoms/", b[7]);
+			Assert.DoesNotContain("FigureDescription", b[7]);
 			foreach (string closed in new[] { "UI/OptionPopup", "QuestPopup", "UI/Rank/", "UI/FigureShelf", "UI/PetShelf", "UI/Shop/", "NonStopPopup" })
-				Assert.DoesNotContain(closed, b[9]);
-			Assert.Contains("UI/WaitingRoom/SidoBox", b[9]);
-			Assert.Contains("GPGS : not signed in, achievements not shown", b[9]);
-			Assert.Contains("UIRoot/Tutorial/Cut1/Image: [tutorial_cut_01]", b[10]);
-			Assert.Contains("UI/TopMenu/_playerLevelLabel: 1", b[11]);
-			Assert.DoesNotContain("Exception", string.Join("", a.Concat(b)));
+				Assert.DoesNotContain(closed, b[8]);
+			Assert.Contains("UI/WaitingRoom/SidoBox", b[8]);
+			Assert.Contains("GPGS : not signed in, achievements not shown", HostRun.Shown(output, "tap UITopMenu.OnClickAchievement")[0]);
+			Assert.Contains("UIRoot/Tutorial/Cut1/Image: [tutorial_cut_01]", b[9]);
+			Assert.Contains("UI/TopMenu/_playerLevelLabel: 1", b[10]);
+			Assert.DoesNotContain("Exception", first + output);
 			Assert.Contains("Tutorial\t31\n", File.ReadAllText(Path.Combine(run.Device(), "playerprefs.txt")));
 		}
 	}
@@ -111,24 +108,12 @@ public class OptionsTests
 	{
 		using (HostRun run = new HostRun())
 		{
-			Directory.CreateDirectory(run.Device());
-			File.WriteAllText(Path.Combine(run.Device(), "playerprefs.txt"), "Tutorial\t31\n");
-			List<string> commands = Commands(HostRun.ToLobby, "tap UIWaitingRoom.OnBtnStartGame", "wait 2", "tap UIWorldMap.OnClickStagePopup 4", "wait 2",
-				"tap UIStartPanel.TicketUsed", "wait 3", "screen", "tap DialogueNext", "wait 1", "screen", "tap DialogueNext", "wait 1", "tap DialogueNext").ToList();
-			// The last line starts the 3-2-1 count; the music (chart normal_1, 45 frames a second) starts 134 frames later. Each
-			// enemy and the box struck as it reaches the hit line.
-			string[] chart = File.ReadAllLines(Path.Combine(Host.Root, "data", "Resources", "NoteData", "normal_1.txt"));
-			int frame = -134;
-			foreach (string[] note in chart.Skip(3).Select(l => l.Split(',')).Where(f => f.Length > 3 && (f[1] == "1" || f[1] == "3")))
-			{
-				int at = (int)Math.Round(double.Parse(note[3], CultureInfo.InvariantCulture) * 45) - 1;
-				commands.Add("wait " + ((at - frame) / 45.0).ToString("0.000000", CultureInfo.InvariantCulture));
-				commands.Add("tap UIGame.OnBtnAttack");
-				frame = at + 1;
-			}
-			string output = run.Play(run.Device(), null, commands.Concat(new[] { "wait 5", "screen", "tap DialogueNext", "wait 1", "tap DialogueNext", "wait 3", "screen" }).ToArray());
+			// The last line starts the 3-2-1 count; the music starts 134 frames later. Each enemy and the box struck on time.
+			Chart chart = new Chart(Commands(HostRun.ToStage(4), "wait 3", "screen", "tap DialogueNext", "wait 1", "screen", "tap DialogueNext", "wait 1",
+				"tap DialogueNext"), 134).Strike(Chart.Notes(1), Chart.OnTime);
+			string output = run.Play(run.Returning(), null, chart.Commands.Concat(new[] { "wait 5", "screen", "tap DialogueNext", "wait 1", "tap DialogueNext", "wait 3", "screen" }).ToArray());
 			Assert.DoesNotContain("Exception", output);
-			string[] s = output.Split("> screen").Skip(1).Select(c => c.Split("\n> ")[0]).ToArray();
+			string[] s = HostRun.Shown(output);
 			Assert.Contains("UI/Game/OpenStory/Dialogue/Text: The music has started. Are you ready?", s[0]);
 			Assert.Contains("Dialogue/Beat/Card: [card_beat]", s[0]);
 			Assert.DoesNotContain("Counter/Count", s[0]);

@@ -8,14 +8,14 @@ public class RankTests
 {
 	static readonly string[] RankTabs = { "tap UIWaitingRoom.OnBtnRanking", "wait 1", "screen", "tap TotalTab", "wait 1", "screen", "tap HonorTab", "wait 1", "screen" };
 
-	/// <summary>A returning player's device goes to the lobby, then the commands; the output split at each `screen`.</summary>
+	/// <summary>A returning player's device goes to the lobby, then the commands; what each `screen` printed.</summary>
 	static string[] Screens(HostRun run, string device, params string[] commands)
 	{
 		string prefs = Path.Combine(Directory.CreateDirectory(run.Device(device)).FullName, "playerprefs.txt");
 		if (!File.Exists(prefs)) File.WriteAllText(prefs, "Tutorial\t31\n");
 		string output = run.Play(run.Device(device), null, HostRun.ToLobby.Concat(commands).ToArray());
 		Assert.DoesNotContain("Exception", output);
-		return output.Split("> screen");
+		return HostRun.Shown(output);
 	}
 
 	/// <summary>The store's NonStop score lines: the ISO week's best, and the quarter's when season is given.</summary>
@@ -32,7 +32,7 @@ public class RankTests
 		{
 			// No scores yet: every tab shows the empty state.
 			string[] empty = Screens(run, "a", RankTabs);
-			foreach (string tab in empty.Skip(1))
+			foreach (string tab in empty)
 			{
 				Assert.Contains("UI/Rank/_MyRank: -", tab);
 				Assert.Contains("UI/Rank/_MyScore: 0", tab);
@@ -49,24 +49,24 @@ public class RankTests
 			File.WriteAllText(run.Store, store);
 
 			string[] s = Screens(run, "a", RankTabs);
-			Assert.Contains("Week01/_nameLabel: " + names[1], s[1]);
-			Assert.Contains("Week01/_scoreLabel: 3,400", s[1]);
-			Assert.Contains("Week02/_nameLabel: " + names[0], s[1]);
-			Assert.Contains("Week02/_scoreLabel: 1,200", s[1]);
-			Assert.Contains("UI/Rank/_MyRank: 2", s[1]);
-			Assert.Contains("UI/Rank/_MyScore: 1200", s[1]);
+			Assert.Contains("Week01/_nameLabel: " + names[1], s[0]);
+			Assert.Contains("Week01/_scoreLabel: 3,400", s[0]);
+			Assert.Contains("Week02/_nameLabel: " + names[0], s[0]);
+			Assert.Contains("Week02/_scoreLabel: 1,200", s[0]);
+			Assert.Contains("UI/Rank/_MyRank: 2", s[0]);
+			Assert.Contains("UI/Rank/_MyScore: 1200", s[0]);
 
-			Assert.Contains("total01/_nameLabel: " + names[0], s[2]);
-			Assert.Contains("total01/_scoreLabel: 5,200", s[2]);
-			Assert.Contains("total02/_nameLabel: " + names[1], s[2]);
-			Assert.Contains("UI/Rank/_MyRank: 1", s[2]);
-			Assert.DoesNotContain("WeekTab/Page", s[2]);
+			Assert.Contains("total01/_nameLabel: " + names[0], s[1]);
+			Assert.Contains("total01/_scoreLabel: 5,200", s[1]);
+			Assert.Contains("total02/_nameLabel: " + names[1], s[1]);
+			Assert.Contains("UI/Rank/_MyRank: 1", s[1]);
+			Assert.DoesNotContain("WeekTab/Page", s[1]);
 
 			// Each week's best, newest first.
-			Assert.Contains("Honor00/_weekLabel: Week " + ISOWeek.GetWeekOfYear(now), s[3]);
-			Assert.Contains("Honor00/_nameLabel: " + names[1], s[3]);
-			Assert.Contains("Honor01/_weekLabel: Week " + ISOWeek.GetWeekOfYear(now.AddDays(-7)), s[3]);
-			Assert.Contains("Honor01/_nameLabel: " + names[0], s[3]);
+			Assert.Contains("Honor00/_weekLabel: Week " + ISOWeek.GetWeekOfYear(now), s[2]);
+			Assert.Contains("Honor00/_nameLabel: " + names[1], s[2]);
+			Assert.Contains("Honor01/_weekLabel: Week " + ISOWeek.GetWeekOfYear(now.AddDays(-7)), s[2]);
+			Assert.Contains("Honor01/_nameLabel: " + names[0], s[2]);
 		}
 	}
 }

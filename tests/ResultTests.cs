@@ -7,16 +7,15 @@ using System.Xml.Linq;
 using Xunit;
 
 /// <summary>
-/// Story stage 1 played to its end from the start command, every enemy and the box struck on time (chart normal_1, timed as
-/// in StageTests: 45 frames a second, the music 203 frames after the ticket tap): the result, /stage/end, the roulette and
-/// the way back to the world map; a failed stage, its restart and the way back to the lobby.
+/// Story stage 1 played to its end from the start command, every enemy and the box struck on time (see Chart): the result,
+/// /stage/end, the roulette and the way back to the world map; a failed stage, its restart and the way back to the lobby.
 /// </summary>
 public class ResultTests : IClassFixture<ResultTests.Runs>
 {
 	// A new player on the server: 5000 coins, no cash, 5 tickets, level 1, no exp.
 	const int Coins = 5000, Cash = 0, Tickets = 5;
-	// All 16 enemies PERFECT (400 + 1%), from a combo of 10 half the combo more, and the star item's 100.
-	static readonly double Points = 100 + 16 * 404 + 0.5 * Enumerable.Range(10, 7).Sum();
+	// All 16 enemies PERFECT.
+	static readonly double Points = Chart.Points(Enumerable.Repeat(400, 16));
 	static readonly int Score = (int)Points;
 	// Exp: the music's seconds at the end (the last note at 32 s plus a bar of 2 s) times 1 + 0.5 per note level above 1
 	// (stage 1 normal: "*"), plus figure 0's passive 17 at level 1 (5%), floored.
@@ -29,7 +28,7 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 	[Fact]
 	public void AClearedStageShowsItsResultReportsItAndTheRoulettePaysOneRewardBackOnTheWorldMap()
 	{
-		Run run = _runs.Cleared.Value;
+		HostRun.Result run = _runs.Cleared.Value;
 		Assert.DoesNotContain("Exception", run.Output);
 		string result = run.Screens[0], roulette = run.Screens[1], map = run.Screens[2];
 		foreach (string shown in new[] { "Score: " + Score.ToString("N0", CultureInfo.InvariantCulture), "Perfect: 16", "Miss: 0", "MaxCombo: 16",
@@ -65,7 +64,7 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 	[Fact]
 	public void AFailedStageShowsTheFailResultRestartsForATicketAndGoesBackToTheLobby()
 	{
-		Run run = _runs.Failed.Value;
+		HostRun.Result run = _runs.Failed.Value;
 		Assert.DoesNotContain("Exception", run.Output);
 		Assert.Contains("UI/GameResult/Miss: 10", run.Screens[0]);
 		Assert.Contains("UI/GameResult/Score: 0", run.Screens[0]);
@@ -91,7 +90,7 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 	public void StarsAndTheBestScoreAreKeptWhenThePlayDoesWorse()
 	{
 		// Saved: 3 stars and 9999 on normal; this play: 1 star, less.
-		Run run = _runs.Seeded.Value;
+		HostRun.Result run = _runs.Seeded.Value;
 		Assert.Contains("stage_0\t3009999\n", run.Prefs);
 		Assert.Equal("9999", Field(run.Store, "stage_0"));
 		Assert.Equal("300", Field(run.Store, "mission_0"));
@@ -102,7 +101,7 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 	public void TheLevelBonusRaisesTheScoreAndTheExpGainLevelsUpByTheTable()
 	{
 		// Level 2 (1% bonus) at 280 exp: the gain passes level 3's threshold.
-		Run run = _runs.Seeded.Value;
+		HostRun.Result run = _runs.Seeded.Value;
 		int bonus = int.Parse(Levels().Single(l => l.Level == 2).Row.Element("BonusScore").Value);
 		float score = (float)Points;
 		Assert.Contains("UI/GameResult/LevelBonus: Level Bonus " + bonus + "%", run.Screens[0]);
@@ -139,66 +138,32 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 		return store.Split('\n').Single(l => l.StartsWith(key + "\t")).Substring(key.Length + 1);
 	}
 
-	public sealed class Run
-	{
-		public string Output, Prefs, Store;
-
-		public List<string> Screens
-		{
-			get { return Output.Split("\n> ").Where(c => c.StartsWith("screen")).ToList(); }
-		}
-	}
-
 	public sealed class Runs
 	{
-		static readonly string[] Start = HostRun.ToLobby.Concat(new[]
-			{ "tap UIWaitingRoom.OnBtnStartGame", "wait 2", "tap UIWorldMap.OnClickStagePopup 0", "wait 2", "tap UIStartPanel.TicketUsed" }).ToArray();
+		static readonly string[] AllOnTime = new Chart(HostRun.ToStage(0)).Strike(Chart.Notes(1), Chart.OnTime).Commands.ToArray();
 
-		public readonly Lazy<Run> Cleared = new Lazy<Run>(() => Play(null, AllOnTime().Concat(new[] { "wait 4.5", "screen",
+		public readonly Lazy<HostRun.Result> Cleared = new Lazy<HostRun.Result>(() => Play(null, AllOnTime.Concat(new[] { "wait 4.5", "screen",
 			"tap UI/GameResult/OkButton", "wait 1", "tap StopButton", "wait 4", "screen", "tap UI/Roulette/Result/OkButton", "wait 6", "screen" })));
 
-		public readonly Lazy<Run> Failed = new Lazy<Run>(() => Play(null, Start.Concat(new[] { "wait 40", "screen",
+		public readonly Lazy<HostRun.Result> Failed = new Lazy<HostRun.Result>(() => Play(null, HostRun.ToStage(0).Concat(new[] { "wait 40", "screen",
 			"tap RestartButton", "screen", "tap UINoticeBox.GoRestart", "wait 5", "screen", "wait 40", "screen", "tap UI/GameResult/OkButton", "wait 5", "screen" })));
 
-		public readonly Lazy<Run> Seeded = new Lazy<Run>(() => Play(run =>
+		public readonly Lazy<HostRun.Result> Seeded = new Lazy<HostRun.Result>(() => Play(run =>
 		{
 			run.Play(run.Device(), null, HostRun.ToLobby);
-			File.AppendAllText(Prefs(run), "stage_0\t3009999\n");
+			File.AppendAllText(Path.Combine(run.Device(), "playerprefs.txt"), "stage_0\t3009999\n");
 			string store = File.ReadAllText(run.Store).Replace("level\t1\n", "level\t2\n").Replace("exp\t0\n", "exp\t280\n");
 			File.WriteAllText(run.Store, store + "stage_0\t9999\nmission_0\t300\n");
-		}, AllOnTime().Concat(new[] { "wait 4.5", "screen" })));
+		}, AllOnTime.Concat(new[] { "wait 4.5", "screen" })));
 
-		static string Prefs(HostRun run) { return Path.Combine(run.Device(), "playerprefs.txt"); }
-
-		static Run Play(Action<HostRun> before, IEnumerable<string> commands)
+		static HostRun.Result Play(Action<HostRun> before, IEnumerable<string> commands)
 		{
 			using (HostRun run = new HostRun { Options = "--seed 7" })
 			{
-				Directory.CreateDirectory(run.Device());
-				File.WriteAllText(Prefs(run), "Tutorial\t31\n");		// a returning player
+				run.Returning();
 				if (before != null) before(run);
-				Run r = new Run { Output = run.Play(run.Device(), null, commands.ToArray()) };
-				r.Prefs = File.ReadAllText(Prefs(run));
-				r.Store = File.ReadAllText(run.Store);
-				return r;
+				return run.Played(run.Device(), commands.ToArray());
 			}
-		}
-
-		/// <summary>Every enemy (type 1) and box (type 3) of the chart struck on time (a frame early, the tap's own frame).</summary>
-		static IEnumerable<string> AllOnTime()
-		{
-			List<string> commands = Start.ToList();
-			int frame = -203;
-			foreach (string line in File.ReadAllLines(Path.Combine(Host.Root, "data", "Resources", "NoteData", "normal_1.txt")).Skip(3))
-			{
-				string[] f = line.Split(',');
-				if (f.Length < 4 || (f[1] != "1" && f[1] != "3")) continue;
-				int at = (int)Math.Round(double.Parse(f[3], CultureInfo.InvariantCulture) * 45) - 1;
-				commands.Add("wait " + ((at - frame) / 45.0).ToString("0.000000", CultureInfo.InvariantCulture));
-				commands.Add("tap UIGame.OnBtnAttack");
-				frame = at + 1;
-			}
-			return commands;
 		}
 	}
 }

@@ -2,25 +2,15 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
+/// <summary>A returning player (past the tutorial, so the guide does not drive the shelves) with 50 cash.</summary>
 public class ShelvesTests
 {
-	/// <summary>A returning player (past the tutorial), so the guide does not drive the shelves.</summary>
-	static string Returning(HostRun run, string prefs = "")
-	{
-		Directory.CreateDirectory(run.Device());
-		File.WriteAllText(Path.Combine(run.Device(), "playerprefs.txt"), "Tutorial\t31\n" + prefs);
-		run.Account(run.Device(), 50);
-		return run.Device();
-	}
-
-	static string[] Screens(string output) { return output.Split("> screen").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray(); }
-
 	[Fact]
 	public void FigureShelfListsBuysUpgradesAndSelectsCharacters()
 	{
 		using (HostRun run = new HostRun())
 		{
-			string output = run.Play(Returning(run), null, HostRun.ToLobby.Concat(new[]
+			string output = run.Play(run.Account(), null, HostRun.ToLobby.Concat(new[]
 			{
 				"tap UIWaitingRoom.OnTriggerPigureShelf", "wait 2", "screen",
 				"tap Figure_03/Sale/BuyButton", "tap UINoticeBox.FigureBuyOK", "wait 2", "screen",
@@ -30,7 +20,7 @@ public class ShelvesTests
 				"tap UINoticeBox.OnClose", "tap Figure_03/Owned/SelectButton", "wait 4"
 			}).ToArray());
 			Assert.DoesNotContain("Exception", output);
-			string[] screens = Screens(output);
+			string[] screens = HostRun.Shown(output);
 			string shelf = "UI/FigureShelf/Bottoms/Figure_0";
 			// Every character of the table: owned (MyFigures), on sale, or locked by its rule (stage, level).
 			Assert.Contains(shelf + "0/Owned/Level: Lv.1", screens[0]);
@@ -71,7 +61,7 @@ public class ShelvesTests
 	{
 		using (HostRun run = new HostRun { Options = "--seed 1" })
 		{
-			string output = run.Play(Returning(run), null, HostRun.ToLobby.Concat(new[]
+			string output = run.Play(run.Account(), null, HostRun.ToLobby.Concat(new[]
 			{
 				"tap UIWaitingRoom.OnTriggerOpenPet", "wait 2", "tap UIPetShelf.OnPetShotSelect", "tap UIPetShelf.OnCoinPetChooseSelect", "wait 6", "screen",
 				Gacha[0], Gacha[1], "tap UIPetShelf.OnTicketPetChooseSelect", "wait 6",
@@ -82,7 +72,7 @@ public class ShelvesTests
 				"tap UIFigureDescription.OnBtnLevelUp", "wait 3", "screen", "tap UIFigureDescription.OnBtnBack", "wait 1", "tap UIPetShelf.OnCollectionSelect", "screen"
 			}).ToArray());
 			Assert.DoesNotContain("Exception", output);
-			string[] screens = Screens(output);
+			string[] screens = HostRun.Shown(output);
 			string store = File.ReadAllText(run.Store);
 			// A coin draw (3,500 of 5,000 coins) gives a pet of the coin table.
 			Assert.Contains("MoneyLabel: 1,500", screens[0]);
@@ -120,12 +110,12 @@ public class ShelvesTests
 		// The coin table's pets (1, 2, 3, 8, 10) at level 8, the cash table's (4, 5, 6, 7, 9, 11) at level 1.
 		using (HostRun run = new HostRun { Options = "--seed 1" })
 		{
-			string output = run.Play(Returning(run, "MyPets\t0888111181810000000000000\n"), null, HostRun.ToLobby.Concat(new[]
+			string output = run.Play(run.Account("device", "MyPets\t0888111181810000000000000"), null, HostRun.ToLobby.Concat(new[]
 			{
 				"tap UIWaitingRoom.OnTriggerOpenPet", "wait 2", "tap UIPetShelf.OnPetShotSelect", "tap UIPetShelf.OnCoinPetChooseSelect", "wait 6", "screen",
 				"tap UINoticeBox.OnClose", "tap UIPetShelf.OnPetShotSelect", "tap UIPetShelf.OnTicketPetChooseSelect", "wait 6", "screen"
 			}).ToArray());
-			string[] screens = Screens(output);
+			string[] screens = HostRun.Shown(output);
 			Assert.Contains("MESSAGE_BOX/NoticeText: You cannot draw any more pets.", screens[0]);
 			Assert.Contains("MESSAGE_BOX/NoticeText: You got a pet you already have. Its level went up!", screens[1]);
 			string store = File.ReadAllText(run.Store);

@@ -30,13 +30,15 @@ public class StartTests
 	}
 
 	[Fact]
-	public void WithTheServerStoppedTheLoadingErrorPopupShows()
+	public void WithTheServerStoppedTheLoadingErrorPopupShowsAndItsOkQuits()
 	{
 		using (HostRun run = new HostRun())
 		{
-			string output = run.Play(run.Device(), "http://127.0.0.1:9", HostRun.ToLobby.Append("screen").ToArray());
+			string output = run.Play(run.Device(), "http://127.0.0.1:9", HostRun.ToLobby.Concat(new[] { "screen", "tap OkButton", "screen" }).ToArray());
 			Assert.Contains("ErrorPopup/ErrorText: Patch File Load Fail", output);
 			Assert.DoesNotContain("Exception", output);
+			// Its OK button quits: the last command is not run.
+			Assert.Single(HostRun.Shown(output));
 		}
 	}
 }

@@ -2,8 +2,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of everything NGUI draws. It keeps colour (with alpha), depth and size. A widget is visible
-/// when it is enabled and its GameObject is active in the hierarchy.
+/// Base of everything NGUI draws. It keeps colour (with alpha), depth and width.
 /// </summary>
 public class UIWidget : MonoBehaviour
 {

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not available here): audio (AudioSource time advances while playing; a placeholder clip never
-// ends by itself), Animator and legacy Animation (they keep parameters and report the clip asked for), particles and lights.
+// ends by itself), Animator and legacy Animation (they keep parameters and clips), particles and lights.
 using System.Collections;
 using System.Collections.Generic;
 

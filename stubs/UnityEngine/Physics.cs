@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not available here): Rigidbody motion on fixed steps and trigger overlaps of box, sphere and
+// Stand-in for the Unity engine (not available here): Rigidbody motion on fixed steps and trigger overlaps of box and
 // capsule colliders (world-space bounds), raising OnTriggerEnter/Stay/Exit on both sides as Unity does. Nothing more.
 using System;
 using System.Collections.Generic;

@@ -128,7 +128,7 @@ namespace UnityEngine
 		static readonly HashSet<string> _queued = new HashSet<string>();
 		static readonly HashSet<string> _now = new HashSet<string>();
 
-		/// <summary>Queues a one-frame event for the next frame: "key:Escape", "mouseup:0", "mousedown:0", "button:Jump".</summary>
+		/// <summary>Queues a one-frame event for the next frame: "key:Escape", "mouseup:0", "button:Jump".</summary>
 		public static void Queue(string evt) { _queued.Add(evt); }
 
 		internal static void BeginFrame()

@@ -18,7 +18,7 @@ public static class Program
 			if (args[i] == "--device") device = args[i + 1];
 			else if (args[i] == "--server") server = args[i + 1];
 			else if (args[i] == "--store") store = args[i + 1];
-			// The device's language (a SystemLanguage name, default English).
+			// The device's language: English or Korean (default English).
 			else if (args[i] == "--language") UnityEngine.Application.systemLanguage = Enum.Parse<UnityEngine.SystemLanguage>(args[i + 1]);
 			else if (args[i] == "--seed") UnityEngine.Random.InitState(int.Parse(args[i + 1]));
 		}

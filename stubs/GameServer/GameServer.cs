@@ -223,9 +223,9 @@ namespace GameServer
 				case "/ticket/charge": reply = Charge(user); break;
 				case "/attendance/get": reply = Attendance(user); break;
 				case "/ranking/reward": reply = RankReward(user); break;
-				case "/ranking/stage": reply = StageRanking(user, form["stagenum"]); break;
-				case "/ranking/non_week": reply = NonStopRanking(user, "week_ranking", WeekKey(DateTime.Now)); break;
-				case "/ranking/non_season": reply = NonStopRanking(user, "season_ranking", SeasonKey(DateTime.Now)); break;
+				case "/ranking/stage": reply = Ranking(user, "stage_" + form["stagenum"], "ranking"); break;
+				case "/ranking/non_week": reply = Ranking(user, WeekKey(DateTime.Now), "week_ranking"); break;
+				case "/ranking/non_season": reply = Ranking(user, SeasonKey(DateTime.Now), "season_ranking"); break;
 				case "/ranking/hall_of_fame": reply = HallOfFame(); break;
 				default: return new Reply(9).ToString();   // unknown path
 			}
@@ -472,7 +472,6 @@ namespace GameServer
 
 		static string RankRow(string element, int rank, Dictionary<string, string> u, int point)
 		{
-			Reply r = new Reply(0);
 			StringBuilder sb = new StringBuilder("<" + element + ">");
 			sb.Append(Element("rank", rank)).Append(Element("pet", Int(u, "SelectedPetID"))).Append(Element("figure", Int(u, "SelectedFigureID")))
 				.Append(Element("playerlv", u["level"])).Append(Element("nickname", u["nickname"])).Append(Element("point", point))
@@ -494,10 +493,6 @@ namespace GameServer
 			for (int i = 0; i < ranked.Count && i < 50; i++) sb.Append(RankRow(element, i + 1, ranked[i], Int(ranked[i], key)));
 			return new Reply(0).Raw(sb.Append("</rankdata>").ToString());
 		}
-
-		Reply StageRanking(Dictionary<string, string> me, string stage) { return Ranking(me, "stage_" + stage, "ranking"); }
-
-		Reply NonStopRanking(Dictionary<string, string> me, string element, string key) { return Ranking(me, key, element); }
 
 		/// <summary>Each past week's best NonStop player, newest first, as weekN elements.</summary>
 		Reply HallOfFame()

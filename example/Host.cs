@@ -25,12 +25,6 @@ public static class Host
 
 	public static string ServerUrl;
 
-	/// <summary>
-	/// Test-only: a test sets this variable to "1" in the host's environment to make the billing stand-in pay the next
-	/// purchase (once). Nothing else sets it; without it every purchase answers unpaid.
-	/// </summary>
-	public const string TestPayNextPurchase = "GAME_TEST_PAY_NEXT_PURCHASE";
-
 	/// <summary>Sets the device's data folder and the server, then loads the first scene.</summary>
 	public static void Boot(string deviceFolder, string serverUrl)
 	{
@@ -40,7 +34,6 @@ public static class Host
 		Application.DataFolder = Path.GetFullPath(deviceFolder);
 		Application.ResourcesFolder = Path.Combine(Root, "data", "Resources");
 		PlayerPrefs.Reload();
-		if (Environment.GetEnvironmentVariable(TestPayNextPurchase) == "1") Soomla.Store.SoomlaStore.PayNextPurchaseForTest();
 		Composition.Register();
 		Engine.SceneResolver = Composition.Scene;
 		Engine.LoadScene(Composition.FirstScene);
@@ -83,13 +76,14 @@ public static class Host
 				break;
 			case "quit":
 				Engine.Quit();
-				Engine.Frame(Engine.FrameTime);   // the answers to what the quit sent (the quest upload) are taken in
-				return false;
+				break;
 			default:
 				Console.WriteLine("unknown command: " + line);
 				break;
 		}
-		return !Engine.QuitRequested;
+		if (!Engine.QuitRequested) return true;
+		Engine.Frame(Engine.FrameTime);   // whoever asked for the quit, the answers to what it sent (the quest upload) are taken in
+		return false;
 	}
 
 	/// <summary>`tap Component.Method [arg]`: the message the wired button sends; `tap Name`: a tap on that object ("OnClick").</summary>

@@ -69,20 +69,13 @@ public class GPGSManager : MonoBehaviour
 
 	public void ShowAchievement()
 	{
-		if (PlayGamesPlatform.IsAuthenticated)
+		if (!PlayGamesPlatform.IsAuthenticated)
 		{
-			PlayGamesPlatform.ShowAchievementsUI();
+			Debug.Log("GPGS : not signed in, achievements not shown");
 			return;
 		}
 
-		// 로그인이 안 되어 있으면 로그인부터 시도하고, 성공하면 업적 창을 연다.
-		Debug.Log("GPGS : not signed in, achievements not shown");
-		PlayGamesPlatform.Authenticate((bool bSuccess) =>
-		{
-			OnAuthenticate(bSuccess);
-			if (bSuccess)
-				PlayGamesPlatform.ShowAchievementsUI();
-		});
+		PlayGamesPlatform.ShowAchievementsUI();
 	}
 	#endregion
 

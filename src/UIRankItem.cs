@@ -16,12 +16,6 @@ public class UIRankItem : MonoBehaviour
 	public UISprite _deviceIcon;
 	public GameObject _myMark;				// 내 순위 강조.
 
-	// Sprite names; {0} is the id as two digits.
-	public string _petIconName = "Pet_{0}";
-	public string _figureIconName = "Figure_{0}";
-	public string _androidIconName = "icon_android";
-	public string _iosIconName = "icon_ios";
-
 	public void SetRankItem(RankData data, bool isMine)
 	{
 		// 순위 0 = 순위 없음.
@@ -30,15 +24,16 @@ public class UIRankItem : MonoBehaviour
 		_scoreLabel.text = GameDefine.GetStringByCurrency(data.Score);
 		_levelLabel.text = string.Format("LV {0}", data.UserLv.ToString());
 
-		_petIcon.spriteName = string.Format(_petIconName, data.PetID.ToString("00"));
-		_figureIcon.spriteName = string.Format(_figureIconName, data.FigureID.ToString("00"));
+		// Sprite names end in the id as two digits.
+		_petIcon.spriteName = "Pet_" + data.PetID.ToString("00");
+		_figureIcon.spriteName = "Figure_" + data.FigureID.ToString("00");
 
 		// Flags are named "01".."72" as in UICountry; 0 = no country chosen.
 		_nationFlag.spriteName = data.NationCode.ToString("00");
 		_nationFlag.gameObject.SetActive(data.NationCode > 0);
 
 		// false = Android, true = iOS.
-		_deviceIcon.spriteName = data.DeviceCode ? _iosIconName : _androidIconName;
+		_deviceIcon.spriteName = data.DeviceCode ? "icon_ios" : "icon_android";
 
 		_myMark.SetActive(isMine);
 	}

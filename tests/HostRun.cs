@@ -17,9 +17,6 @@ public sealed class HostRun : IDisposable
 	/// <summary>More options for the program (e.g. "--seed 1").</summary>
 	public string Options = "";
 
-	/// <summary>Variables set in the host's environment (e.g. the test-only billing switch named in Host.cs).</summary>
-	public readonly Dictionary<string, string> Environment = new Dictionary<string, string>();
-
 	/// <summary>The device of a player past the tutorial, country chosen, with more prefs lines; its id is "device-" + name (see User).</summary>
 	public string Returning(string name = "device", params string[] prefs)
 	{
@@ -53,7 +50,6 @@ public sealed class HostRun : IDisposable
 		{
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
 		};
-		foreach (var v in Environment) info.Environment[v.Key] = v.Value;
 		using (Process p = Process.Start(info))
 		{
 			string err = "";

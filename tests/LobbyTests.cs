@@ -18,7 +18,7 @@ public class LobbyTests
 			string device = run.Returning("d", "MyFigures\t11000000");
 			string output = run.Play(device, null, HostRun.ToLobby.Concat(new[] { "screen", "tap UIAttendance.ClosePopup", "screen",
 				"tap UIPackagePopup.OnClose", "tap UITopMenu.OnBtnQuest", "tap a007/RewardButton", "wait 2", "screen",
-				"tap UITopMenu.QuestClose", "key escape", "screen" }).ToArray());
+				"tap UITopMenu.QuestClose", "key escape", "screen", "tap OkButton" }).ToArray());
 			Assert.DoesNotContain("Exception", output);
 			string[] s = HostRun.Shown(output);
 			Assert.Matches(@"UI/WaitingRoom/SidoBox: \S", s[0]);
@@ -35,7 +35,7 @@ public class LobbyTests
 			Assert.Contains("UI/WaitingRoom/ExitPopup/ExitText: Do you want to exit the game?", s[3]);
 			Assert.Contains("gamecoin\t7000\n", StoreUser(run, "d"));
 
-			// The same day again: no attendance (so no package popup), the reward stays taken.
+			// Left through the exit popup's OK; the same day again: no attendance (so no package popup), the reward stays taken.
 			string again = HostRun.Shown(run.Play(device, null, HostRun.ToLobby.Concat(new[] { "tap UITopMenu.OnBtnQuest", "screen" }).ToArray()))[0];
 			Assert.DoesNotContain("AttendPopup", again);
 			Assert.DoesNotContain("PackagePopup", again);

@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using Soomla.Store;
 using Xunit;
 
 public class ShopTests
@@ -61,14 +63,35 @@ public class ShopTests
 		}
 	}
 
+	/// <summary>The one purchase the test arms itself is paid: it runs the program in this process (the server stand-in, Host.Boot,
+	/// the billing's switch, the typed commands) and reads what `screen` printed.</summary>
 	[Fact]
 	public void APaidReceiptTheTestArmedIsCreditedOnce()
 	{
 		using (HostRun run = new HostRun())
 		{
-			run.Environment[Host.TestPayNextPurchase] = "1";
-			string output = Play(run, ("tap UITopMenu.OnTriggerShop\n" + Buy("tap UIShop.OnClickCash cash002") + "\n" + Buy("tap UIShop.OnClickCash cash002")).Split('\n'));
+			string device = run.Account();
+			StringWriter printed = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(printed);
+			try
+			{
+				using (GameServer.Server server = new GameServer.Server(Path.Combine(Host.Root, "data", "patch"), run.Store))
+				{
+					Host.Boot(device, server.Url);
+					SoomlaStore.PayNextPurchaseForTest();
+					string commands = "tap UITopMenu.OnTriggerShop\n" + Buy("tap UIShop.OnClickCash cash002") + "\n" + Buy("tap UIShop.OnClickCash cash002");
+					foreach (string c in HostRun.ToLobby.Concat(commands.Split('\n')).Append("quit"))
+					{
+						printed.Write("> " + c + "\n");
+						if (!Host.Run(c)) break;
+					}
+				}
+			}
+			finally { Console.SetOut(console); }
+			string output = printed.ToString();
 			string[] s = HostRun.Shown(output);
+			Assert.DoesNotContain("Exception", output);
 			Assert.Contains("SoomlaStore: purchase of cash_002 paid (test)", output);
 			Assert.Contains("Purchase complete.", s[0]);
 			Assert.Contains("CashLabel: 110", s[0]);

@@ -14,9 +14,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return PlayerPrefs.HasKey(key);
 		}
 
-		public static int GetInt(string key, int defaultValue = 0)
+		public static int GetInt(string key)
 		{
-			return PlayerPrefs.GetInt(key, defaultValue);
+			return PlayerPrefs.GetInt(key, 0);
 		}
 
 		public static void SetInt(string key, int value)
@@ -24,9 +24,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			PlayerPrefs.SetInt(key, value);
 		}
 
-		public static string GetString(string key, string defaultValue = "")
+		public static string GetString(string key)
 		{
-			return PlayerPrefs.GetString(key, defaultValue);
+			return PlayerPrefs.GetString(key, "");
 		}
 
 		public static void SetString(string key, string value)
@@ -34,9 +34,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			PlayerPrefs.SetString(key, value);
 		}
 
-		public static bool GetBool(string key, bool defaultValue = false)
+		public static bool GetBool(string key)
 		{
-			return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0;
+			return PlayerPrefs.GetInt(key, 0) != 0;
 		}
 
 		public static void SetBool(string key, bool value)

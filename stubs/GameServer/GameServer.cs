@@ -44,8 +44,8 @@ namespace GameServer
 
 		public string Url { get; private set; }
 
-		/// <summary>Starts on 127.0.0.1 (port 0 = a free port). patchFolder holds the patch files; storeFile keeps the users.</summary>
-		public Server(string patchFolder, string storeFile, int port = 0)
+		/// <summary>Starts on 127.0.0.1 on a free port. patchFolder holds the patch files; storeFile keeps the users.</summary>
+		public Server(string patchFolder, string storeFile)
 		{
 			_patchFolder = patchFolder;
 			_store = new Store(storeFile);
@@ -57,14 +57,10 @@ namespace GameServer
 				_figurePrices[c.SelectSingleNode("ID").InnerText] = c.SelectSingleNode("sale_type").InnerText + " " + c.SelectSingleNode("sale_cost").InnerText;
 			for (int tries = 0; ; tries++)
 			{
-				int p = port;
-				if (p == 0)
-				{
-					TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-					probe.Start();
-					p = ((IPEndPoint)probe.LocalEndpoint).Port;
-					probe.Stop();
-				}
+				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				int p = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
 				Url = "http://127.0.0.1:" + p;
 				_listener.Prefixes.Clear();
 				_listener.Prefixes.Add(Url + "/");
@@ -73,7 +69,7 @@ namespace GameServer
 					_listener.Start();
 					break;
 				}
-				catch (HttpListenerException) when (port == 0 && tries < 10) { }   // the free port was taken meanwhile: another
+				catch (HttpListenerException) when (tries < 10) { }   // the free port was taken meanwhile: another
 			}
 			new Thread(Loop) { IsBackground = true }.Start();
 		}

@@ -4,28 +4,20 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Places the active children in a grid of cellWidth x cellHeight cells, starting at the grid's origin,
-/// going right (or down) and wrapping after maxPerLine cells (0 = one line). With Alphabetic sorting the
-/// children are placed in the order of their names.
+/// Places the active children in one line of cells, cellWidth apart, going right from the grid's origin. With Alphabetic
+/// sorting the children are placed in the order of their names.
 /// </summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-	}
-
 	public enum Sorting
 	{
 		None,
 		Alphabetic,
 	}
 
-	public Arrangement arrangement = Arrangement.Horizontal;
+	const float cellWidth = 200f;
+
 	public Sorting sorting = Sorting.None;
-	public int maxPerLine = 0;
-	public float cellWidth = 200f;
-	public float cellHeight = 200f;
 
 	public void Reposition()
 	{
@@ -42,14 +34,6 @@ public class UIGrid : MonoBehaviour
 			children = children.OrderBy(c => c.name, System.StringComparer.Ordinal).ToList();
 
 		for (int i = 0; i < children.Count; i++)
-		{
-			int line = maxPerLine > 0 ? i / maxPerLine : 0;
-			int slot = maxPerLine > 0 ? i % maxPerLine : i;
-			float z = children[i].localPosition.z;
-			if (arrangement == Arrangement.Horizontal)
-				children[i].localPosition = new Vector3(slot * cellWidth, -line * cellHeight, z);
-			else
-				children[i].localPosition = new Vector3(line * cellWidth, -slot * cellHeight, z);
-		}
+			children[i].localPosition = new Vector3(i * cellWidth, 0f, children[i].localPosition.z);
 	}
 }

@@ -4,22 +4,19 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the tweens. While enabled it moves its factor from 0 to 1 over duration (after delay), in
-/// real time when ignoreTimeScale, else in game time, and applies it through OnUpdate. Once: at the end
-/// it disables itself and calls onFinished. Loop starts again from 0; PingPong goes back and forth.
+/// real time (the time scale does not slow it), and applies it through OnUpdate. Once (the only style):
+/// at the end it disables itself and calls onFinished.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
 	public enum Style
 	{
 		Once,
-		Loop,
-		PingPong,
 	}
 
 	public Style style = Style.Once;
 	public float delay = 0f;
 	public float duration = 1f;
-	public bool ignoreTimeScale = true;
 
 	/// <summary>Called when a Once tween reaches its end (forward: 1, reverse: 0).</summary>
 	public Action onFinished;
@@ -40,7 +37,7 @@ public abstract class UITweener : MonoBehaviour
 
 	protected void Update()
 	{
-		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		float delta = Time.unscaledDeltaTime;
 		if (!_started)
 		{
 			_started = true;
@@ -57,38 +54,16 @@ public abstract class UITweener : MonoBehaviour
 
 		float step = duration > 0f ? delta / duration : 1f;
 		bool finished = false;
-		switch (style)
+		_factor += step * _direction;
+		if (_direction > 0f && _factor >= 1f)
 		{
-			case Style.Once:
-				_factor += step * _direction;
-				if (_direction > 0f && _factor >= 1f)
-				{
-					_factor = 1f;
-					finished = true;
-				}
-				else if (_direction < 0f && _factor <= 0f)
-				{
-					_factor = 0f;
-					finished = true;
-				}
-				break;
-			case Style.Loop:
-				_factor += step * _direction;
-				_factor -= Mathf.Floor(_factor);
-				break;
-			case Style.PingPong:
-				_factor += Mathf.Min(step, 1f) * _direction;
-				if (_factor > 1f)
-				{
-					_factor = 2f - _factor;
-					_direction = -_direction;
-				}
-				else if (_factor < 0f)
-				{
-					_factor = -_factor;
-					_direction = -_direction;
-				}
-				break;
+			_factor = 1f;
+			finished = true;
+		}
+		else if (_direction < 0f && _factor <= 0f)
+		{
+			_factor = 0f;
+			finished = true;
 		}
 
 		OnUpdate(_factor);

@@ -45,7 +45,6 @@ namespace Soomla.Store
 		// purchase token -> (order id, product id) of each receipt this billing recorded as paid
 		private static readonly Dictionary<string, KeyValuePair<string, string>> _paidReceipts = new Dictionary<string, KeyValuePair<string, string>>();
 		private static bool _initialized = false;
-		private static bool _iabServiceStarted = false;
 		private static bool _payNext = false;
 
 		public static bool Initialize(IStoreAssets storeAssets)
@@ -64,15 +63,10 @@ namespace Soomla.Store
 			return true;
 		}
 
-		public static void StartIabServiceInBg()
-		{
-			_iabServiceStarted = true;
-		}
+		// No market: the billing service has nothing to start or stop.
+		public static void StartIabServiceInBg() { }
 
-		public static void StopIabServiceInBg()
-		{
-			_iabServiceStarted = false;
-		}
+		public static void StopIabServiceInBg() { }
 
 		/// <summary>For tests only: the next StoreInventory.BuyItem is paid (once).</summary>
 		public static void PayNextPurchaseForTest()

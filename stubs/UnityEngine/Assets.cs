@@ -241,7 +241,7 @@ namespace UnityEngine
 	/// <summary>Pings the address a setting points at (this machine), never the address the game names.</summary>
 	public sealed class Ping
 	{
-		/// <summary>Where every ping goes; the host points it at this machine.</summary>
+		/// <summary>Where every ping goes: this machine, the stand-in's own default (nothing changes it).</summary>
 		public static string Target = "127.0.0.1";
 		readonly Task<long> _task;
 

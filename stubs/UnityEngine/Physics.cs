@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	public enum ForceMode { Force = 0 }
 
 	public static class Physics
 	{
@@ -79,15 +79,10 @@ namespace UnityEngine
 		public bool isKinematic;
 		public bool freezeRotation;
 
+		/// <summary>A force (the only mode): it accelerates the body by force / mass during the next fixed step.</summary>
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			switch (mode)
-			{
-				case ForceMode.Force: _force += force / mass; break;
-				case ForceMode.Acceleration: _force += force; break;
-				case ForceMode.Impulse: velocity += force / mass; break;
-				case ForceMode.VelocityChange: velocity += force; break;
-			}
+			_force += force / mass;
 		}
 
 		internal void Integrate(float dt)

@@ -13,8 +13,6 @@ public class iTween : MonoBehaviour
 {
 	public enum EaseType
 	{
-		linear,
-		easeInQuad,
 		easeOutQuad,
 		easeInCirc,
 		easeOutCirc,
@@ -328,10 +326,6 @@ public class iTween : MonoBehaviour
 	{
 		switch (type)
 		{
-			case EaseType.linear:
-				return t;
-			case EaseType.easeInQuad:
-				return t * t;
 			case EaseType.easeOutQuad:
 				return t * (2f - t);
 			case EaseType.easeInCirc:

@@ -175,10 +175,10 @@ public static partial class Composition
 		return go;
 	}
 
-	/// <summary>The stage popup on the world map (UIStartPanel), with its difficulty buttons and ranking rows.</summary>
-	static GameObject StagePopup(GameObject worldMap)
+	/// <summary>The world map's stage popup (UIStartPanel), with its difficulty buttons and ranking rows.</summary>
+	static GameObject StagePopup(GameObject ui)
 	{
-		UIStartPanel panel = Add<UIStartPanel>("StagePopup", worldMap);
+		UIStartPanel panel = Add<UIStartPanel>("StagePopup", ui);
 		GameObject go = panel.gameObject;
 		string[] names = { "EasyButton", "NomalButton", "HardButton" };
 		GameObject buttons = Obj("Level", go);

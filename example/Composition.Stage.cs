@@ -20,7 +20,10 @@ public static partial class Composition
 
 	static void Stage(int n)
 	{
-		StageScene("Stage" + n).AddComponent<MainManager>()._pfCharacter = StageNotes();
+		GameObject[] notes = StageNotes();
+		// A boss stage's (boss charts') enemies hit the boss with 20 (above 10: the perfect effect), the player too.
+		if (GameDefine.dicStageInfoData[n - 1].NoteNomal.StartsWith("boss")) notes[0].GetComponent<EnemyGroupControl>().damage = 20f;
+		StageScene("Stage" + n).AddComponent<MainManager>()._pfCharacter = notes;
 		StageDialogue(n);
 	}
 

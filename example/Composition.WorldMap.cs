@@ -1,6 +1,7 @@
 using UnityEngine;
 
-/// <summary>The world map screen (UIWorldMap): its scrolling panel with the stage buttons, their stars, the figures and the stage popup.</summary>
+/// <summary>The world map screen (UIWorldMap): its scrolling panel with the stage buttons, their stars, the figures; the stage
+/// popup beside it under the "UI" root, so that hiding the map does not stop the popup's own closing.</summary>
 public static partial class Composition
 {
 	static void WorldMapScreen(UIWorldMap map)
@@ -30,6 +31,6 @@ public static partial class Composition
 				item._Stage_Star[s] = stars.starSprite[s].gameObject;
 			}
 		}
-		map._StagePopup = StagePopup(go);
+		map._StagePopup = StagePopup(go.transform.parent.gameObject);
 	}
 }

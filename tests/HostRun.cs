@@ -151,9 +151,9 @@ public sealed class Chart
 	}
 
 	/// <summary>The seconds at which the chart's notes of a type (1 enemy, 3 box) reach the hit line.</summary>
-	public static List<double> Notes(int type)
+	public static List<double> Notes(int type, string chart = "normal_1")
 	{
-		string[] lines = File.ReadAllLines(Path.Combine(Host.Root, "data", "Resources", "NoteData", "normal_1.txt"));
+		string[] lines = File.ReadAllLines(Path.Combine(Host.Root, "data", "Resources", "NoteData", chart + ".txt"));
 		return lines.Skip(3).Select(l => l.Split(',')).Where(f => f.Length > 3 && int.Parse(f[1]) == type)
 			.Select(f => double.Parse(f[3], CultureInfo.InvariantCulture)).ToList();
 	}

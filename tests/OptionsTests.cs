@@ -87,7 +87,7 @@ public class OptionsTests
 			Assert.DoesNotContain("Option/Version", b[3]);
 			Assert.Contains("Option/Version", b[4]);
 			// The stage popup closes, the map stays; the description goes back to the shelf.
-			Assert.Contains("UI/WorldMap/StagePopup/", b[5]);
+			Assert.Contains("UI/StagePopup/", b[5]);
 			Assert.DoesNotContain("StagePopup", b[6]);
 			Assert.DoesNotContain("UI/WaitingRoom/", b[6]);
 			Assert.Contains("UI/FigureShelf/Bottoms/", b[7]);

@@ -59,6 +59,12 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 		Assert.Equal(Field(run.Store, "mycash"), Value(map, "UI/TopMenu/CashLabel"));
 		Assert.Equal(Field(run.Store, "ticket"), Value(map, "UI/TopMenu/_UserTicket"));
 		Assert.Equal(Field(run.Store, "level"), Value(map, "UI/TopMenu/_playerLevelLabel"));
+
+		// The map shows no stage popup; opened again, it has the new best, one row per ranked player and the own flag (country 05).
+		Assert.DoesNotContain("StagePopup", map);
+		Assert.Contains("UI/StagePopup/BestScore: " + Score.ToString("N0", CultureInfo.InvariantCulture), run.Screens[3]);
+		Assert.Single(run.Screens[3].Split('\n'), l => l.Contains("RankGrid/") && l.Contains("/_nameLabel: "));
+		Assert.Contains("UI/StagePopup/MyRank/_nationFlag: [05]", run.Screens[3]);
 	}
 
 	[Fact]
@@ -84,6 +90,19 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 		Assert.DoesNotContain("stage_0", run.Prefs);
 		Assert.DoesNotContain("stage_0", run.Store);
 		Assert.Equal("000", Field(run.Store, "mission_0"));
+	}
+
+	[Fact]
+	public void TheBossFallsToTheEnemiesStruckIntoItButNotWhenMostPass()
+	{
+		// Stage 7's chart boss_normal: 34 enemies, the boss 500 HP; its death ends the stage and meets mission 1 (a star).
+		HostRun.Result all = Runs.Boss(1), few = Runs.Boss(3);
+		Assert.DoesNotContain("Exception", all.Output + few.Output);
+		Assert.Contains("UI/Game/_bossHpSlider: 0.00", all.Screens[0]);
+		Assert.Contains("UI/GameResult/Grade/Star1: [hon_inplay_59]", all.Screens[0]);
+		Assert.Equal("100", Field(all.Store, "mission_6"));
+		Assert.Matches(@"_bossHpSlider: 0\.[1-9]", few.Screens[0]);
+		Assert.DoesNotContain("Grade/Star1", few.Screens[0]);
 	}
 
 	[Fact]
@@ -143,7 +162,8 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 		static readonly string[] AllOnTime = new Chart(HostRun.ToStage(0)).Strike(Chart.Notes(1), Chart.OnTime).Commands.ToArray();
 
 		public readonly Lazy<HostRun.Result> Cleared = new Lazy<HostRun.Result>(() => Play(null, AllOnTime.Concat(new[] { "wait 4.5", "screen",
-			"tap UI/GameResult/OkButton", "wait 1", "tap StopButton", "wait 4", "screen", "tap UI/Roulette/Result/OkButton", "wait 6", "screen" })));
+			"tap UI/GameResult/OkButton", "wait 1", "tap StopButton", "wait 4", "screen", "tap UI/Roulette/Result/OkButton", "wait 6", "screen",
+			"tap UIWorldMap.OnClickStagePopup 0", "wait 2", "screen" })));
 
 		public readonly Lazy<HostRun.Result> Failed = new Lazy<HostRun.Result>(() => Play(null, HostRun.ToStage(0).Concat(new[] { "wait 40", "screen",
 			"tap RestartButton", "screen", "tap UINoticeBox.GoRestart", "wait 5", "screen", "wait 40", "screen", "tap UI/GameResult/OkButton", "wait 5", "screen" })));
@@ -155,6 +175,14 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 			string store = File.ReadAllText(run.Store).Replace("level\t1\n", "level\t2\n").Replace("exp\t0\n", "exp\t280\n");
 			File.WriteAllText(run.Store, store + "stage_0\t9999\nmission_0\t300\n");
 		}, AllOnTime.Concat(new[] { "wait 4.5", "screen" })));
+
+		/// <summary>Stage 7 (the first boss) with every n-th enemy of its chart struck on time.</summary>
+		public static HostRun.Result Boss(int n)
+		{
+			Chart chart = new Chart(HostRun.ToStage(6));
+			foreach (double sec in Chart.Notes(1, "boss_normal").Where((sec, i) => i % n == 0)) chart.At(sec, "tap UIGame.OnBtnAttack", Chart.OnTime);
+			return Play(null, chart.Commands.Concat(new[] { "wait 8", "screen" }));
+		}
 
 		static HostRun.Result Play(Action<HostRun> before, IEnumerable<string> commands)
 		{

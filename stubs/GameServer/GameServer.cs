@@ -466,12 +466,15 @@ namespace GameServer
 			return _store.Users.Where(x => Int(x, key) > 0).OrderByDescending(x => Int(x, key)).ThenBy(x => x["userid"], StringComparer.Ordinal).ToList();
 		}
 
+		/// <summary>A ranked player; the player's own entry ("userranking") has an empty nation when the store holds no country, the
+		/// list rows a number.</summary>
 		static string RankRow(string element, int rank, Dictionary<string, string> u, int point)
 		{
 			StringBuilder sb = new StringBuilder("<" + element + ">");
 			sb.Append(Element("rank", rank)).Append(Element("pet", Int(u, "SelectedPetID"))).Append(Element("figure", Int(u, "SelectedFigureID")))
 				.Append(Element("playerlv", u["level"])).Append(Element("nickname", u["nickname"])).Append(Element("point", point))
-				.Append(Element("nation", Int(u, "SelectCountry"))).Append(Element("devicetype", 0));
+				.Append(Element("nation", element == "userranking" && !u.ContainsKey("SelectCountry") ? "" : (object)Int(u, "SelectCountry")))
+				.Append(Element("devicetype", 0));
 			return sb.Append("</" + element + ">").ToString();
 		}
 

@@ -51,7 +51,6 @@ public static partial class Composition
 		top._NonStopPopup = Obj("NonStopPopup", top.gameObject);
 		NonStopStart nonStop = top._NonStopPopup.AddComponent<NonStopStart>();
 		Slots(nonStop, "_MyUpgrade", 3);
-		Slots(nonStop, "_UpgradeItems", 3);
 		quest.SetActive(false);
 		top._NonStopPopup.SetActive(false);
 

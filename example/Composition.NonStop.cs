@@ -24,8 +24,8 @@ public static partial class Composition
 		StageScene("ShowTime").AddComponent<MainManager>()._pfCharacter = StageNotes();
 	}
 
-	/// <summary>The NonStop button (shown from level 5 in the lobby), the popup's backgrounds and its first upgrade selected; the
-	/// HUD's letters (lit as they are collected); the result screen's labels.</summary>
+	/// <summary>The NonStop button (shown from level 5 in the lobby), the popup's backgrounds and its upgrade toggles; the
+	/// HUD's letters (lit as they are collected); the result screen's labels and new-record mark.</summary>
 	static void NonStopUI(UITopMenu top, NonStopStart popup, UIGame game, UINonStopResult result)
 	{
 		top._NonStopBtn = Button("NonStopButton", top.gameObject, top.gameObject, "OnClickNonStopPopup").gameObject;
@@ -34,7 +34,14 @@ public static partial class Composition
 		popup._ResultBG.AddComponent<Animator>();
 		popup._ExitBG = Obj("ExitBG", popup.gameObject);
 		popup._ExitBG.AddComponent<Animator>();
+		// The upgrade choice: one radio group in UpgradeType order, Defense first; a toggle turned on sends its name.
+		popup._UpgradeItems = new[] { "Item1", "Item2", "Item3" }.Select(n => Add<UIToggle>(n, popup.gameObject)).ToArray();
 		popup._UpgradeItems[0].value = true;
+		foreach (UIToggle item in popup._UpgradeItems)
+		{
+			item.group = 4;
+			item.onChange = on => { if (on) popup.OnClickUpgradeType(item.name); };
+		}
 
 		GameObject letters = Obj("Alphabet", game.gameObject);
 		game._AlphabetObject = Letters.Select(c => Add<UISprite>(c.ToString(), letters)).Select(s => s.gameObject).ToArray();
@@ -47,5 +54,6 @@ public static partial class Composition
 		string[] names = { "Score", "Combo", "Perfect", "Excellent", "Great", "Good", "Miss", "Gold", "Bonus" };
 		result._Labels = names.Select(n => n == "Score" ? Counter(n, result.gameObject, result.gameObject, "ScoreTweenFinish") : Label(n, result.gameObject)).ToArray();
 		result._Exp = Add<UISprite>("ExpBar", result.gameObject);
+		result._NewNonRecode = Badge("NewRecord", result.gameObject, "result_newrecord");
 	}
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 
-/// <summary>The figure and pet shelves: their carousels' bottom widgets, the description screen's level bar, the buy box.</summary>
+/// <summary>The figure and pet shelves: their carousels' bottom widgets, the description screen's level bar, the grade markers, the
+/// buy box.</summary>
 public static partial class Composition
 {
 	static void Shelves(GameObject ui, UIFigureShelf figures, UIFigureDescription desc, UIPetShelf pets, UINoticeBox notice)
@@ -27,6 +28,7 @@ public static partial class Composition
 		});
 
 		foreach (UISprite bar in desc._expBar._barSprites) bar.spriteName = "level_gauge";
+		Grades(desc, "_PetGrid");
 
 		pets.figureAddChildObject = Obj("Bottoms", pets.gameObject);
 		pets.figureBottom = Prefab("petBottom", go =>
@@ -38,6 +40,7 @@ public static partial class Composition
 			info._PetLevel = Label("Level", go);
 			info._PetLevelBar = Bar("LevelBar", go);
 			foreach (UISprite bar in info._PetLevelBar._barSprites) bar.spriteName = "level_gauge";
+			Grades(info, "_PetGrids");
 			UISelectedIndex selected = go.AddComponent<UISelectedIndex>();
 			// The shelf points the button's message at itself and gives it the pet's ID.
 			selected.selectButton = Button("SelectButton", go, null, null).gameObject;
@@ -73,5 +76,14 @@ public static partial class Composition
 		GameObject buy = notice._NoticeBox[(int)NOTICE_TYPE.BUY_BOX];
 		notice._SalePriceText = Label("Price", buy);
 		notice._SaleTypeIcon = Add<UISprite>("Icon", buy);
+	}
+
+	/// <summary>The grade markers (a figure's or pet's grade 1 to 3 shows the marker at grade - 1): marker i holds i + 1 stars.</summary>
+	static void Grades(Component c, string field)
+	{
+		Slots(c, field, 3);
+		GameObject[] grades = (GameObject[])c.GetType().GetField(field).GetValue(c);
+		for (int i = 0; i < grades.Length; i++)
+			for (int j = 0; j <= i; j++) Add<UISprite>("Star" + (j + 1), grades[i]).spriteName = "grade_star";
 	}
 }

@@ -137,12 +137,15 @@ public static class Host
 		return sb.ToString();
 	}
 
-	/// <summary>The speakers' stand-in: every playing audio source's clip, by object path.</summary>
+	/// <summary>The speakers' stand-in: every playing audio source's clip and each source's last one-shot clip, by object path.</summary>
 	public static string Sounds()
 	{
 		StringBuilder sb = new StringBuilder();
 		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+		{
 			if (a.enabled && a.isPlaying && a.clip != null) sb.Append(PathOf(a.transform)).Append(": ").Append(a.clip.name).Append('\n');
+			if (a.enabled && a.lastOneShot != null) sb.Append(PathOf(a.transform)).Append(": one shot ").Append(a.lastOneShot.name).Append('\n');
+		}
 		return sb.ToString();
 	}
 

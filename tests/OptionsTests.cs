@@ -75,8 +75,9 @@ public class OptionsTests
 				"tap UIWaitingRoom.OnTriggerPigureShelf", "wait 2", "tap UIFigureShelf.ShowFigureDesription", "wait 1", "key escape", "wait 1", "screen",
 				"key escape", "wait 2", "tap UIWaitingRoom.OnTriggerOpenPet", "wait 2", "tap UIPetShelf.OnPetShotSelect", "key escape", "key escape", "wait 2",
 				"tap UITopMenu.OnTriggerShop", "wait 1", "key escape", "tap UITopMenu.OnClickNonStopPopup", "wait 1", "key escape", "wait 1", "screen",
-				"tap UITopMenu.OnClickAchievement", "tap UITopMenu.OnBtnOption", "tap UIOptionPopup.TutoScene", "wait 1", "screen",
-				"tap NextButton", "tap NextButton", "tap NextButton", "tap EndButton", "wait 5", "screen"));
+				"tap UITopMenu.OnClickAchievement", "tap UITopMenu.OnBtnOption", "tap UIOptionPopup.TutoScene", "wait 1", "screen", "sounds",
+				"tap NextButton", "wait 1", "screen", "sounds", "wait 0.5", "sounds", "tap NextButton", "wait 1", "screen", "sounds",
+				"tap NextButton", "wait 1", "sounds", "tap EndButton", "wait 5", "screen"));
 			string[] b = HostRun.Shown(output);
 			Assert.Contains("ExitPopup/ExitText: Do you want to exit the game?", b[0]);
 			foreach (string shown in new[] { "EnglishBtn/Text: English", "FrameHigh: [x]", "FrameLow: [ ]", "Option/Volume: 0.30", "Option/Beat: 0.75" })
@@ -97,7 +98,12 @@ public class OptionsTests
 			Assert.Contains("UI/WaitingRoom/SidoBox", b[8]);
 			Assert.Contains("GPGS : not signed in, achievements not shown", HostRun.Shown(output, "tap UITopMenu.OnClickAchievement")[0]);
 			Assert.Contains("UIRoot/Tutorial/Cut1/Image: [tutorial_cut_01]", b[9]);
-			Assert.Contains("UI/TopMenu/_playerLevelLabel: 1", b[10]);
+			// The cuts' animations show each demo and its effects and play the handlers' clips, in order.
+			string[] demos = { "1/_PunchObj 1/_Fuck1", "2/_JumpObj 2/_CoinEffect", "3/_LongObj 3/_NonEffect 3/_ReFuck" };
+			for (int i = 0; i < demos.Length; i++)
+				foreach (string demo in demos[i].Split(' ')) Assert.Contains("UIRoot/Tutorial/Cut" + demo + ": [tutorial_", b[9 + i]);
+			Assert.Equal("03154", string.Concat(HostRun.Shown(output, "sounds").Select(s => s.Split("UIRoot/Tutorial: one shot Tutorial")[1][0])));
+			Assert.Contains("UI/TopMenu/_playerLevelLabel: 1", b[12]);
 			Assert.DoesNotContain("Exception", first + output);
 			Assert.Contains("Tutorial\t31\n", File.ReadAllText(Path.Combine(run.Device(), "playerprefs.txt")));
 		}

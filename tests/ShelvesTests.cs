@@ -35,6 +35,9 @@ public class ShelvesTests
 			// The carousel dragged to Melody; its upgrade to level 2 costs 1,000 coins.
 			Assert.Contains("_nameLabel: Melody", screens[2]);
 			Assert.Contains("_LevelPrice: 1,000", screens[2]);
+			// Melody's grade 2: its marker's two stars.
+			Assert.Contains("UI/FigureDescription/_PetGrid1/Star2: [grade_star]", screens[2]);
+			Assert.Equal(2, screens[2].Split('\n').Count(l => l.Contains("_PetGrid")));
 			Assert.Contains("_levelLabel: Lv.2", screens[3]);
 			Assert.Contains("ExpBar/Bar2: [level_gauge]", screens[3]);
 			Assert.Contains("MoneyLabel: 4,000", screens[3]);
@@ -53,6 +56,9 @@ public class ShelvesTests
 	}
 
 	static readonly string[] Gacha = { "tap UIPetShelf.ClosePopup", "tap UIPetShelf.OnPetShotSelect" };
+
+	/// <summary>The pets' grades (Pet.xml): a pet shows as many grade stars.</summary>
+	static int Grade(int pet) { return "111122231213"[pet] - '0'; }
 
 	static int Level(string store, int pet) { return store.Split('\n').First(l => l.StartsWith("mypets\t"))[7 + pet] - '0'; }
 
@@ -84,6 +90,8 @@ public class ShelvesTests
 			int[] pets = screens[2].Split('\n').Where(l => l.Contains("Bottoms/") && l.Contains("/Name: ")).Select(l => int.Parse(l.Split('/')[3])).ToArray();
 			Assert.Contains(pets[0], new[] { 1, 2, 3, 8, 10 });
 			Assert.All(pets.Skip(1), p => Assert.Contains(p, new[] { 4, 5, 6, 7, 9, 11 }));
+			// Each pet's grade in stars: the coin table's 1, the cash table's 2 or 3.
+			Assert.All(pets, p => Assert.Equal(Grade(p), screens[2].Split('\n').Count(l => l.Contains("Bottoms/" + p + "/_PetGrids"))));
 			// Each draw adds a pet or a level, and the upgrade below one more.
 			Assert.Equal(4, Enumerable.Range(0, 12).Sum(p => Level(store, p)));
 			// The first pet selected: the lobby pet and the stage pet follow; its description upgrades it for 300 coins.
@@ -94,6 +102,7 @@ public class ShelvesTests
 			string name = screens[2].Split('\n').First(l => l.Contains("Bottoms/" + pets[0] + "/Name: ")).Split(": ")[1];
 			Assert.Contains("_nameLabel: " + name, screens[3]);
 			Assert.Contains("_levelLabel: Lv.1", screens[3]);
+			Assert.Equal(Grade(pets[0]), screens[3].Split('\n').Count(l => l.Contains("FigureDescription/_PetGrid")));
 			Assert.Contains("_levelLabel: Lv.2", screens[4]);
 			Assert.Contains("ExpBar/Bar2: [level_gauge]", screens[4]);
 			Assert.Contains("MoneyLabel: 1,200", screens[4]);

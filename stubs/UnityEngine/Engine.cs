@@ -421,6 +421,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Live()) Messages.HandlersOf(mb).Update?.Invoke();
 			RunInvokes();
 			ResumeCoroutines();
+			Animation.AdvanceAll(Time.deltaTime);
 			foreach (MonoBehaviour mb in Live()) Messages.HandlersOf(mb).LateUpdate?.Invoke();
 			EndOfFrame();
 		}

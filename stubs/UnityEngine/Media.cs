@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not available here): audio (AudioSource time advances while playing; a placeholder clip never
-// ends by itself), Animator and legacy Animation (they keep parameters and clips), particles and lights.
+// ends by itself), Animator and legacy Animation (they keep parameters and clips; a default clip's events fire), particles and lights.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -88,6 +88,14 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
+		public AnimationEvent[] events = new AnimationEvent[0];
+	}
+
+	/// <summary>Calls functionName on the animated object's scripts when the clip's time passes time.</summary>
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
 	}
 
 	public class AnimationState
@@ -95,10 +103,12 @@ namespace UnityEngine
 		public AnimationClip clip;
 	}
 
-	/// <summary>Legacy animation: keeps the clips by name; nothing is animated.</summary>
+	/// <summary>Legacy animation: keeps the clips by name; nothing is animated but the default clip's events, on its time, which
+	/// runs while the object is active.</summary>
 	public class Animation : Behaviour, IEnumerable
 	{
 		readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
+		float _time;
 
 		public AnimationClip clip;
 
@@ -136,6 +146,17 @@ namespace UnityEngine
 		}
 
 		public IEnumerator GetEnumerator() { return _states.Values.GetEnumerator(); }
+
+		internal static void AdvanceAll(float dt)
+		{
+			foreach (Animation a in Object.FindObjectsOfType<Animation>())
+			{
+				if (!a._enabled || a.clip == null) continue;
+				foreach (AnimationEvent e in a.clip.events)
+					if (e.time >= a._time && e.time < a._time + dt) a.gameObject.SendMessage(e.functionName);
+				a._time += dt;
+			}
+		}
 	}
 
 	public class ParticleSystem : Component

@@ -69,7 +69,7 @@ public static partial class Composition
 			Pickup("obj_common_coin_5", Item.TypeItem.Coin, 5f, 0),
 			Pickup("HealthPotion(100)", Item.TypeItem.HealthPotion, 0f, 100),
 			Pickup("obj_common_star_big", Item.TypeItem.Score, 100f, 0),
-			Note("Boss", "Boss", 0.3f, go => { go.GetComponent<EnemyGroupControl>().bBoss = true; go.GetComponent<CapsuleCollider>().radius = 0.5f; }),
+			Note("Boss", "Boss", 0.3f, go => { go.GetComponent<EnemyGroupControl>().bBoss = true; go.GetComponent<CapsuleCollider>().radius = 0.5f; go.GetComponent<CapsuleCollider>().height = 2f; }),
 			ShowTimeNote("CoinBox"),
 			ShowTimeNote("Thief"),
 			Pickup("Alphabet", Item.TypeItem.Alphabet, 0f, 0),

@@ -95,14 +95,17 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 	[Fact]
 	public void TheBossFallsToTheEnemiesStruckIntoItButNotWhenMostPass()
 	{
-		// Stage 7's chart boss_normal: 34 enemies, the boss 500 HP; its death ends the stage and meets mission 1 (a star).
+		// Stage 7's chart boss_normal: 34 enemies, the boss 500 HP; its death (25 struck) ends the stage, meets mission 1 (a star)
+		// and, all struck perfect, shows the all-perfect badge.
 		HostRun.Result all = Runs.Boss(1), few = Runs.Boss(3);
 		Assert.DoesNotContain("Exception", all.Output + few.Output);
 		Assert.Contains("UI/Game/_bossHpSlider: 0.00", all.Screens[0]);
 		Assert.Contains("UI/GameResult/Grade/Star1: [hon_inplay_59]", all.Screens[0]);
+		Assert.Contains("UI/GameResult/AllPerfect: [result_allperfect]", all.Screens[0]);
 		Assert.Equal("100", Field(all.Store, "mission_6"));
 		Assert.Matches(@"_bossHpSlider: 0\.[1-9]", few.Screens[0]);
 		Assert.DoesNotContain("Grade/Star1", few.Screens[0]);
+		Assert.DoesNotContain("UI/GameResult/All", few.Screens[0]);
 	}
 
 	[Fact]

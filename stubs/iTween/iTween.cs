@@ -157,18 +157,8 @@ public class iTween : MonoBehaviour
 			tween._time = ToFloat(args["time"]);
 		if (args.Contains("delay"))
 			tween._delay = ToFloat(args["delay"]);
-		object ease = args["easetype"];
-		EaseType easeType;
-		if (ease is EaseType)
-			tween._easeType = (EaseType)ease;
-		else if (ease is string && Enum.TryParse<EaseType>((string)ease, true, out easeType))
-			tween._easeType = easeType;
-		object loop = args["looptype"];
-		LoopType loopType;
-		if (loop is LoopType)
-			tween._loopType = (LoopType)loop;
-		else if (loop is string && Enum.TryParse<LoopType>((string)loop, true, out loopType))
-			tween._loopType = loopType;
+		tween._easeType = ToEnum(args["easetype"], tween._easeType);
+		tween._loopType = ToEnum(args["looptype"], tween._loopType);
 		return tween;
 	}
 
@@ -186,6 +176,15 @@ public class iTween : MonoBehaviour
 	private static float ToFloat(object value)
 	{
 		return Convert.ToSingle(value);
+	}
+
+	/// <summary>An enum argument given as the value or its name; otherwise the current one.</summary>
+	private static T ToEnum<T>(object value, T current) where T : struct
+	{
+		T parsed;
+		if (value is T)
+			return (T)value;
+		return value is string && Enum.TryParse<T>((string)value, true, out parsed) ? parsed : current;
 	}
 
 	protected void Update()

@@ -258,10 +258,8 @@ public class PlayerData : MonoBehaviour
         {
             // Parsing uses the current culture, the same format ToString wrote it in.
             DateTime pDate = DateTime.Parse(ObscuredPrefs.GetString("ADTime"));
-            int nNowDay = DateTime.Now.Day;
-            // Only the day of the month is compared, so a run in a different month on the same day
-            // number keeps the counters.
-            if (!pDate.Day.Equals(nNowDay))
+            DateTime pNowDate = DateTime.Now.Date;
+            if (!pDate.Date.Equals(pNowDate))
             {
                 ObscuredPrefs.SetInt("VungleCont", 0);
                 ObscuredPrefs.SetInt("UnityADCont", 0);

@@ -308,6 +308,8 @@ public class DBLoader : MonoBehaviour
             {
                 _csIntro.OpenErrorPopup("SFXSound Down Fail");
                 Debug.Log("WWW download:" + www.error);
+                StopAllCoroutines();
+                yield break;
             }
 
             GameDefine.SFXSoundAsset = www.assetBundle;
@@ -343,7 +345,10 @@ public class DBLoader : MonoBehaviour
 
             if (www.error != null)
             {
+                _csIntro.OpenErrorPopup("StageBGM Down Fail");
                 Debug.Log("WWW download:" + www.error);
+                StopAllCoroutines();
+                yield break;
             }
 
             GameDefine.SoundAsset = www.assetBundle;
@@ -379,7 +384,10 @@ public class DBLoader : MonoBehaviour
 
             if (www.error != null)
             {
+                _csIntro.OpenErrorPopup("NonstopNote Down Fail");
                 Debug.Log("WWW download:" + www.error);
+                StopAllCoroutines();
+                yield break;
             }
 
             GameDefine.NonstopNoteAsset = www.assetBundle;
@@ -415,7 +423,10 @@ public class DBLoader : MonoBehaviour
 
             if (www.error != null)
             {
+                _csIntro.OpenErrorPopup("GameTable Down Fail");
                 Debug.Log("WWW download:" + www.error);
+                StopAllCoroutines();
+                yield break;
             }
 
             GameDefine.GameTableAsset = www.assetBundle;
@@ -451,7 +462,10 @@ public class DBLoader : MonoBehaviour
 
             if (www.error != null)
             {
+                _csIntro.OpenErrorPopup("ScenesAsset Down Fail");
                 Debug.Log("WWW download:" + www.error);
+                StopAllCoroutines();
+                yield break;
             }
 
             GameDefine.ScenesAsset = www.assetBundle;

@@ -39,6 +39,21 @@ public class StartTests
 			Assert.DoesNotContain("Exception", output);
 			// Its OK button quits: the last command is not run.
 			Assert.Single(HostRun.Shown(output));
+
+			// A bundle the server lacks stops the loading the same way: the scenes' one, then also the game tables' one
+			// (the server reads its tables when it starts).
+			string patch = Directory.CreateDirectory(Path.Combine(run.Folder, "patch")).FullName;
+			foreach (string entry in Directory.GetFileSystemEntries(Path.Combine(Host.Root, "data", "patch")))
+				File.CreateSymbolicLink(Path.Combine(patch, Path.GetFileName(entry)), entry);
+			using (GameServer.Server server = new GameServer.Server(patch, run.Store))
+				foreach (string bundle in new[] { "scenes ScenesAsset", "gametable GameTable" })
+				{
+					File.Delete(Path.Combine(patch, bundle.Split(' ')[0]));
+					output = run.Play(run.Device(), server.Url, HostRun.ToLobby.Concat(new[] { "screen", "tap OkButton", "screen" }).ToArray());
+					Assert.Contains("ErrorPopup/ErrorText: " + bundle.Split(' ')[1] + " Down Fail", output);
+					Assert.DoesNotContain("Exception", output);
+					Assert.Single(HostRun.Shown(output));
+				}
 		}
 	}
 }

@@ -239,8 +239,16 @@ public class DBLoader : MonoBehaviour
 
                 yield return Image;
 
-                Texture2D temImage = new Texture2D(Image.texture.width, Image.texture.height, TextureFormat.DXT1, false);
+                if (Image.error != null)
+                {
+                    GameDefine.bPackageItemView = false;
+                    yield break;
+                }
+
+                Texture2D wwwImage = Image.texture;
+                Texture2D temImage = new Texture2D(wwwImage.width, wwwImage.height, TextureFormat.DXT1, false);
                 Image.LoadImageIntoTexture(temImage);
+                Destroy(wwwImage);
                 Image.Dispose(); Image = null;
 
                 GameDefine._PackagePopupImage = Sprite.Create(temImage, new Rect(0, 0, temImage.width, temImage.height), new Vector2(0.5f, 0.5f), 100.0f);

@@ -302,7 +302,9 @@ public class GameManager : MonoBehaviour
             i = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission9;
             GameDefine.SetMission(i, 2, out GameDefine.currStageMission[2]);
         }
-        playerController.petObj.SetActive(false);
+        // Without a selected pet no pet object was made.
+        if (playerController.petObj != null)
+            playerController.petObj.SetActive(false);
         playerController.gameObject.SetActive(false);
         if (Application.loadedLevelName.Equals("ShowTime"))
         {
@@ -447,7 +449,8 @@ public class GameManager : MonoBehaviour
         // every frame.
         if (!GameDefine.bStopScroll && playerController != null)
         {
-            playerController.petObj.SetActive(true);
+            if (playerController.petObj != null)
+                playerController.petObj.SetActive(true);
             playerController.gameObject.SetActive(true);
         }
 

@@ -97,7 +97,7 @@ public class StageTests : IClassFixture<StageTests.Runs>
 
 		public readonly Lazy<HostRun.Result> AllLate = new Lazy<HostRun.Result>(() => Play(new Chart(HostRun.ToStage(0)).Strike(Chart.Notes(1), Late)));
 
-		/// <summary>Looks once the stage has ended.</summary>
+		/// <summary>Looks once the stage has ended; the device has never selected a pet.</summary>
 		static HostRun.Result Play(Chart s)
 		{
 			using (HostRun run = new HostRun())

@@ -15,7 +15,8 @@ namespace UnityEngine
 		public static readonly HashSet<string> LeaveNull = new HashSet<string>
 		{
 			"UIOptionPopup.countryPopup", "UIFollowText.target", "UIDialogue.firstChar", "UIDialogue.secondChar",
-			"UIPelnevanButton._target", "UIPelnevanSendMessage._msgTarget", "AttackColliderControl.gameManager", "EnemyGroupControl.gameManager"
+			"UIPelnevanButton._target", "UIPelnevanSendMessage._msgTarget", "AttackColliderControl.gameManager", "EnemyGroupControl.gameManager",
+			"PlayerController.petObj"
 		};
 
 		public static void Fill(Component c) { Fill(c, 0); }

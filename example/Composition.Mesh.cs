@@ -5,10 +5,10 @@ public static partial class Composition
 {
 	static readonly string[] BoneNames = { "Hips", "Spine", "Head", "Arm_L", "Arm_R" };
 
-	/// <summary>Each part: its name, its bones (indices into BoneNames) and its texture's size.</summary>
+	/// <summary>Each part: its name, its bones (indices into BoneNames) and its texture's size (0: no texture).</summary>
 	static readonly (string name, int[] bones, int size)[] Parts =
 	{
-		("Body", new[] { 0, 1 }, 64), ("Head", new[] { 2 }, 32), ("Arms", new[] { 3, 4, 1 }, 32),
+		("Body", new[] { 0, 1 }, 64), ("Head", new[] { 2 }, 0), ("Arms", new[] { 3, 4, 1 }, 32),
 	};
 
 	static void SkinnedParts(GameObject character)
@@ -26,7 +26,7 @@ public static partial class Composition
 			SkinnedMeshRenderer smr = Add<SkinnedMeshRenderer>(name, character);
 			smr.bones = System.Array.ConvertAll(boneIds, b => bones[b]);
 			smr.sharedMesh = Quad(name, boneIds.Length);
-			smr.material = new Material(Shader.Find("Diffuse")) { mainTexture = new Texture2D(size, size) { name = name } };
+			smr.material = new Material(Shader.Find("Diffuse")) { mainTexture = size == 0 ? null : new Texture2D(size, size) { name = name } };
 		}
 		character.AddComponent<SkinnedMeshCombiner>();
 	}

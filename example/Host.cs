@@ -149,7 +149,7 @@ public static class Host
 		return sb.ToString();
 	}
 
-	/// <summary>`meshes Name`: the named object's skinned renderers with their meshes' counts and their material.</summary>
+	/// <summary>`meshes Name`: the named object's skinned renderers with their meshes' counts, their material and where they are drawn.</summary>
 	public static string Meshes(string name)
 	{
 		GameObject go = GameObject.Find(name);
@@ -162,7 +162,15 @@ public static class Host
 			sb.Append(PathOf(r.transform)).Append(": vertices ").Append(m.vertexCount).Append(", triangles ").Append(m.triangles.Length / 3)
 				.Append(", submeshes ").Append(m.subMeshCount).Append(", bones ").Append(r.bones.Length).Append(", bone weights ")
 				.Append(m.boneWeights.Length).Append(", bind poses ").Append(m.bindposes.Length).Append(", material ")
-				.Append(r.sharedMaterial?.shader?.name).Append(t == null ? "" : " " + t.width + "x" + t.height).Append('\n');
+				.Append(r.sharedMaterial?.shader?.name).Append(t == null ? "" : " " + t.width + "x" + t.height);
+			if (m.bindposes.Length > 0)
+			{
+				// Where the vertices are drawn: each by its bone's world matrix times that bone's bind pose.
+				Vector3[] drawn = m.vertices.Select((v, i) => (r.bones[m.boneWeights[i].boneIndex0].localToWorldMatrix
+					* m.bindposes[m.boneWeights[i].boneIndex0]).MultiplyPoint3x4(v)).ToArray();
+				sb.Append(", drawn ").Append(drawn.Aggregate(Vector3.Min)).Append(" to ").Append(drawn.Aggregate(Vector3.Max));
+			}
+			sb.Append('\n');
 		}
 		return sb.ToString();
 	}

@@ -58,6 +58,11 @@ public class SkinnedMeshCombiner : MonoBehaviour
 			{
 				textures.Add(smr.renderer.material.mainTexture as Texture2D);
 			}
+			else
+			{
+				// A mesh without a texture still takes its own atlas rect, so the rects stay in step with vertsPerTex.
+				textures.Add(new Texture2D(1, 1));
+			}
 			//TEXTURE ATLASING REQUIRE UNWRAPPED MODELS
 			//INBUILD UNITY TOOLS ARE UNREALIABLE FOR COMPLEX MODELS
 			//ALTERNATIVELY CAN CREATE UNWRAPPED ART FOR TEXTURING
@@ -69,7 +74,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
 			
 			vertsPerTex[i] = ci.mesh.vertexCount;	// 텐스쳐 당 버텍스 값 갯수를 얻음!
 			
-			ci.transform = smr.transform.localToWorldMatrix;
+			ci.transform = transform.worldToLocalMatrix * smr.transform.localToWorldMatrix;
 			combines.Add(ci);
 			
 			//DELETE OBJECT ..wait you might want to reuse for computation
@@ -83,7 +88,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
 		{
 			// The bind pose is taken from the bones' current world pose relative to this object,
 			// so the merged mesh must be built while the character is in its bind pose.
-			bindposes.Add(bones[i].worldToLocalMatrix * transform.worldToLocalMatrix);
+			bindposes.Add(bones[i].worldToLocalMatrix * transform.localToWorldMatrix);
 		}
 		
 		

@@ -24,8 +24,10 @@ public class MeshTests
 		{
 			string output = run.Play(run.Device(), null, new[] { "wait 2", "tap 07" }.Concat(HostRun.ToLobby).Append("meshes LobbyCharacter").ToArray());
 			string[] renderers = output.Split('\n').Where(l => l.StartsWith("LobbyCharacter")).ToArray();
-			// Three parts of 4 vertices with 2, 1 and 3 bones, and their 64, 32 and 32 pixel textures side by side in the atlas.
-			Assert.Equal(new[] { "LobbyCharacter: vertices 12, triangles 6, submeshes 1, bones 6, bone weights 12, bind poses 6, material Diffuse 128x64" }, renderers);
+			// Three parts of 4 vertices with 2, 1 and 3 bones; the body's 64 and the arms' 32 pixel textures and a pixel for the
+			// untextured head side by side in the atlas; drawn where the 1 x 1 parts stood at the lobby's scale of 0.8.
+			Assert.Matches(@"^LobbyCharacter: vertices 12, triangles 6, submeshes 1, bones 6, bone weights 12, bind poses 6, material Diffuse 97x64, "
+				+ @"drawn \(-?0\.0, -?0\.0, -?0\.0\) to \(0\.8, 0\.8, 0\.0\)$", Assert.Single(renderers));
 			Assert.DoesNotContain("Exception", output);
 		}
 	}

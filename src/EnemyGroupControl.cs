@@ -669,7 +669,7 @@ public class EnemyGroupControl : MonoBehaviour
 				// enemy gets a count of 1, so the chain keeps going through it.
 				if(byKwanTongCount > 1)
 				{
-					if(c.GetComponent<EnemyGroupControl>().step == STEP.NONE )
+					if(c.GetComponent<EnemyGroupControl>().step == STEP.RUN )
 					{
 						if(c.GetComponent<EnemyGroupControl>()._LongNote == LongnoteType.NONE)
 						{
@@ -704,9 +704,9 @@ public class EnemyGroupControl : MonoBehaviour
 			{
 				if(byKwanTongCount > 0)
 				{
-					// Only untouched enemies (step still NONE) that are not long notes can absorb
-					// a pierce, so no target is counted twice.
-					if(c.GetComponent<EnemyGroupControl>().step == STEP.NONE )
+					// Only enemies still running (not yet defeated) that are not long notes can
+					// absorb a pierce, so no target is counted twice.
+					if(c.GetComponent<EnemyGroupControl>().step == STEP.RUN )
 					{
 						if(c.GetComponent<EnemyGroupControl>()._LongNote == LongnoteType.NONE)
 						{
@@ -727,9 +727,8 @@ public class EnemyGroupControl : MonoBehaviour
 	IEnumerator SetDelay()
 	{
 		_setDamage = true;
-		// CompareTo returns 1 only when the tag sorts after "Enemy", so an exact "Enemy" tag does
-		// not trigger Damage here.
-		if(tag.CompareTo("Enemy") == 1)
+		// Only a regular enemy (tagged exactly "Enemy") plays Damage here.
+		if(tag.CompareTo("Enemy") == 0)
 		{
 			_animator.SetTrigger("Damage");
 		}

@@ -97,6 +97,7 @@ public class PlayerController : MonoBehaviour
 	private SkinnedMeshRenderer[] _skinRenderer;
 	private  bool _bDamageMujuk = false;
 	private BoxCollider _myBoxCollider = null;
+	private Vector3 _myBoxSize;
 	//////////////////////////////////////////////////
 	private bool _bIsShowtimeScene = false;
 	private bool _bRecover;
@@ -420,6 +421,7 @@ public class PlayerController : MonoBehaviour
 		/*Damage - Flicker*/
 		_skinRenderer = GetComponentsInChildren<SkinnedMeshRenderer>();
 		_myBoxCollider = GetComponent<BoxCollider>();
+		_myBoxSize = _myBoxCollider.size;
 		_bDamageMujuk = false;
 
 		// Each effect prefab is replaced with an instance parented to the player, so later
@@ -1863,19 +1865,27 @@ public class PlayerController : MonoBehaviour
 	private void StopCoroutine()
 	{
 		Debug.Log("Call StopCoroutine()");
+		// A stopped routine never reaches its end, so what its end puts back is put back here.
 		if(_bBigCharacter)
 		{
 			StopCoroutine("SetBigCharacter");
+			_attackCollider.collider.size = new Vector3(1.0f, 1.2f, 1.0f);
+			_bBigCharacter = false;
 		}
 		if(_bBigDash)
 		{
 			stopBigDashSound();
 			
 			StopCoroutine("SetBigDash");
+			_myBoxCollider.size = _myBoxSize;
 		}
 		if(_bDash)
 		{
 			StopCoroutine("SetDash");
+			Time.timeScale = 1.0f;
+			manager.GetBGMManager().SetBGMPitch(Time.timeScale);
+			_myBoxCollider.size = _myBoxSize;
+			_bDash = false;
 		}
 	}
 

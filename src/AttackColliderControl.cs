@@ -62,6 +62,11 @@ public class AttackColliderControl : MonoBehaviour {
 		// Passive 19 turns a saw blade into a pickup that heals. Skill values are indexed by level
 		// minus one, so level 1 reads entry 0.
 		if (gameManager.figureInfo.byPassiveA == 19 && other.tag == "SawBlade") {
+			// An ordinary swing ends on the blade, so the heal is taken once.
+			if(player._longAttack == false && player.GetBigCharacter() == false){
+				this.SetPowered(false);
+				player.ResetAttackTimer();
+			}
 			objPos.OnAttackedFromPlayer();
 			float nHealth = GameDefine.dicPassiveInfo[gameManager.figureInfo.byPassiveA].fLevelValue[gameManager.figureInfo.byLevel - 1];		                                         
 			player.health += nHealth;

@@ -401,9 +401,7 @@ public class AttackColliderControl : MonoBehaviour {
 					}
 					if(other.tag == "Box"){
 						objPos.SetDie();
-						// Passes the local position to the effect, while the long-attack branch
-						// passes the world position.
-						Vector3 pos = other.transform.localPosition;
+						Vector3 pos = other.transform.position;
 						effect.playBossPerfectEffect(pos);
 						
 						if(GameDefine.bTestPool)

@@ -267,6 +267,7 @@ public class NonStopStart : MonoBehaviour
 		{
 			string strmessage = GameDefine.GetLocalText(26);
 			UIManager.Instance.ShowMessagePopup(strmessage);
+			auth.Dispose();
 			yield break;
 		}
 		
@@ -274,8 +275,7 @@ public class NonStopStart : MonoBehaviour
 		XmlNode root = xmlDocVersion.DocumentElement;
 		
 		int Result = int.Parse(root.SelectSingleNode("result").InnerText);
-		// Only result 0 yields a token; on other results the upgrade call below still runs with an
-		// empty token.
+		// Only result 0 yields a token; on other results no upgrade is sent.
 		if(Result == 0)
 		{
 			Token = root.SelectSingleNode("token").InnerText;
@@ -291,6 +291,8 @@ public class NonStopStart : MonoBehaviour
 		}
 		
 		auth.Dispose();
+		if(Result != 0)
+			yield break;
 
 		dicSend.Clear();
 		

@@ -177,6 +177,7 @@ public class UIFigureDescription : UIBase
 			string strmessage = GameDefine.GetLocalText ( 26 );
 			UIManager.Instance.ShowMessagePopup(strmessage);
 			
+			auth.Dispose();
 			yield break;
 		}
 		else
@@ -206,6 +207,9 @@ public class UIFigureDescription : UIBase
 					string strmessage = "Send TicketAuth : " + Result.ToString() + "\n" + GameDefine.GetLocalText ( 26 );
 					UIManager.Instance.ShowMessagePopup(strmessage);
 				}
+				// Without a token no upgrade is sent.
+				auth.Dispose();
+				yield break;
 			}
 		}
 		

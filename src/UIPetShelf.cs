@@ -521,8 +521,10 @@ public class UIPetShelf : UIBase
 
         if (auth.error != null)
         {
+            SFXController.Instance.PlayBGM(SFXController.eSoundType.LB_BGMLoop);
             string strmessage = GameDefine.GetLocalText(26);
             UIManager.Instance.ShowMessagePopup(strmessage);
+            auth.Dispose();
             yield break;
         }
         else
@@ -545,6 +547,13 @@ public class UIPetShelf : UIBase
             {
                 string strmessage = "Send TicketAuth : " + Result.ToString() + "\n" + GameDefine.GetLocalText(26);
                 UIManager.Instance.ShowMessagePopup(strmessage);
+            }
+            // 토큰이 없으면 구매를 보내지 않는다
+            if (Result != 0)
+            {
+                SFXController.Instance.PlayBGM(SFXController.eSoundType.LB_BGMLoop);
+                auth.Dispose();
+                yield break;
             }
         }
         auth.Dispose();
@@ -598,6 +607,7 @@ public class UIPetShelf : UIBase
 
         if (BuySend.error != null)
         {
+            SFXController.Instance.PlayBGM(SFXController.eSoundType.LB_BGMLoop);
             string strmessage = GameDefine.GetLocalText(26);
             UIManager.Instance.ShowMessagePopup(strmessage);
             BuySend.Dispose();
@@ -684,6 +694,7 @@ public class UIPetShelf : UIBase
             }
             else
             {
+                SFXController.Instance.PlayBGM(SFXController.eSoundType.LB_BGMLoop);
                 if (Result == 5)
                 {
                     UIManager.Instance.ShowNoCashPopup();

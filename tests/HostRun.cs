@@ -4,6 +4,11 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 
 /// <summary>Runs the program as its start command does (the host, which starts the server stand-in) with typed commands.</summary>
 public sealed class HostRun : IDisposable
@@ -103,6 +108,66 @@ public sealed class HostRun : IDisposable
 	{
 		try { Directory.Delete(Folder, true); }
 		catch (IOException) { }
+	}
+}
+
+/// <summary>
+/// The server stand-in (on the given store) behind a link that can fail: each request's path and how many times it has come
+/// go to the fault, which answers null (passed on to the server), "" (503: the request fails as on a network error) or an answer.
+/// </summary>
+public sealed class FaultyLink : IDisposable
+{
+	readonly GameServer.Server _server;
+	readonly HttpListener _listener = new HttpListener();
+	readonly HttpClient _client = new HttpClient();
+	readonly Dictionary<string, int> _count = new Dictionary<string, int>();
+	readonly Func<string, int, string> _fault;
+
+	public readonly string Url;
+
+	public FaultyLink(string store, Func<string, int, string> fault)
+	{
+		_server = new GameServer.Server(Path.Combine(Host.Root, "data", "patch"), store);
+		_fault = fault;
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		_listener.Prefixes.Add(Url + "/");
+		_listener.Start();
+		new Thread(() => { while (_listener.IsListening) Pass(); }) { IsBackground = true }.Start();
+	}
+
+	void Pass()
+	{
+		try
+		{
+			HttpListenerContext ctx = _listener.GetContext();
+			string path = ctx.Request.Url.AbsolutePath;
+			_count[path] = _count.GetValueOrDefault(path) + 1;
+			string answer = _fault(path, _count[path]);
+			if (answer == "") ctx.Response.StatusCode = 503;
+			byte[] body = Encoding.UTF8.GetBytes(answer ?? "");
+			if (answer == null)
+			{
+				HttpRequestMessage m = new HttpRequestMessage(new HttpMethod(ctx.Request.HttpMethod), _server.Url + ctx.Request.RawUrl);
+				if (ctx.Request.HasEntityBody) m.Content = new StreamContent(ctx.Request.InputStream);
+				using (HttpResponseMessage r = _client.Send(m))
+				{
+					ctx.Response.StatusCode = (int)r.StatusCode;
+					body = r.Content.ReadAsByteArrayAsync().Result;
+				}
+			}
+			ctx.Response.OutputStream.Write(body, 0, body.Length);
+			ctx.Response.Close();
+		}
+		catch (Exception) { }   // the link closed, or the host gone
+	}
+
+	public void Dispose()
+	{
+		_listener.Close();
+		_server.Dispose();
 	}
 }
 

@@ -52,6 +52,13 @@ public class ShelvesTests
 			string prefs = File.ReadAllText(Path.Combine(run.Device(), "playerprefs.txt"));
 			Assert.Contains("LobbyCharacterID\t3\n", prefs);
 			Assert.Contains("MyFigures\t10020000\n", prefs);
+
+			// The server refuses the token (result 7): its notice, and no upgrade goes out.
+			using (FaultyLink link = new FaultyLink(run.Store, (path, n) => path == "/auth/gettoken" ? "<root><result>7</result></root>" : null))
+				output = run.Play(run.Device(), link.Url, HostRun.ToLobby.Concat(new[] { "tap UIWaitingRoom.OnTriggerPigureShelf", "wait 2",
+					"tap UIFigureShelf.ShowFigureDesription", "wait 1", "tap UIFigureDescription.OnBtnLevelUp", "wait 3", "screen" }).ToArray());
+			Assert.Contains("MESSAGE_BOX/NoticeText: Server authentication failed. Please try again.", HostRun.Shown(output)[0]);
+			Assert.Contains("myfigures\t10020000\n", File.ReadAllText(run.Store));
 		}
 	}
 

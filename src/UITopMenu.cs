@@ -183,20 +183,20 @@ public class UITopMenu : UIBase
 			// The level is read back from the label, so SetPlayerLevel must run before this
 			// method.
 			byte	curLv = byte.Parse(_playerLevelLabel.text);
-			// Clamps to the table count so curLv+1 stays one past the top level; the table is
-			// assumed to hold that extra entry as the cap.
+			// Clamps to the table count, the top level.
 			if(curLv >= GameDefine.dicUserLevelInfo.Count)
 			{
 				curLv =(byte) GameDefine.dicUserLevelInfo.Count;
 			}
 			// Exp needed to go from curLv to the next level. Example: thresholds 100 and 250 with
-			// 175 exp give 75/150 = 0.5, shown as 50%.
-			int	ExpInterver = GameDefine.dicUserLevelInfo[(byte)(curLv+1)].nExp
+			// 175 exp give 75/150 = 0.5, shown as 50%. The top level has no next level: its bar is
+			// full once its threshold is reached, and below it the level steps down.
+			int	ExpInterver = GameDefine.dicUserLevelInfo[(byte)Mathf.Min(curLv+1, GameDefine.dicUserLevelInfo.Count)].nExp
 				- GameDefine.dicUserLevelInfo[curLv].nExp;
 
 
 			int	remainExp = (int)GameDefine._playerInfo.PlayerExp - GameDefine.dicUserLevelInfo[curLv].nExp;
-			float	fValue = (float)remainExp / (float)ExpInterver;
+			float	fValue = ExpInterver > 0 ? (float)remainExp / (float)ExpInterver : (remainExp < 0 ? -1f : 1f);
 			if(fValue >=1f)
 			{
 				// At or past the next threshold the level goes up and the method runs again, so

@@ -26,6 +26,13 @@ public class StartTests
 			Assert.Contains("_playerLevelLabel: 3", second);
 			Assert.Contains("_UserTicket: 2", second);
 			Assert.Contains("_ExpLabel: 50%", second);
+
+			// At the table's top level (21) with its exp, the bar is full.
+			File.WriteAllText(run.Store, File.ReadAllText(run.Store).Replace("level\t3", "level\t21").Replace("exp\t450", "exp\t99999999"));
+			string top = run.Play(run.Device(), null, HostRun.ToLobby.Append("screen").ToArray());
+			Assert.DoesNotContain("Exception", top);
+			Assert.Contains("_playerLevelLabel: 21", top);
+			Assert.Contains("_ExpLabel: 100%", top);
 		}
 	}
 

@@ -460,6 +460,10 @@ public class UIGame : UIBase
 			}
 			#endregion /* 결과 값 체크 */
 		}
+		else
+		{
+			UIManager.Instance.ShowMessagePopup(GameDefine.GetLocalText(26));
+		}
 	}
 
 	private IEnumerator PauseNonReStart()
@@ -536,6 +540,10 @@ public class UIGame : UIBase
 				}
 			}
 			#endregion /* 결과 값 체크 */
+		}
+		else
+		{
+			UIManager.Instance.ShowMessagePopup(GameDefine.GetLocalText(26));
 		}
 	}
 

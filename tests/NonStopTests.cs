@@ -72,6 +72,13 @@ public class NonStopTests
 				"tap NonStopStart.TicketUsed", "wait 44", "screen" }).ToArray()))[0];
 			Assert.Contains("UI/NonStopResult/Score: 249", worse);
 			Assert.DoesNotContain("NewRecord", worse);
+
+			// A restart from the pause menu that cannot reach the server: the network error notice.
+			File.AppendAllText(run.Store, HostRun.User("b", 5, 1000));
+			using (FaultyLink link = new FaultyLink(run.Store, (path, n) => path == "/nonstop/start" && n > 1 ? "" : null))
+				output = run.Play(run.Returning("b"), link.Url, HostRun.ToLobby.Concat(new[] { "tap NonStopButton", "wait 1", "tap NonStopStart.TicketUsed",
+					"wait 6", "tap UIGame.OnBtnPause", "tap UIGamePause.OnBtnRestart", "tap UINoticeBox.GoRestart", "wait 1", "screen" }).ToArray());
+			Assert.Contains("MESSAGE_BOX/NoticeText: A network error occurred. Please try again later.", HostRun.Shown(output)[0]);
 		}
 	}
 

@@ -38,6 +38,16 @@ public class StageTests : IClassFixture<StageTests.Runs>
 		Assert.Contains("UI/GameResult/Score: 5,685", end);
 		Assert.Contains("UI/GameResult/MaxCombo: 14", end);
 		Assert.Contains("ticket\t4", played.Store);
+
+		// A restart from the pause menu that cannot reach the server: the network error notice.
+		using (HostRun run = new HostRun())
+		{
+			string device = run.Returning(), output;
+			using (FaultyLink link = new FaultyLink(run.Store, (path, n) => path == "/stage/start" && n > 1 ? "" : null))
+				output = run.Play(device, link.Url, HostRun.ToStage(0).Concat(new[] { "wait 6", "tap UIGame.OnBtnPause", "tap UIGamePause.OnBtnRestart",
+					"tap UINoticeBox.GoRestart", "wait 1", "screen" }).ToArray());
+			Assert.Contains("MESSAGE_BOX/NoticeText: A network error occurred. Please try again later.", HostRun.Shown(output)[0]);
+		}
 	}
 
 	[Fact]

@@ -31,8 +31,8 @@ public class UIGameResult :UIBase
 
     public override void Show()
     {
-        // Initialize runs only on the first Show, so the star sprites keep the difficulty chosen
-        // on that first show.
+        // Initialize runs on the first Show after each Hide, so every showing starts from the
+        // current difficulty's stars with no badge left from an earlier one.
         if (_bInitialized == false)
             Initialize();
 
@@ -48,6 +48,7 @@ public class UIGameResult :UIBase
 	{
         ResultBlockBG.SetActive(false);
 		NGUITools.SetActive(gameObject, false);
+        _bInitialized = false;
 	}
 
     /// <summary>
@@ -89,8 +90,9 @@ public class UIGameResult :UIBase
             }
         }
 
-        // Plays the panel's scale-in tween. OnBtnConfrim rewinds it so it can play again next
-        // time.
+        // Plays the panel's scale-in tween from its start (a restart hides this screen without
+        // OnBtnConfrim's rewind).
+        GetComponent<TweenScale>().ResetToBeginning();
         GetComponent<TweenScale>().enabled = true;
 
         _AllCombo.SetActive(false);
@@ -547,7 +549,7 @@ public class UIGameResult :UIBase
                 UIManager.Instance.AddPopup(sMessageBoxPopup);
             }
 
-            else if (( (int)GameDefine.nCurStageLevel >= 10 ) && nGrade > 0 && sStageData.HardStarCont == 0)
+            else if (( (int)GameDefine._playerInfo.PlayerLevel >= 10 ) && nGrade > 0 && sStageData.HardStarCont == 0)
             {
                 UIManager.sPopupItem sMessageBoxPopup = new UIManager.sPopupItem();
                 sMessageBoxPopup.StartUI = UIManager.eUI.UI_WaitingRoom;

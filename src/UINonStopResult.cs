@@ -46,6 +46,7 @@ public class UINonStopResult : UIBase
 	public override void Hide()
 	{
 		NGUITools.SetActive(base.gameObject, false);
+		_bInitialized = false;
 	}
 
 	public override void Initialize()

@@ -90,6 +90,10 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 		Assert.DoesNotContain("stage_0", run.Prefs);
 		Assert.DoesNotContain("stage_0", run.Store);
 		Assert.Equal("000", Field(run.Store, "mission_0"));
+		// A fail, its restart, then a clear: the cleared result without the restart button, with its badge.
+		string cleared = _runs.FailedThenCleared.Value.Screens[1];
+		Assert.Contains("UI/GameResult/AllPerfect: [result_allperfect]", cleared);
+		Assert.DoesNotContain("RestartButton", cleared);
 	}
 
 	[Fact]
@@ -170,6 +174,10 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 
 		public readonly Lazy<HostRun.Result> Failed = new Lazy<HostRun.Result>(() => Play(null, HostRun.ToStage(0).Concat(new[] { "wait 40", "screen",
 			"tap RestartButton", "screen", "tap UINoticeBox.GoRestart", "wait 5", "screen", "wait 40", "screen", "tap UI/GameResult/OkButton", "wait 5", "screen" })));
+
+		public readonly Lazy<HostRun.Result> FailedThenCleared = new Lazy<HostRun.Result>(() => Play(null, new Chart(HostRun.ToStage(0)
+			.Concat(new[] { "wait 40", "screen", "tap RestartButton", "tap UINoticeBox.GoRestart" }), 135).Strike(Chart.Notes(1), Chart.OnTime)
+			.Commands.Concat(new[] { "wait 4.5", "screen" })));
 
 		public readonly Lazy<HostRun.Result> Seeded = new Lazy<HostRun.Result>(() => Play(run =>
 		{

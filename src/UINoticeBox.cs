@@ -851,6 +851,12 @@ public class UINoticeBox : MonoBehaviour
 				UIManager.Instance.ShowMessagePopup(strmessage);
 			}
 		}
+		else
+		{
+			string strmessage = GameDefine.GetLocalText(26);
+			UIManager.Instance.ShowMessagePopup(strmessage);
+		}
+		post.Dispose();
 	}
 	
 	public void SidoMessage(string strText, int nPrice = 0)		//보상창

@@ -110,6 +110,20 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 		Assert.Matches(@"_bossHpSlider: 0\.[1-9]", few.Screens[0]);
 		Assert.DoesNotContain("Grade/Star1", few.Screens[0]);
 		Assert.DoesNotContain("UI/GameResult/All", few.Screens[0]);
+
+		// On extreme (level 10, hard cleared) all perfect pays 20 cash; its reward request cut off: the network error notice.
+		using (HostRun run = new HostRun())
+		{
+			string device = run.Returning("device", "stage_6\t1100000"), output;
+			File.WriteAllText(run.Store, HostRun.User("device", 10, 4500));
+			Chart chart = new Chart(HostRun.ToStage(6));
+			foreach (double sec in Chart.Notes(1, "boss_exhard")) chart.At(sec, "tap UIGame.OnBtnAttack", Chart.OnTime);
+			using (FaultyLink link = new FaultyLink(run.Store, (path, n) => path == "/reward/put" ? "" : null))
+				output = run.Play(device, link.Url, chart.Commands.Concat(new[] { "wait 8", "screen" }).ToArray());
+			string extreme = HostRun.Shown(output)[0];
+			Assert.Contains("UI/GameResult/AllPerfect: [result_allperfect]", extreme);
+			Assert.Contains("MESSAGE_BOX/NoticeText: A network error occurred. Please try again later.", extreme);
+		}
 	}
 
 	[Fact]

@@ -76,6 +76,7 @@ public static class Host
 				break;
 			case "quit":
 				Engine.Quit();
+				Engine.Advance(Engine.FrameTime);   // a quit the game holds for an answer (the quest upload) goes through once it comes
 				break;
 			default:
 				Console.WriteLine("unknown command: " + line);

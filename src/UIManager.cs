@@ -1014,12 +1014,19 @@ public class UIManager : MonoBehaviour {
     }
 #endregion 튜토리얼 관련
 
+    private bool _bQuitSent = false;   // the quest upload on quit was answered: the quit goes through
+
     /// <summary>
     /// On quit and on pause, quest progress is sent to the server. On quit, the app exits only
     /// after the server answers with success.
     /// </summary>
     private void OnApplicationQuit()
     {
+        if (_bQuitSent)
+            return;
+        // On Android the quit waits for the upload; AppQuit quits again once the server has answered.
+        if (Application.platform == RuntimePlatform.Android)
+            Application.CancelQuit();
         StartCoroutine(AppQuit(true));
     }
 
@@ -1071,6 +1078,7 @@ public class UIManager : MonoBehaviour {
                 if (bQuit)
                     Application.CancelQuit();
             }
+            pack.Dispose();
             yield break;
         }
 
@@ -1087,6 +1095,7 @@ public class UIManager : MonoBehaviour {
             if (bQuit)
             {
                 NetworkManager.Instance.googleAnalytics.StopSession();
+                _bQuitSent = true;
                 Application.Quit();
 
                 

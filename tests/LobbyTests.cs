@@ -41,6 +41,11 @@ public class LobbyTests
 			Assert.DoesNotContain("PackagePopup", again);
 			Assert.Contains("Grid/c007/CompleteMark", again);
 			Assert.Contains("MoneyLabel: 7,000", again);
+
+			// Left while the quest upload cannot reach the server: the game stays, with the network error notice.
+			using (FaultyLink link = new FaultyLink(run.Store, (path, n) => path == "/lobby/select" ? "" : null))
+				s = HostRun.Shown(run.Play(device, link.Url, HostRun.ToLobby.Concat(new[] { "key escape", "tap OkButton", "screen" }).ToArray()));
+			Assert.Contains("MESSAGE_BOX/NoticeText: A network error occurred. Please try again later.", Assert.Single(s));
 		}
 	}
 

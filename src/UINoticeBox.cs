@@ -54,7 +54,7 @@ public class UINoticeBox : MonoBehaviour
 			}
 
 			float fRemainTime = _EVENTTIME - (Time.realtimeSinceStartup - UIManager.Instance._UnityADTime);
-			_UnityADTime.text = string.Format( "{0:0}:{1:00}", Mathf.Floor( fRemainTime / 60f ), fRemainTime % 60f );
+			_UnityADTime.text = string.Format( "{0:0}:{1:00}", Mathf.Floor( fRemainTime / 60f ), Mathf.Floor( fRemainTime % 60f ) );
             if( fRemainTime <= 0 )
 			{
 				_UnityADTime.enabled = false;

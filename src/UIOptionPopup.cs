@@ -165,10 +165,10 @@ public class UIOptionPopup : MonoBehaviour
 
     public void CloseCreadit()
     {
-        // The trigger is set before reactivating the panel, the reverse of the order in CloseCrea.
+        // The panel is active again before its trigger is set, or the trigger would be lost.
+        OptionObj.SetActive(true);
         OptionObj.GetComponent<Animator>().SetTrigger("StartAni");
 
-        OptionObj.SetActive(true);
 		_Creadit.SetActive(false);
     }
 	#endregion

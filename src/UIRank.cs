@@ -156,6 +156,10 @@ public class UIRank : UIBase
 		{
 			_SecCheck = 0;
 
+			// A reward date passed while the game runs moves on to the next one.
+			if( System.DateTime.Compare( _RewardDate, System.DateTime.Now) <= 0)
+				SetRewardTime();
+
 			System.TimeSpan result = _RewardDate.Subtract( System.DateTime.Now);
 
 			_RankRewardTime.text = string.Format( GameDefine.GetLocalText( 37), result.Days, result.Hours, result.Minutes, result.Seconds);

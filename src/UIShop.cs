@@ -62,7 +62,7 @@ public class UIShop : UIBase
 			{
 				_ShopUnityADTime.enabled = true;
 
-				_ShopUnityADTime.text = string.Format("{0:0}:{1:00}", Mathf.Floor(leftTime / 60), (leftTime % 60));
+				_ShopUnityADTime.text = string.Format("{0:0}:{1:00}", Mathf.Floor(leftTime / 60), Mathf.Floor(leftTime % 60));
 				_ViewAdBtn.spriteName = "popup_06";
 			}
 		}
@@ -76,7 +76,7 @@ public class UIShop : UIBase
 				return;
 
 			float leftTime = pNoticeBox._EVENTTIME - (Time.realtimeSinceStartup - UIManager.Instance._UnityADTime);
-			_ShopUnityADTime.text = string.Format("{0:0}:{1:00}", Mathf.Floor(leftTime / 60), (leftTime % 60));
+			_ShopUnityADTime.text = string.Format("{0:0}:{1:00}", Mathf.Floor(leftTime / 60), Mathf.Floor(leftTime % 60));
 
 			if( leftTime <= 0)
 			{

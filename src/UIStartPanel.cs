@@ -433,7 +433,7 @@ public class UIStartPanel : MonoBehaviour
 					else
 					{
 						// No own entry from the server: the row is built entirely from local data
-						// with rank 0 and score 0.
+						// with rank 0 and score 0, and shown.
 						_MyRankData.nRank = 0;
 						_MyRankData.PetID = ObscuredPrefs.GetInt("LobbyPetID");
 						_MyRankData.FigureID = ObscuredPrefs.GetInt("LobbyCharacterID");
@@ -450,6 +450,8 @@ public class UIStartPanel : MonoBehaviour
 						{
 							_MyRankData.DeviceCode = true;                
 						}
+
+						_myRank.gameObject.SetActive(true);
 					}
 					_myRank.SetRankItem(_MyRankData, true);
 

@@ -455,6 +455,13 @@ public class UINoticeBox : MonoBehaviour
 				string strmessage = "Send TicketAuth : "+Result+"\n"+GameDefine.GetLocalText(26);
 				UIManager.Instance.ShowMessagePopup(strmessage);
 			}
+			// 토큰이 없으면 구매를 보내지 않는다
+			if( Result != 0 )
+			{
+				posttoken.Dispose();
+				UIManager.Instance.SetFedeScreen(false);
+				yield break;
+			}
 		}
 		else
 		{
@@ -625,6 +632,12 @@ public class UINoticeBox : MonoBehaviour
 			{
 				string strmessage = "Send TicketAuth : "+Result+"\n"+GameDefine.GetLocalText(26);
 				UIManager.Instance.ShowMessagePopup(strmessage);
+			}
+			// 토큰이 없으면 구매를 보내지 않는다
+			if( Result != 0 )
+			{
+				posttoken.Dispose();
+				yield break;
 			}
 		}
 		else

@@ -53,11 +53,15 @@ public class ShelvesTests
 			Assert.Contains("LobbyCharacterID\t3\n", prefs);
 			Assert.Contains("MyFigures\t10020000\n", prefs);
 
-			// The server refuses the token (result 7): its notice, and no upgrade goes out.
+			// The server refuses the token (result 7): its notice, and no upgrade or buy goes out.
+			File.WriteAllText(run.Store, File.ReadAllText(run.Store).Replace("gamecoin\t4000\n", "gamecoin\t9000\n"));
 			using (FaultyLink link = new FaultyLink(run.Store, (path, n) => path == "/auth/gettoken" ? "<root><result>7</result></root>" : null))
 				output = run.Play(run.Device(), link.Url, HostRun.ToLobby.Concat(new[] { "tap UIWaitingRoom.OnTriggerPigureShelf", "wait 2",
-					"tap UIFigureShelf.ShowFigureDesription", "wait 1", "tap UIFigureDescription.OnBtnLevelUp", "wait 3", "screen" }).ToArray());
-			Assert.Contains("MESSAGE_BOX/NoticeText: Server authentication failed. Please try again.", HostRun.Shown(output)[0]);
+					"tap UIFigureShelf.ShowFigureDesription", "wait 1", "tap UIFigureDescription.OnBtnLevelUp", "wait 3", "screen", "tap UINoticeBox.OnClose",
+					"tap UIFigureDescription.OnBtnBack", "wait 1", "tap Figure_01/Sale/BuyButton", "tap UINoticeBox.FigureBuyOK", "wait 1", "screen" }).ToArray());
+			foreach (string refused in HostRun.Shown(output))
+				Assert.Contains("MESSAGE_BOX/NoticeText: Server authentication failed. Please try again.", refused);
+			Assert.Contains("gamecoin\t9000\n", File.ReadAllText(run.Store));
 			Assert.Contains("myfigures\t10020000\n", File.ReadAllText(run.Store));
 		}
 	}

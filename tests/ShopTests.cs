@@ -60,6 +60,13 @@ public class ShopTests
 			Assert.Contains("mycash\t30", store);
 			Assert.Contains("ticket\t19", store);
 			Assert.DoesNotContain("receipt\t", store);
+
+			// The server refuses the token (result 7): its notice, no buy, the fade gone.
+			using (FaultyLink link = new FaultyLink(run.Store, (path, n) => path == "/auth/gettoken" ? "<root><result>7</result></root>" : null))
+				s = HostRun.Shown(run.Play(run.Device(), link.Url, HostRun.ToLobby.Concat(Buy("tap UITopMenu.OnTriggerCoinShop\nwait 1\ntap UIShop.OnClickCoin Coin00").Split('\n')).ToArray()));
+			Assert.Contains("MESSAGE_BOX/NoticeText: Server authentication failed. Please try again.", s[0]);
+			Assert.DoesNotContain("ScreenFade", s[0]);
+			Assert.Contains("mycash\t30", File.ReadAllText(run.Store));
 		}
 	}
 

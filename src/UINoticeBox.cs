@@ -468,6 +468,7 @@ public class UINoticeBox : MonoBehaviour
 			string strmessage = GameDefine.GetLocalText(26);
 			UIManager.Instance.ShowMessagePopup(strmessage);
 			UIManager.Instance.SetFedeScreen(false);
+			posttoken.Dispose();
 			yield break;
 		}
 		
@@ -644,6 +645,7 @@ public class UINoticeBox : MonoBehaviour
 		{
 			string strmessage = GameDefine.GetLocalText(26);
 			UIManager.Instance.ShowMessagePopup(strmessage);
+			posttoken.Dispose();
 			yield break;
 		}
 		

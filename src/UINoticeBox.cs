@@ -54,7 +54,7 @@ public class UINoticeBox : MonoBehaviour
 			}
 
 			float fRemainTime = _EVENTTIME - (Time.realtimeSinceStartup - UIManager.Instance._UnityADTime);
-			_UnityADTime.text = string.Format( "{0:0}:{1:00}", Mathf.Floor( fRemainTime / 60f ), fRemainTime % 60f );
+			_UnityADTime.text = string.Format( "{0:0}:{1:00}", Mathf.Floor( fRemainTime / 60f ), Mathf.Floor( fRemainTime % 60f ) );
             if( fRemainTime <= 0 )
 			{
 				_UnityADTime.enabled = false;
@@ -455,12 +455,20 @@ public class UINoticeBox : MonoBehaviour
 				string strmessage = "Send TicketAuth : "+Result+"\n"+GameDefine.GetLocalText(26);
 				UIManager.Instance.ShowMessagePopup(strmessage);
 			}
+			// 토큰이 없으면 구매를 보내지 않는다
+			if( Result != 0 )
+			{
+				posttoken.Dispose();
+				UIManager.Instance.SetFedeScreen(false);
+				yield break;
+			}
 		}
 		else
 		{
 			string strmessage = GameDefine.GetLocalText(26);
 			UIManager.Instance.ShowMessagePopup(strmessage);
 			UIManager.Instance.SetFedeScreen(false);
+			posttoken.Dispose();
 			yield break;
 		}
 		
@@ -626,11 +634,18 @@ public class UINoticeBox : MonoBehaviour
 				string strmessage = "Send TicketAuth : "+Result+"\n"+GameDefine.GetLocalText(26);
 				UIManager.Instance.ShowMessagePopup(strmessage);
 			}
+			// 토큰이 없으면 구매를 보내지 않는다
+			if( Result != 0 )
+			{
+				posttoken.Dispose();
+				yield break;
+			}
 		}
 		else
 		{
 			string strmessage = GameDefine.GetLocalText(26);
 			UIManager.Instance.ShowMessagePopup(strmessage);
+			posttoken.Dispose();
 			yield break;
 		}
 		
@@ -851,6 +866,12 @@ public class UINoticeBox : MonoBehaviour
 				UIManager.Instance.ShowMessagePopup(strmessage);
 			}
 		}
+		else
+		{
+			string strmessage = GameDefine.GetLocalText(26);
+			UIManager.Instance.ShowMessagePopup(strmessage);
+		}
+		post.Dispose();
 	}
 	
 	public void SidoMessage(string strText, int nPrice = 0)		//보상창

@@ -90,6 +90,10 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 		Assert.DoesNotContain("stage_0", run.Prefs);
 		Assert.DoesNotContain("stage_0", run.Store);
 		Assert.Equal("000", Field(run.Store, "mission_0"));
+		// A fail, its restart, then a clear: the cleared result without the restart button, with its badge.
+		string cleared = _runs.FailedThenCleared.Value.Screens[1];
+		Assert.Contains("UI/GameResult/AllPerfect: [result_allperfect]", cleared);
+		Assert.DoesNotContain("RestartButton", cleared);
 	}
 
 	[Fact]
@@ -106,6 +110,20 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 		Assert.Matches(@"_bossHpSlider: 0\.[1-9]", few.Screens[0]);
 		Assert.DoesNotContain("Grade/Star1", few.Screens[0]);
 		Assert.DoesNotContain("UI/GameResult/All", few.Screens[0]);
+
+		// On extreme (level 10, hard cleared) all perfect pays 20 cash; its reward request cut off: the network error notice.
+		using (HostRun run = new HostRun())
+		{
+			string device = run.Returning("device", "stage_6\t1100000"), output;
+			File.WriteAllText(run.Store, HostRun.User("device", 10, 4500));
+			Chart chart = new Chart(HostRun.ToStage(6));
+			foreach (double sec in Chart.Notes(1, "boss_exhard")) chart.At(sec, "tap UIGame.OnBtnAttack", Chart.OnTime);
+			using (FaultyLink link = new FaultyLink(run.Store, (path, n) => path == "/reward/put" ? "" : null))
+				output = run.Play(device, link.Url, chart.Commands.Concat(new[] { "wait 8", "screen" }).ToArray());
+			string extreme = HostRun.Shown(output)[0];
+			Assert.Contains("UI/GameResult/AllPerfect: [result_allperfect]", extreme);
+			Assert.Contains("MESSAGE_BOX/NoticeText: A network error occurred. Please try again later.", extreme);
+		}
 	}
 
 	[Fact]
@@ -170,6 +188,10 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 
 		public readonly Lazy<HostRun.Result> Failed = new Lazy<HostRun.Result>(() => Play(null, HostRun.ToStage(0).Concat(new[] { "wait 40", "screen",
 			"tap RestartButton", "screen", "tap UINoticeBox.GoRestart", "wait 5", "screen", "wait 40", "screen", "tap UI/GameResult/OkButton", "wait 5", "screen" })));
+
+		public readonly Lazy<HostRun.Result> FailedThenCleared = new Lazy<HostRun.Result>(() => Play(null, new Chart(HostRun.ToStage(0)
+			.Concat(new[] { "wait 40", "screen", "tap RestartButton", "tap UINoticeBox.GoRestart" }), 135).Strike(Chart.Notes(1), Chart.OnTime)
+			.Commands.Concat(new[] { "wait 4.5", "screen" })));
 
 		public readonly Lazy<HostRun.Result> Seeded = new Lazy<HostRun.Result>(() => Play(run =>
 		{

@@ -378,7 +378,7 @@ public class NetworkManager : MonoBehaviour
 
 		Dictionary<string, string> dicSend = UserForm();
 		System.TimeSpan span = System.DateTime.Now.ToLocalTime() - new System.DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime();
-		dicSend.Add("uts", span.TotalSeconds.ToString());
+		dicSend.Add("uts", span.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		WWW auth = POST2("/auth/gettoken", dicSend);
 		yield return auth;
 		HideNetLoading();

@@ -248,7 +248,7 @@ public class NonStopStart : MonoBehaviour
 		// Seconds since the Unix epoch, both sides in local time, so the offset cancels.
 		TimeSpan span = now - new DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime();
 		
-		string timestamp = span.TotalSeconds.ToString();
+		string timestamp = span.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		dicSend.Add("uts", timestamp);
 		
 		WWW auth = NetworkManager.Instance.POST2("/auth/gettoken", dicSend);

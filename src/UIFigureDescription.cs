@@ -158,7 +158,7 @@ public class UIFigureDescription : UIBase
 		// Seconds since 1970-01-01 with both ends in local time, e.g. "1700000000.123"; the
 		// fractional part is kept as the double prints it.
 		System.TimeSpan span = now - new DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime();
-		string timestamp = span.TotalSeconds.ToString();
+		string timestamp = span.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		dicSend.Add("uts", timestamp);
 		
 		WWW auth = NetworkManager.Instance.POST2("/auth/gettoken", dicSend);

@@ -1024,9 +1024,8 @@ public class UIManager : MonoBehaviour {
     {
         if (_bQuitSent)
             return;
-        // On Android the quit waits for the upload; AppQuit quits again once the server has answered.
-        if (Application.platform == RuntimePlatform.Android)
-            Application.CancelQuit();
+        // The quit waits for the upload; AppQuit quits again once the server has answered.
+        Application.CancelQuit();
         StartCoroutine(AppQuit(true));
     }
 

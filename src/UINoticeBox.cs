@@ -426,7 +426,7 @@ public class UINoticeBox : MonoBehaviour
 		
 		System.DateTime localTime = System.DateTime.Now.ToLocalTime();
 		System.TimeSpan localSpan = localTime - new System.DateTime(1970, 1, 1).ToLocalTime();
-		string timestamp = localSpan.TotalSeconds.ToString();
+		string timestamp = localSpan.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		dicSend.Add("uts", timestamp);
 		
 		WWW posttoken = NetworkManager.Instance.POST2("/auth/gettoken", dicSend);
@@ -605,7 +605,7 @@ public class UINoticeBox : MonoBehaviour
 		
 		System.DateTime localTime = System.DateTime.Now.ToLocalTime();
 		System.TimeSpan localSpan = localTime - new System.DateTime(1970, 1, 1).ToLocalTime();
-		string timestamp = localSpan.TotalSeconds.ToString();
+		string timestamp = localSpan.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		dicSend.Add("uts", timestamp);
 		
 		WWW posttoken = NetworkManager.Instance.POST2("/auth/gettoken", dicSend);

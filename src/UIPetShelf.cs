@@ -506,7 +506,7 @@ public class UIPetShelf : UIBase
         dicSend.Add("deviceid", SystemInfo.deviceUniqueIdentifier);
         DateTime now = System.DateTime.Now.ToLocalTime();
         TimeSpan span = now - new DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime();
-        string timestamp = span.TotalSeconds.ToString();
+        string timestamp = span.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture);
         dicSend.Add("uts", timestamp);
 
         WWW auth = NetworkManager.Instance.POST2("/auth/gettoken", dicSend);

@@ -47,20 +47,15 @@ public class StartTests
 			// Its OK button quits: the last command is not run.
 			Assert.Single(HostRun.Shown(output));
 
-			// A bundle the server lacks stops the loading the same way: the scenes' one, then also the game tables' one
-			// (the server reads its tables when it starts).
-			string patch = Directory.CreateDirectory(Path.Combine(run.Folder, "patch")).FullName;
-			foreach (string entry in Directory.GetFileSystemEntries(Path.Combine(Host.Root, "data", "patch")))
-				File.CreateSymbolicLink(Path.Combine(patch, Path.GetFileName(entry)), entry);
-			using (GameServer.Server server = new GameServer.Server(patch, run.Store))
-				foreach (string bundle in new[] { "scenes ScenesAsset", "gametable GameTable" })
-				{
-					File.Delete(Path.Combine(patch, bundle.Split(' ')[0]));
-					output = run.Play(run.Device(), server.Url, HostRun.ToLobby.Concat(new[] { "screen", "tap OkButton", "screen" }).ToArray());
-					Assert.Contains("ErrorPopup/ErrorText: " + bundle.Split(' ')[1] + " Down Fail", output);
-					Assert.DoesNotContain("Exception", output);
-					Assert.Single(HostRun.Shown(output));
-				}
+			// A bundle that cannot be downloaded stops the loading the same way: the scenes' one, the game tables' one.
+			foreach (string bundle in new[] { "scenes ScenesAsset", "gametable GameTable" })
+			{
+				using (FaultyLink link = new FaultyLink(run.Store, (path, n) => path == "/" + bundle.Split(' ')[0] + ".unity3d" ? "" : null))
+					output = run.Play(run.Device(), link.Url, HostRun.ToLobby.Concat(new[] { "screen", "tap OkButton", "screen" }).ToArray());
+				Assert.Contains("ErrorPopup/ErrorText: " + bundle.Split(' ')[1] + " Down Fail", output);
+				Assert.DoesNotContain("Exception", output);
+				Assert.Single(HostRun.Shown(output));
+			}
 		}
 	}
 }

@@ -1637,8 +1637,9 @@ public class PlayerController : MonoBehaviour
 		_animator.SetTrigger("Big");
 		_attackCollider.effect.playDashCharcter(new Vector3(-6.550046f,0.6666636f,0f));
 		
-		// The original collider size is kept so it can be put back when the skill ends.
-		Vector3 tempSize = GetComponent<BoxCollider>().size;
+		// The real collider size from Start is put back when the skill ends, even if another skill
+		// has the box resized now.
+		Vector3 tempSize = _myBoxSize;
 		
 		playerBigDashSound();		
 		
@@ -1732,7 +1733,7 @@ public class PlayerController : MonoBehaviour
 		StartCoroutine("SetPlusPoint");
 		_attackCollider.effect.playDashCharcter(new Vector3(-6.550046f,0.6666636f,0f));
 		
-		Vector3 tempSize = GetComponent<BoxCollider>().size;
+		Vector3 tempSize = _myBoxSize;
 		GetComponent<BoxCollider>().size = new Vector3(0.3f,0.6f,0.4f);
 
 		yield return new WaitForSeconds(time);
@@ -1824,7 +1825,7 @@ public class PlayerController : MonoBehaviour
 	private IEnumerator SetItemMagnet(float duration)
 	{
 		_itemMagnet = true;
-		Vector3 tempSize = GetComponent<BoxCollider>().size;
+		Vector3 tempSize = _myBoxSize;
 		GetComponent<BoxCollider>().size = new Vector3(1.0f,1.0f,0.5f);
 		
 		yield return new WaitForSeconds(duration);
@@ -1845,11 +1846,11 @@ public class PlayerController : MonoBehaviour
 
 		manager.ActiveShake();
 		playerBoltSound();
-		Vector3 tempSize = GetComponent<BoxCollider>().size;
+		Vector3 tempSize = _myBoxSize;
 		
 		_attackCollider.effect.playThunderBoltCharcter(new Vector3(-0.6f,0.72f,0f));
 		
-		// The hit box widens for the bolt's length and is put back from the size saved above.
+		// The hit box widens for the bolt's length and is put back to its real size.
 		_myBoxCollider.size = new Vector3(1.0f,1.0f,0.5f);
 		
 		yield return new WaitForSeconds(duration);

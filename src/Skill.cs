@@ -10,3 +10,18 @@ public struct Skill
 	public byte[]	bySkillCondition;		// 조건별 남은 횟수 (15칸, SKILLCONDITION 순서).
 	public string	szScript;				// 스킬 설명.
 }
+
+/// <summary>
+/// Skill kinds, set in the inspector on the player and the skill colliders. SKILL_006 pulls coins
+/// instead of hitting enemies.
+/// </summary>
+public enum SKILL
+{
+	SKILL_000,
+	SKILL_001,
+	SKILL_002,
+	SKILL_003,
+	SKILL_004,
+	SKILL_005,
+	SKILL_006,		// 코인 흡수
+}

@@ -1046,8 +1046,7 @@ public class DBLoader : MonoBehaviour
             XmlNode nodeInfo = _nodeList[i];
             TrophyData data = new TrophyData();
 
-            string tempID = nodeInfo.SelectSingleNode("ID").InnerText;
-            data.nID = System.Convert.ToInt32(tempID);
+            data.nID = System.Convert.ToInt32(nodeInfo.SelectSingleNode("ID").InnerText);
             data.strID = data.nID.ToString("0000");
             data.strType = nodeInfo.SelectSingleNode("type").InnerText;
             data.nCount = System.Convert.ToInt32(nodeInfo.SelectSingleNode("count").InnerText);
@@ -1058,8 +1057,7 @@ public class DBLoader : MonoBehaviour
 
             if (ObscuredPrefs.HasKey("Ach_" + data.nID.ToString()))
             {
-                bool complet = ObscuredPrefs.GetBool("Ach_" + data.nID.ToString());
-                data.bComplete = complet;
+                data.bComplete = ObscuredPrefs.GetBool("Ach_" + data.nID.ToString());
             }
             else
             {

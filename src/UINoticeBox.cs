@@ -139,8 +139,7 @@ public class UINoticeBox : MonoBehaviour
 
 	public void GoEventZone()
 	{
-		int nNumber = (int)GameDefine.StageMexCount + 1;		
-		GameDefine.nCurStageNumber = nNumber;
+		GameDefine.nCurStageNumber = (int)GameDefine.StageMexCount + 1;
 		GameDefine.nCurStageLevel = 0;
 		
 		UIManager.Instance.HideUI( UIManager.eUI.UI_TopMenu );

@@ -86,7 +86,7 @@ public class UINoticeBox : MonoBehaviour
 		if( _isShowTimeScene )
 		{
 			_isShowTimeScene = false;
-			GameDefine.nCurStageLevel = -1;
+			GameDefine.nCurStageLevel = StageLevel.LEVEL_LOBBY;
 			UIManager.Instance.GetUIComponent<UILoading>().GoLobby();
 		}
 		gameObject.SetActive(false);

@@ -400,7 +400,7 @@ public static class GameDefine
         string strInfo = string.Empty;
 
         // 노말에서 별 개수가 저장 값보다 높은 경우
-        if ((int)nCurStageLevel == 0 && (int)stageData.NomalStarCont < nStarCount)
+        if ((int)nCurStageLevel == 0 && stageData.NomalStarCont < nStarCount)
         {
             strInfo = nStarCount.ToString();
         }
@@ -410,7 +410,7 @@ public static class GameDefine
         }
 
         // 하드에서 별 개수가 저장 값보다 높은 경우
-        if ((int)nCurStageLevel == 1 && (int)stageData.HardStarCont < nStarCount)
+        if ((int)nCurStageLevel == 1 && stageData.HardStarCont < nStarCount)
         {
             strInfo += nStarCount.ToString();
         }
@@ -420,7 +420,7 @@ public static class GameDefine
         }
 
         // 익스트림 하드에서 별 개수가 저장 값보다 높은 경우
-        if ((int)nCurStageLevel == 2 && (int)stageData.EXHardStarCont < nStarCount)
+        if ((int)nCurStageLevel == 2 && stageData.EXHardStarCont < nStarCount)
         {
             strInfo += nStarCount.ToString();
         }
@@ -430,7 +430,7 @@ public static class GameDefine
         }
 
         // Best Score가 저장값보다 큰 경우
-        if ((int)stageData.BestScore < Score)
+        if (stageData.BestScore < Score)
         {
             strInfo += Score.ToString();
         }
@@ -493,19 +493,19 @@ public static class GameDefine
 							// nLockCount is a 1-based stage number here, so it is shifted down to
 							// the 0-based stage record.
 							StageInfoData tempInfo = GetStageData(sFigureInfo.nLockCount-1);
-							if(((int)tempInfo.NomalStarCont) > 0)
+							if(tempInfo.NomalStarCont > 0)
 								bLock = true;
 						}
 						else if(sFigureInfo.szLockType.Equals("stage_hard"))
 						{
 							StageInfoData scoreInfo = GetStageData(sFigureInfo.nLockCount-1);
-							if(((int)scoreInfo.HardStarCont) > 0)
+							if(scoreInfo.HardStarCont > 0)
 								bLock = true;
 						}
 						else if(sFigureInfo.szLockType.Equals("stage_EXhard"))
 						{
 							StageInfoData scoreInfo = GetStageData(sFigureInfo.nLockCount-1);
-							if(((int)scoreInfo.EXHardStarCont) > 0)
+							if(scoreInfo.EXHardStarCont > 0)
 								bLock = true;
 						}
 						else if(sFigureInfo.szLockType.Equals("user_level") &&

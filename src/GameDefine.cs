@@ -400,7 +400,7 @@ public static class GameDefine
         string strInfo = string.Empty;
 
         // 노말에서 별 개수가 저장 값보다 높은 경우
-        if ((int)nCurStageLevel == 0 && stageData.NomalStarCont < nStarCount)
+        if ((int)nCurStageLevel == StageLevel.LEVEL_NORMAL && stageData.NomalStarCont < nStarCount)
         {
             strInfo = nStarCount.ToString();
         }
@@ -410,7 +410,7 @@ public static class GameDefine
         }
 
         // 하드에서 별 개수가 저장 값보다 높은 경우
-        if ((int)nCurStageLevel == 1 && stageData.HardStarCont < nStarCount)
+        if ((int)nCurStageLevel == StageLevel.LEVEL_HARD && stageData.HardStarCont < nStarCount)
         {
             strInfo += nStarCount.ToString();
         }
@@ -420,7 +420,7 @@ public static class GameDefine
         }
 
         // 익스트림 하드에서 별 개수가 저장 값보다 높은 경우
-        if ((int)nCurStageLevel == 2 && stageData.EXHardStarCont < nStarCount)
+        if ((int)nCurStageLevel == StageLevel.LEVEL_EXTREAM && stageData.EXHardStarCont < nStarCount)
         {
             strInfo += nStarCount.ToString();
         }

@@ -473,9 +473,9 @@ public static class GameDefine
 		int count = strFigure.Length;
 		for(int i = 0;i<count; i++)
 		{
-			int nTemp = int.Parse(strFigure.Substring(i,1));
+			int nLevel = int.Parse(strFigure.Substring(i,1));
 			
-			if(nTemp == 0)
+			if(nLevel == 0)
 			{
 				int nCharMaxCount = dicCharacterInfo.Count;
 				
@@ -486,35 +486,35 @@ public static class GameDefine
 					if(dicCharacterInfo[j].nID == i)
 					{
 						sFigureInfo = dicCharacterInfo[j];
-						bool bLock = false;
+						bool bUnlock = false;
 						
 						if(sFigureInfo.szLockType.Equals("stage_normal"))
 						{
 							// nLockCount is a 1-based stage number here, so it is shifted down to
 							// the 0-based stage record.
-							StageInfoData tempInfo = GetStageData(sFigureInfo.nLockCount-1);
-							if(tempInfo.NomalStarCont > 0)
-								bLock = true;
+							StageInfoData scoreInfo = GetStageData(sFigureInfo.nLockCount-1);
+							if(scoreInfo.NomalStarCont > 0)
+								bUnlock = true;
 						}
 						else if(sFigureInfo.szLockType.Equals("stage_hard"))
 						{
 							StageInfoData scoreInfo = GetStageData(sFigureInfo.nLockCount-1);
 							if(scoreInfo.HardStarCont > 0)
-								bLock = true;
+								bUnlock = true;
 						}
 						else if(sFigureInfo.szLockType.Equals("stage_EXhard"))
 						{
 							StageInfoData scoreInfo = GetStageData(sFigureInfo.nLockCount-1);
 							if(scoreInfo.EXHardStarCont > 0)
-								bLock = true;
+								bUnlock = true;
 						}
 						else if(sFigureInfo.szLockType.Equals("user_level") &&
 						        sFigureInfo.nLockCount <= ((int)_playerInfo.PlayerLevel))
 						{
-							bLock = true;
+							bUnlock = true;
 						}
 						
-						if(bLock)
+						if(bUnlock)
 						{
 							// One figure whose unlock condition is met is enough to show the mark,
 							// so the search stops at the first one found.

@@ -530,38 +530,35 @@ public static class GameDefine
 
 	public static void SaveQuestFile()
 	{	
-		string strQuest = GetQuestString();
-		
-		NetworkManager.Instance.SendLobbySelect("quest",strQuest);
+		NetworkManager.Instance.SendLobbySelect("quest",GetQuestString());
 	}
 
 	public static string GetQuestString()
 	{
 		// 퀘스트 리스트에 들어가 있는 인덱스 확인하여 파일에 저장
-		char[] temp = new char[m_MyQuest.Count + 1];
-		temp[0] = '0';
+		char[] arrQuest = new char[m_MyQuest.Count + 1];
+		arrQuest[0] = '0';
 		for(int i = 0; i < m_MyQuest.Count; i++)
 		{
 			if(m_MyQuest[i].Complete == 0)
 			{	
-				temp[m_MyQuest[i].nID] = '0';
+				arrQuest[m_MyQuest[i].nID] = '0';
 			}
 			else if(m_MyQuest[i].Complete == 1)
 			{	
-				temp[m_MyQuest[i].nID] = '1';
+				arrQuest[m_MyQuest[i].nID] = '1';
 			}
 			else if(m_MyQuest[i].Complete == 2)
 			{	
-				temp[m_MyQuest[i].nID] = '2';
+				arrQuest[m_MyQuest[i].nID] = '2';
 			}
 			else
 			{	
-				temp[m_MyQuest[i].nID] = '0';
+				arrQuest[m_MyQuest[i].nID] = '0';
 			}
 
 		}
-		string tempString = new string(temp);
-		return tempString;
+		return new string(arrQuest);
 	}
 
 	public static IEnumerator LoadQuestFile()

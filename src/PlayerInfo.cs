@@ -347,7 +347,7 @@ public class PlayerInfo
 	public void FigureLevelup(int nID)
 	{
 		// Throws KeyNotFoundException when the ID is not owned.
-		PlayerFigure pFigure = (PlayerFigure)_dicPlayerFigure[nID];
+		PlayerFigure pFigure = _dicPlayerFigure[nID];
 		pFigure._nFigureLevel = pFigure._nFigureLevel+1;
 
 		//교체 

@@ -18,8 +18,7 @@ public class PlayerData : MonoBehaviour
     /// </summary>
     public IEnumerator LoadPlayerData()
     {
-        Texture debugSnapShot = Resources.Load("UI/Textures/TopThumbnail1") as Texture;
-        GameDefine._playerInfo.PlayerSnapShot = debugSnapShot;
+        GameDefine._playerInfo.PlayerSnapShot = Resources.Load("UI/Textures/TopThumbnail1") as Texture;
         GameDefine._playerInfo.PlayerLevel = 1;
 
 
@@ -134,9 +133,7 @@ public class PlayerData : MonoBehaviour
 
         // A missing key yields the ObscuredPrefs default.
         GameDefine._playerInfo.PlayerSelectFigure =  ObscuredPrefs.GetInt("SelectedFigureID");
-        int nLastStageID = ObscuredPrefs.GetInt("LastStageNum");
-
-        GameDefine._playerInfo.PlayerLastmap = nLastStageID;
+        GameDefine._playerInfo.PlayerLastmap = ObscuredPrefs.GetInt("LastStageNum");
         
         for( int i = 0 ; i < (int)GameDefine.StageMexCount ; i++ )
         {
@@ -326,8 +323,7 @@ public class PlayerData : MonoBehaviour
         if(!ObscuredPrefs.HasKey("RankRewardDate"))
         {
             // Only seeds the key when it is absent, so an existing value is never overwritten.
-            String s = new DateTime(2015, 10, 19, 6, 0, 0).ToString();
-            ObscuredPrefs.SetString("RankRewardDate", s);
+            ObscuredPrefs.SetString("RankRewardDate", new DateTime(2015, 10, 19, 6, 0, 0).ToString());
         }
 
         Debug.Log("PlayerData Load End");

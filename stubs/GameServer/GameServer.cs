@@ -505,9 +505,9 @@ namespace GameServer
 			{
 				var best = Ranked(week).FirstOrDefault();
 				if (best == null) continue;
-				string num = week.Substring(week.IndexOf('_') + 1);
-				sb.Append("<week" + num + ">").Append(Element("nickname", best["nickname"])).Append(Element("nation", Int(best, "SelectCountry")))
-					.Append(Element("devicetype", 0)).Append("</week" + num + ">");
+				string weekNumber = week.Substring(week.IndexOf('_') + 1);
+				sb.Append("<week" + weekNumber + ">").Append(Element("nickname", best["nickname"])).Append(Element("nation", Int(best, "SelectCountry")))
+					.Append(Element("devicetype", 0)).Append("</week" + weekNumber + ">");
 			}
 			return new Reply(0).Raw(sb.Append("</rankdata>").ToString());
 		}

@@ -281,8 +281,7 @@ namespace UnityEngine
 				c._wait = y;
 			else if (y is IEnumerator nested)
 			{
-				Coroutine child = StartCoroutine(c._owner, nested, null);
-				c._wait = child;
+				c._wait = StartCoroutine(c._owner, nested, null);
 			}
 			else
 				c._readyFrame = Time.frameCount + 1;

@@ -120,8 +120,7 @@ namespace UnityEngine
 		/// <summary>Calls a lifecycle message (Awake, Start, OnEnable...) if the behaviour has it; IEnumerator ones (Start) run as coroutines.</summary>
 		internal static void Lifecycle(MonoBehaviour target, string name)
 		{
-			MethodInfo[] ms = Find(target.GetType(), name);
-			foreach (MethodInfo m in ms)
+			foreach (MethodInfo m in Find(target.GetType(), name))
 			{
 				if (m.GetParameters().Length != 0) continue;
 				object result = Call(target, m, null);

@@ -392,8 +392,7 @@ namespace GameServer
 			if (record) u[key] = point.ToString();
 			u["mission_" + Int(form, "stagenum")] = form.TryGetValue("mission", out string m) ? m : "";
 			u["gamecoin"] = (Int(u, "gamecoin") + Int(form, "getcoin")).ToString();
-			Reply r = AddExp(new Reply(0), u, Int(form, "playerexp"));
-			return r.Add("gamecoin", u["gamecoin"]).Add("newrecord", record ? 1 : 0);
+			return AddExp(new Reply(0), u, Int(form, "playerexp")).Add("gamecoin", u["gamecoin"]).Add("newrecord", record ? 1 : 0);
 		}
 
 		static string WeekKey(DateTime d)

@@ -70,8 +70,7 @@ public class iTween : MonoBehaviour
 		Vector3 scale = target.transform.localScale;
 		if (args.Contains("scale"))
 			scale = (Vector3)args["scale"];
-		scale = AxisArgs(args, scale);
-		tween._scaleTo = scale;
+		tween._scaleTo = AxisArgs(args, scale);
 	}
 
 	/// <summary>Moves to "position" (Vector3) or along "path" (Vector3[]), in world space.</summary>

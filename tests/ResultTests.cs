@@ -48,11 +48,11 @@ public class ResultTests : IClassFixture<ResultTests.Runs>
 
 		// The roulette's one reward (e.g. "500 Coin") on top of the stage's gold and exp.
 		string[] reward = Value(roulette, "UI/Roulette/Result/RewardText").Split(' ');
-		int n = int.Parse(reward[0]);
-		int coins = Coins + gold + (reward[1] == "Coin" ? n : 0), exp = Gain + (reward[1] == "Exp" ? n : 0);
+		int amount = int.Parse(reward[0]);
+		int coins = Coins + gold + (reward[1] == "Coin" ? amount : 0), exp = Gain + (reward[1] == "Exp" ? amount : 0);
 		Assert.Equal(coins.ToString(), Field(run.Store, "gamecoin"));
-		Assert.Equal((Cash + (reward[1] == "Cash" ? n : 0)).ToString(), Field(run.Store, "mycash"));
-		Assert.Equal((Tickets - 1 + (reward[1] == "Ticket" ? n : 0)).ToString(), Field(run.Store, "ticket"));
+		Assert.Equal((Cash + (reward[1] == "Cash" ? amount : 0)).ToString(), Field(run.Store, "mycash"));
+		Assert.Equal((Tickets - 1 + (reward[1] == "Ticket" ? amount : 0)).ToString(), Field(run.Store, "ticket"));
 		Assert.Equal(exp.ToString(), Field(run.Store, "exp"));
 		Assert.Equal(LevelOf(exp).ToString(), Field(run.Store, "level"));
 		Assert.Equal(coins.ToString("N0", CultureInfo.InvariantCulture), Value(map, "UI/TopMenu/MoneyLabel"));

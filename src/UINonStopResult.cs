@@ -84,19 +84,19 @@ public class UINonStopResult : UIBase
 	public void StartResult(GameManager gm, float fScore, ref FigureInfo figureInfo)
 	{
 		StopAllCoroutines();
-		Dictionary<string, string> dictionary = new Dictionary<string, string>();
+		Dictionary<string, string> parameters = new Dictionary<string, string>();
 		// The user id falls back to the stored center id. If neither is present, only the device
 		// id identifies the player.
 		if (GameDefine._playerInfo.PlayerID != string.Empty)
 		{
-			dictionary.Add("userid", GameDefine._playerInfo.PlayerID);
+			parameters.Add("userid", GameDefine._playerInfo.PlayerID);
 		}
 		else if (ObscuredPrefs.HasKey("CenterID"))
 		{
 			GameDefine._playerInfo.PlayerID = ObscuredPrefs.GetString("CenterID");
-			dictionary.Add("userid", GameDefine._playerInfo.PlayerID);
+			parameters.Add("userid", GameDefine._playerInfo.PlayerID);
 		}
-		dictionary.Add("deviceid", SystemInfo.deviceUniqueIdentifier);
+		parameters.Add("deviceid", SystemInfo.deviceUniqueIdentifier);
 		// Recording is stopped before metadata is set, so the clip covers only the round and the
 		// sharing modal has a finished video.
 		if (Everyplay.IsRecording())
@@ -107,15 +107,15 @@ public class UINonStopResult : UIBase
 		{
 			Everyplay.SetMetadata("Stage", "NonStop Stage");
 		}
-		int num = GameDefine.dicUserLevelInfo[(byte)(int)GameDefine._playerInfo.PlayerLevel].nBonusScore;
+		int nLevelBouns = GameDefine.dicUserLevelInfo[(byte)(int)GameDefine._playerInfo.PlayerLevel].nBonusScore;
 		if (_Labels[8] != null)
 		{
-			_Labels[8].text = string.Format("Level Bonus {0}%", num);
+			_Labels[8].text = string.Format("Level Bonus {0}%", nLevelBouns);
 		}
 		// Level bonus is a percentage added on top of the raw score, e.g. 10000 with a 15% bonus
 		// becomes 11500. The same boosted value is shown, put into the video metadata and posted
 		// to the server.
-		fScore += fScore * (float)num * 0.01f;
+		fScore += fScore * (float)nLevelBouns * 0.01f;
 		if (Everyplay.IsRecordingSupported())
 		{
 			Everyplay.SetMetadata("Score", (int)fScore);
@@ -149,18 +149,18 @@ public class UINonStopResult : UIBase
 		{
 			_Labels[6].text = GameDefine.GetStringByCurrency(gm.result.eval_count[5]);
 		}
-		int num2 = 0;
+		int nGold = 0;
 		// Coins are credited, saved and reset only when the gold label exists. Without the label,
 		// zero coins are reported, and the pending amount stays for a later call.
 		if (_Labels[7] != null)
 		{
-			num2 = Mathf.FloorToInt(GameDefine.nGetGameCoin);
-			_Labels[7].text = GameDefine.GetStringByCurrency(num2);
+			nGold = Mathf.FloorToInt(GameDefine.nGetGameCoin);
+			_Labels[7].text = GameDefine.GetStringByCurrency(nGold);
 			PlayerInfo playerInfo = GameDefine._playerInfo;
-			playerInfo.PlayerGameMoney = (ObscuredInt)((int)playerInfo.PlayerGameMoney + num2);
+			playerInfo.PlayerGameMoney = (ObscuredInt)((int)playerInfo.PlayerGameMoney + nGold);
 			ObscuredPrefs.SetInt("GameCoin", (int)GameDefine._playerInfo.PlayerGameMoney);
-			ObscuredInt @int = ObscuredPrefs.GetInt("MyTotalCoin");
-			ObscuredPrefs.SetInt("MyTotalCoin", (int)@int + num2);
+			ObscuredInt nSaveGem = ObscuredPrefs.GetInt("MyTotalCoin");
+			ObscuredPrefs.SetInt("MyTotalCoin", (int)nSaveGem + nGold);
 			// The pending coin count is cleared after saving so the same round is never credited
 			// twice.
 			GameDefine.nGetGameCoin = 0f;
@@ -168,61 +168,61 @@ public class UINonStopResult : UIBase
 		// This is the level being worked toward. It is clamped to the table size so that the
 		// lookups of the next level's and the previous level's experience stay within the table at
 		// max level.
-		byte playerLevel = (byte)((int)GameDefine._playerInfo.PlayerLevel + 1);
-		if (playerLevel >= GameDefine.dicUserLevelInfo.Count)
+		byte byLevel = (byte)((int)GameDefine._playerInfo.PlayerLevel + 1);
+		if (byLevel >= GameDefine.dicUserLevelInfo.Count)
 		{
-			playerLevel = (byte)GameDefine.dicUserLevelInfo.Count;
+			byLevel = (byte)GameDefine.dicUserLevelInfo.Count;
 		}
-		float num3 = 0f;
+		float fGetExp = 0f;
 		if (_Exp != null)
 		{
 			// The fill is the progress inside the current level band, e.g. thresholds 100 and 300
 			// with 160 experience give (160-100)/200 = 0.3.
-			float num4 = GameDefine.dicUserLevelInfo[playerLevel].nExp - GameDefine.dicUserLevelInfo[(byte)(playerLevel - 1)].nExp;
-			float num5 = (int)GameDefine._playerInfo.PlayerExp - GameDefine.dicUserLevelInfo[(byte)(playerLevel - 1)].nExp;
-			float num6 = num5 / num4;
+			float fMaxExp = GameDefine.dicUserLevelInfo[byLevel].nExp - GameDefine.dicUserLevelInfo[(byte)(byLevel - 1)].nExp;
+			float fCurExp = (int)GameDefine._playerInfo.PlayerExp - GameDefine.dicUserLevelInfo[(byte)(byLevel - 1)].nExp;
+			float num6 = fCurExp / fMaxExp;
 			_Exp.fillAmount = num6;
 			if ((int)GameDefine._playerInfo.PlayerLevel < GameDefine.dicUserLevelInfo.Count)
 			{
 				// Experience earned is the music time scaled by note level, 1.0 at level 1 plus
 				// 0.5 per level above it. A note level of 3 over 120 seconds gives 240.
-				float num7 = 1f + 0.5f * (float)((int)gm.GetNoteLevel() - 1);
-				num3 = gm.GetBGMManager().GetCurMusicTime() * num7;
+				float fStageBufExp = 1f + 0.5f * (float)((int)gm.GetNoteLevel() - 1);
+				fGetExp = gm.GetBGMManager().GetCurMusicTime() * fStageBufExp;
 				// Passive 17 adds its per-level percentage on top of the experience earned. The
 				// lookup uses the passed figureInfo while the check reads gm.figureInfo.
 				if (gm.figureInfo.byPassiveA == 17)
 				{
-					float num8 = num3 * (GameDefine.dicPassiveInfo[figureInfo.byPassiveA].fLevelValue[figureInfo.byLevel - 1] * 0.01f);
-					num3 += num8;
+					float fEXP_UpPer = fGetExp * (GameDefine.dicPassiveInfo[figureInfo.byPassiveA].fLevelValue[figureInfo.byLevel - 1] * 0.01f);
+					fGetExp += fEXP_UpPer;
 				}
-				if ((int)GameDefine._playerInfo.PlayerExp < GameDefine.dicUserLevelInfo[playerLevel].nExp)
+				if ((int)GameDefine._playerInfo.PlayerExp < GameDefine.dicUserLevelInfo[byLevel].nExp)
 				{
-					float num9 = GameDefine.dicUserLevelInfo[playerLevel].nExp - GameDefine.dicUserLevelInfo[(byte)(playerLevel - 1)].nExp;
-					float num10 = (int)GameDefine._playerInfo.PlayerExp - GameDefine.dicUserLevelInfo[(byte)(playerLevel - 1)].nExp;
-					float num11 = num10 / num9;
+					float fToMaxExp = GameDefine.dicUserLevelInfo[byLevel].nExp - GameDefine.dicUserLevelInfo[(byte)(byLevel - 1)].nExp;
+					float fToCurExp = (int)GameDefine._playerInfo.PlayerExp - GameDefine.dicUserLevelInfo[(byte)(byLevel - 1)].nExp;
+					float num11 = fToCurExp / fToMaxExp;
 					TweenSpriteFillAmount.Begin(_Exp.gameObject, 0.5f, num11);
 				}
-				else if ((int)GameDefine._playerInfo.PlayerExp >= GameDefine.dicUserLevelInfo[playerLevel].nExp)
+				else if ((int)GameDefine._playerInfo.PlayerExp >= GameDefine.dicUserLevelInfo[byLevel].nExp)
 				{
-					if (playerLevel >= GameDefine.dicUserLevelInfo.Count)
+					if (byLevel >= GameDefine.dicUserLevelInfo.Count)
 					{
 						TweenSpriteFillAmount.Begin(_Exp.gameObject, 0.5f, 1f);
 					}
 					else
 					{
 						_Exp.fillAmount = 0f;
-						float num12 = GameDefine.dicUserLevelInfo[(byte)(playerLevel + 1)].nExp - GameDefine.dicUserLevelInfo[playerLevel].nExp;
-						float num13 = (int)GameDefine._playerInfo.PlayerExp - GameDefine.dicUserLevelInfo[playerLevel].nExp;
-						float num14 = num13 / num12;
+						float fNextMaxExp = GameDefine.dicUserLevelInfo[(byte)(byLevel + 1)].nExp - GameDefine.dicUserLevelInfo[byLevel].nExp;
+						float fNextCurExp = (int)GameDefine._playerInfo.PlayerExp - GameDefine.dicUserLevelInfo[byLevel].nExp;
+						float num14 = fNextCurExp / fNextMaxExp;
 						TweenSpriteFillAmount.Begin(_Exp.gameObject, 0.5f, num14);
 					}
 				}
 			}
 		}
-		dictionary.Add("point", ((int)fScore).ToString());
-		dictionary.Add("getcoin", num2.ToString());
-		dictionary.Add("playerexp", Mathf.FloorToInt(num3).ToString());
-		NetworkManager.Instance.POST(NetWorkID.NonStageEnd, "/nonstop/end", dictionary);
+		parameters.Add("point", ((int)fScore).ToString());
+		parameters.Add("getcoin", nGold.ToString());
+		parameters.Add("playerexp", Mathf.FloorToInt(fGetExp).ToString());
+		NetworkManager.Instance.POST(NetWorkID.NonStageEnd, "/nonstop/end", parameters);
 		NGUITools.SetActive(base.gameObject, true);
 		Invoke("ScoreSoundStop", 2f);
 	}

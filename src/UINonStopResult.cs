@@ -66,8 +66,7 @@ public class UINonStopResult : UIBase
 			UIManager.Instance.GetUIComponent<UIGame>()._bInitialized = false;
 			GameDefine.goShowTime = false;
 			// The show-time stage number is one past the stage count, at level 0.
-			int num = (int)GameDefine.StageMexCount + 1;
-			GameDefine.nCurStageNumber = num;
+			GameDefine.nCurStageNumber = (int)GameDefine.StageMexCount + 1;
 			GameDefine.nCurStageLevel = 0;
 			UIManager.Instance.GetNoticeBox().SetShowTimeZone(true);
 			Application.LoadLevel("ShowTime");
@@ -122,8 +121,7 @@ public class UINonStopResult : UIBase
 		}
 		if (_Labels[0] != null)
 		{
-			int counting = (int)fScore;
-			_Labels[0].GetComponent<TweenCount>().AddCount(counting);
+			_Labels[0].GetComponent<TweenCount>().AddCount((int)fScore);
 		}
 		if (_Labels[1] != null)
 		{
@@ -156,8 +154,7 @@ public class UINonStopResult : UIBase
 		{
 			nGold = Mathf.FloorToInt(GameDefine.nGetGameCoin);
 			_Labels[7].text = GameDefine.GetStringByCurrency(nGold);
-			PlayerInfo playerInfo = GameDefine._playerInfo;
-			playerInfo.PlayerGameMoney = (ObscuredInt)((int)playerInfo.PlayerGameMoney + nGold);
+			GameDefine._playerInfo.PlayerGameMoney = (ObscuredInt)((int)GameDefine._playerInfo.PlayerGameMoney + nGold);
 			ObscuredPrefs.SetInt("GameCoin", (int)GameDefine._playerInfo.PlayerGameMoney);
 			ObscuredInt nSaveGem = ObscuredPrefs.GetInt("MyTotalCoin");
 			ObscuredPrefs.SetInt("MyTotalCoin", (int)nSaveGem + nGold);
@@ -180,8 +177,7 @@ public class UINonStopResult : UIBase
 			// with 160 experience give (160-100)/200 = 0.3.
 			float fMaxExp = GameDefine.dicUserLevelInfo[byLevel].nExp - GameDefine.dicUserLevelInfo[(byte)(byLevel - 1)].nExp;
 			float fCurExp = (int)GameDefine._playerInfo.PlayerExp - GameDefine.dicUserLevelInfo[(byte)(byLevel - 1)].nExp;
-			float num6 = fCurExp / fMaxExp;
-			_Exp.fillAmount = num6;
+			_Exp.fillAmount = fCurExp / fMaxExp;
 			if ((int)GameDefine._playerInfo.PlayerLevel < GameDefine.dicUserLevelInfo.Count)
 			{
 				// Experience earned is the music time scaled by note level, 1.0 at level 1 plus
@@ -199,8 +195,7 @@ public class UINonStopResult : UIBase
 				{
 					float fToMaxExp = GameDefine.dicUserLevelInfo[byLevel].nExp - GameDefine.dicUserLevelInfo[(byte)(byLevel - 1)].nExp;
 					float fToCurExp = (int)GameDefine._playerInfo.PlayerExp - GameDefine.dicUserLevelInfo[(byte)(byLevel - 1)].nExp;
-					float num11 = fToCurExp / fToMaxExp;
-					TweenSpriteFillAmount.Begin(_Exp.gameObject, 0.5f, num11);
+					TweenSpriteFillAmount.Begin(_Exp.gameObject, 0.5f, fToCurExp / fToMaxExp);
 				}
 				else if ((int)GameDefine._playerInfo.PlayerExp >= GameDefine.dicUserLevelInfo[byLevel].nExp)
 				{
@@ -213,8 +208,7 @@ public class UINonStopResult : UIBase
 						_Exp.fillAmount = 0f;
 						float fNextMaxExp = GameDefine.dicUserLevelInfo[(byte)(byLevel + 1)].nExp - GameDefine.dicUserLevelInfo[byLevel].nExp;
 						float fNextCurExp = (int)GameDefine._playerInfo.PlayerExp - GameDefine.dicUserLevelInfo[byLevel].nExp;
-						float num14 = fNextCurExp / fNextMaxExp;
-						TweenSpriteFillAmount.Begin(_Exp.gameObject, 0.5f, num14);
+						TweenSpriteFillAmount.Begin(_Exp.gameObject, 0.5f, fNextCurExp / fNextMaxExp);
 					}
 				}
 			}

@@ -114,7 +114,7 @@ public class UINonStopResult : UIBase
 		// Level bonus is a percentage added on top of the raw score, e.g. 10000 with a 15% bonus
 		// becomes 11500. The same boosted value is shown, put into the video metadata and posted
 		// to the server.
-		fScore += fScore * (float)nLevelBouns * 0.01f;
+		fScore += fScore * nLevelBouns * 0.01f;
 		if (Everyplay.IsRecordingSupported())
 		{
 			Everyplay.SetMetadata("Score", (int)fScore);
@@ -182,7 +182,7 @@ public class UINonStopResult : UIBase
 			{
 				// Experience earned is the music time scaled by note level, 1.0 at level 1 plus
 				// 0.5 per level above it. A note level of 3 over 120 seconds gives 240.
-				float fStageBufExp = 1f + 0.5f * (float)((int)gm.GetNoteLevel() - 1);
+				float fStageBufExp = 1f + 0.5f * (gm.GetNoteLevel() - 1);
 				fGetExp = gm.GetBGMManager().GetCurMusicTime() * fStageBufExp;
 				// Passive 17 adds its per-level percentage on top of the experience earned. The
 				// lookup uses the passed figureInfo while the check reads gm.figureInfo.

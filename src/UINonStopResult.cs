@@ -45,7 +45,7 @@ public class UINonStopResult : UIBase
 
 	public override void Hide()
 	{
-		NGUITools.SetActive(base.gameObject, false);
+		NGUITools.SetActive(gameObject, false);
 		_bInitialized = false;
 	}
 
@@ -217,7 +217,7 @@ public class UINonStopResult : UIBase
 		parameters.Add("getcoin", nGold.ToString());
 		parameters.Add("playerexp", Mathf.FloorToInt(fGetExp).ToString());
 		NetworkManager.Instance.POST(NetWorkID.NonStageEnd, "/nonstop/end", parameters);
-		NGUITools.SetActive(base.gameObject, true);
+		NGUITools.SetActive(gameObject, true);
 		Invoke("ScoreSoundStop", 2f);
 	}
 

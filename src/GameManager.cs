@@ -536,8 +536,7 @@ public class GameManager : MonoBehaviour
             // and resets the coin counter and stage level.
             if (Application.loadedLevelName.Equals("ShowTime"))
             {
-                int temp = Mathf.FloorToInt(GameDefine.nGetGameCoin);
-                NetworkManager.Instance.SendReward("coin", temp.ToString(), "ShowTime", null);
+                NetworkManager.Instance.SendReward("coin", Mathf.FloorToInt(GameDefine.nGetGameCoin).ToString(), "ShowTime", null);
                 GameDefine.nGetGameCoin = 0;
                 GameDefine.nCurStageLevel = -1;
             }
@@ -637,15 +636,13 @@ public class GameManager : MonoBehaviour
 
                         _gameUI.ShowSkillEffect(
                             string.Format("+ {0} SCORE(PetSkill)", (int)score));
-                        int returnScore = Mathf.FloorToInt(result.score);
-                        _gameUI.DrawGainScore(returnScore);
+                        _gameUI.DrawGainScore(Mathf.FloorToInt(result.score));
                     }
                     else if (playerController.pPetInfo.Passive == 41)
                     {
                         float _value = GameDefine.dicPassiveInfo[((byte)(playerController.pPetInfo.Passive))].fLevelValue[playerController.pPetInfo.nLevel - 1];
                         GameDefine.nGetGameCoin += _value;
-                        int returnScore = Mathf.FloorToInt(GameDefine.nGetGameCoin);
-                        _gameUI.DrawGainGold(returnScore);
+                        _gameUI.DrawGainGold(Mathf.FloorToInt(GameDefine.nGetGameCoin));
                         _gameUI.ShowSkillEffect(
                             string.Format("+ {0} COIN(PetSkill)", (int)_value));
                     }
@@ -676,8 +673,7 @@ public class GameManager : MonoBehaviour
 
                     _gameUI.ShowSkillEffect(
                         string.Format("+ {0} SCORE(PetSkill)", (int)score));
-                    int returnScore = Mathf.FloorToInt(result.score);
-                    _gameUI.DrawGainScore(returnScore);
+                    _gameUI.DrawGainScore(Mathf.FloorToInt(result.score));
                 }
                 else if (_petInfo.Passive == 39)
                 {
@@ -700,15 +696,13 @@ public class GameManager : MonoBehaviour
             }
 
             GameDefine.nGetGameCoin += 3;
-            int ch = Mathf.FloorToInt(GameDefine.nGetGameCoin);
-            _gameUI.DrawGainGold(ch);
+            _gameUI.DrawGainGold(Mathf.FloorToInt(GameDefine.nGetGameCoin));
 
             if (figureInfo.byPassiveA == 12)
             {
                 float _value = GameDefine.dicPassiveInfo[figureInfo.byPassiveA].fLevelValue[figureInfo.byLevel - 1];
                 GameDefine.nGetGameCoin += _value;
-                int returnScore = Mathf.FloorToInt(GameDefine.nGetGameCoin);
-                _gameUI.DrawGainGold(returnScore);
+                _gameUI.DrawGainGold(Mathf.FloorToInt(GameDefine.nGetGameCoin));
                 _gameUI.ShowSkillEffect(string.Format("+ {0} COIN", (int)_value));
             }
 
@@ -785,8 +779,7 @@ public class GameManager : MonoBehaviour
         {
             result.score += GameDefine.nComboCount * 0.50f;
         }
-        int remainderRanking = Mathf.FloorToInt(result.score);
-        _gameUI.DrawGainScore(remainderRanking);
+        _gameUI.DrawGainScore(Mathf.FloorToInt(result.score));
     }
 
     /// <summary>
@@ -807,8 +800,7 @@ public class GameManager : MonoBehaviour
                 // adds 3.
                 result.score += GameDefine.nComboCount * ATTACK_TIME_PERFECT;
             }
-            int ch = Mathf.FloorToInt(result.score);
-            _gameUI.DrawGainScore(ch);
+            _gameUI.DrawGainScore(Mathf.FloorToInt(result.score));
         }
         else
         {

@@ -336,10 +336,7 @@ public class GameManager : MonoBehaviour
 
         iTween.MoveTo(playerController.petObj, h);
         playerController.petObj.GetComponent<Animator>().SetBool("Skill", true);
-        Effect _effect = playerController._attackCollider.effect;
-        Vector3 temp = this.transform.localPosition;
-
-        _effect.playPetSkillEffect(temp);
+        playerController._attackCollider.effect.playPetSkillEffect(this.transform.localPosition);
 
         Invoke("CAlphabetSpawn", 0.55f);
     }
@@ -376,10 +373,7 @@ public class GameManager : MonoBehaviour
 
         iTween.MoveTo(playerController.petObj, h);
         playerController.petObj.GetComponent<Animator>().SetBool("Skill", true);
-        Effect _effect = playerController._attackCollider.effect;
-        Vector3 temp = this.transform.localPosition;
-
-        _effect.playPetSkillEffect(temp);
+        playerController._attackCollider.effect.playPetSkillEffect(this.transform.localPosition);
 
         // The drop object is created 0.55 s after the skill animation begins, in whichever manager
         // owns this mode.
@@ -478,10 +472,9 @@ public class GameManager : MonoBehaviour
             _gameUI.OnReleaseLongAttack();
             if (GameDefine.bISNonStopMode == false)
             {
-                string _szTemp = GameDefine.dicStageInfoData[GameDefine.nCurStageNumber].Story_End;
                 // The literal text "null" in the stage data means there is no ending story.
                 // Otherwise the dialogue is shown before the results.
-                if (_szTemp != "null")
+                if (GameDefine.dicStageInfoData[GameDefine.nCurStageNumber].Story_End != "null")
                 {
                     _eStageState = eGameState.Dialogue;
                 }

@@ -223,7 +223,7 @@ public class GameManager : MonoBehaviour
         {
             // Passive 8 widens only the perfect window, because passiveEvalRange is added to the
             // perfect threshold alone in AddDefeatNum.
-            passiveEvalRange += (GameDefine.dicPassiveInfo[((byte)figureInfo.byPassiveA)].fLevelValue[figureInfo.byLevel - 1]);
+            passiveEvalRange += (GameDefine.dicPassiveInfo[figureInfo.byPassiveA].fLevelValue[figureInfo.byLevel - 1]);
         }
 
         if (ObscuredPrefs.HasKey("SelectedPetID"))
@@ -538,7 +538,7 @@ public class GameManager : MonoBehaviour
                 if (GameDefine.bISNonStopMode)
                 {
                     UIManager.Instance.ShowUI(UIManager.eUI.UI_NonStopResult);
-                    UINonStopResult _nonstopResult = (UINonStopResult)UIManager.Instance.GetUIComponent<UINonStopResult>();
+                    UINonStopResult _nonstopResult = UIManager.Instance.GetUIComponent<UINonStopResult>();
                     if (_nonstopResult != null)
                     {
                         _nonstopResult.StartResult(this, result.score, ref figureInfo);
@@ -547,7 +547,7 @@ public class GameManager : MonoBehaviour
                 else
                 {
                     UIManager.Instance.ShowUI(UIManager.eUI.UI_GameResult);
-                    UIGameResult _result = (UIGameResult)UIManager.Instance.GetUIComponent<UIGameResult>();
+                    UIGameResult _result = UIManager.Instance.GetUIComponent<UIGameResult>();
                     if (_result != null)
                     {
                         _result.StartResult(this, result.score, _stageClear, ref figureInfo);
@@ -610,14 +610,14 @@ public class GameManager : MonoBehaviour
                 //critical passive
                 if (figureInfo.byPassiveA == 10)
                 {
-                    float combo = GameDefine.dicPassiveInfo[((byte)(figureInfo.byPassiveA))].fLevelValue[figureInfo.byLevel - 1];
+                    float combo = GameDefine.dicPassiveInfo[figureInfo.byPassiveA].fLevelValue[figureInfo.byLevel - 1];
                     GameDefine.nMaxComboCount += (int)combo;
                     _gameUI.ShowSkillEffect(
                         string.Format(" + {0} COMBO", combo));
                 }
                 else if (figureInfo.byPassiveA == 11)
                 {
-                    float hp = GameDefine.dicPassiveInfo[((byte)(figureInfo.byPassiveA))].fLevelValue[figureInfo.byLevel - 1];
+                    float hp = GameDefine.dicPassiveInfo[figureInfo.byPassiveA].fLevelValue[figureInfo.byLevel - 1];
                     playerController.health += hp;
                     _gameUI.SetHp(playerController.health);
                     _gameUI.ShowSkillEffect(
@@ -762,7 +762,7 @@ public class GameManager : MonoBehaviour
         }
         if (GameDefine.bShowTime && figureInfo.byPassiveA == 2)
         {
-            float score = GameDefine.dicPassiveInfo[((byte)(figureInfo.byPassiveA))].fLevelValue[figureInfo.byLevel - 1];
+            float score = GameDefine.dicPassiveInfo[figureInfo.byPassiveA].fLevelValue[figureInfo.byLevel - 1];
             result.score += score;
             _gameUI.ShowSkillEffect(string.Format(" + {0} SCORE", score));
         }

@@ -213,7 +213,7 @@ public class GameManager : MonoBehaviour
         // jumsuPercent of 1 makes the bonus in AddSkillDefeatNum 1%: a perfect skill kill scores
         // 400 + 400 * 0.01 = 404 before eval_plus_point.
         playerController.jumsuPercent = 1;
-        int i = 0;
+        int nMissionID = 0;
 
         playerController.jumpHeight = 6.5f;
         GameDefine.bySkillCount = 0;
@@ -271,36 +271,36 @@ public class GameManager : MonoBehaviour
         // to 9 for Extreme. They always fill slots 0 to 2.
         if (GameDefine.nCurStageLevel == (int)eSTAGE_TYPE.Normal)
         {
-            i = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission1;
-            GameDefine.SetMission(i, 0, out GameDefine.currStageMission[0]);
+            nMissionID = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission1;
+            GameDefine.SetMission(nMissionID, 0, out GameDefine.currStageMission[0]);
 
-            i = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission2;
-            GameDefine.SetMission(i, 1, out GameDefine.currStageMission[1]);
+            nMissionID = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission2;
+            GameDefine.SetMission(nMissionID, 1, out GameDefine.currStageMission[1]);
 
-            i = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission3;
-            GameDefine.SetMission(i, 2, out GameDefine.currStageMission[2]);
+            nMissionID = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission3;
+            GameDefine.SetMission(nMissionID, 2, out GameDefine.currStageMission[2]);
         }
         else if (GameDefine.nCurStageLevel == (int)eSTAGE_TYPE.Hard)
         {
-            i = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission4;
-            GameDefine.SetMission(i, 0, out GameDefine.currStageMission[0]);
+            nMissionID = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission4;
+            GameDefine.SetMission(nMissionID, 0, out GameDefine.currStageMission[0]);
 
-            i = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission5;
-            GameDefine.SetMission(i, 1, out GameDefine.currStageMission[1]);
+            nMissionID = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission5;
+            GameDefine.SetMission(nMissionID, 1, out GameDefine.currStageMission[1]);
 
-            i = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission6;
-            GameDefine.SetMission(i, 2, out GameDefine.currStageMission[2]);
+            nMissionID = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission6;
+            GameDefine.SetMission(nMissionID, 2, out GameDefine.currStageMission[2]);
         }
         else if (GameDefine.nCurStageLevel == (int)eSTAGE_TYPE.Extreme)
         {
-            i = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission7;
-            GameDefine.SetMission(i, 0, out GameDefine.currStageMission[0]);
+            nMissionID = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission7;
+            GameDefine.SetMission(nMissionID, 0, out GameDefine.currStageMission[0]);
 
-            i = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission8;
-            GameDefine.SetMission(i, 1, out GameDefine.currStageMission[1]);
+            nMissionID = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission8;
+            GameDefine.SetMission(nMissionID, 1, out GameDefine.currStageMission[1]);
 
-            i = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission9;
-            GameDefine.SetMission(i, 2, out GameDefine.currStageMission[2]);
+            nMissionID = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission9;
+            GameDefine.SetMission(nMissionID, 2, out GameDefine.currStageMission[2]);
         }
         // Without a selected pet no pet object was made.
         if (playerController.petObj != null)

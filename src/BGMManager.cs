@@ -72,8 +72,7 @@ public class BGMManager : MonoBehaviour
             // 쇼타임이 아닌 21스테이지 이상은 리소스에서 로드
             if (!Application.loadedLevelName.Equals("ShowTime") && (int)GameDefine.nCurStageNumber >= 21)
             {
-                string path = "Sound/Music/" + strbgm;
-                curBgm = Resources.Load(path) as AudioClip;
+                curBgm = Resources.Load("Sound/Music/" + strbgm) as AudioClip;
             }
             else
             {

@@ -989,10 +989,10 @@ public class EnemyGroupControl : MonoBehaviour
 		}
 
 		// bps shifts the target point: at bps 2.6 the offset is 0, so dis is |pos.x + 0.9|; at bps
-		// 2.2 temp is 0.1 and dis becomes |pos.x + 1.0|.
-		float temp = ((2.6f - bps) * 0.25f);
+		// 2.2 fBpsOffset is 0.1 and dis becomes |pos.x + 1.0|.
+		float fBpsOffset = ((2.6f - bps) * 0.25f);
 		
-		float dis = Mathf.Abs(pos.x + (0.9f + temp));
+		float dis = Mathf.Abs(pos.x + (0.9f + fBpsOffset));
 		
 		// Speed is chosen so the enemy covers dis exactly by its beat time; if time equals curTime
 		// this divides by zero, and a past beat time gives a negative speed.

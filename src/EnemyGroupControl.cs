@@ -448,9 +448,7 @@ public class EnemyGroupControl : MonoBehaviour
 		gameManager.playerController = player;
 		if(name.Equals("Thief") || name.Equals("CoinBox"))
 		{
-			Vector3 pPos = transform.localPosition;
-
-			player._attackCollider.effect.playThiefEffect(pPos);
+			player._attackCollider.effect.playThiefEffect(transform.localPosition);
 			if(name.Equals("Thief"))
 			{
 				gameManager.playerController.CoinAdd(10);
@@ -486,8 +484,7 @@ public class EnemyGroupControl : MonoBehaviour
 	{
 		if(name.Equals("Thief") || name.Equals("CoinBox"))
 		{
-			Vector3 pPos = transform.localPosition;
-			player._attackCollider.effect.playThiefEffect(pPos);
+			player._attackCollider.effect.playThiefEffect(transform.localPosition);
 			if(name.Equals("Thief"))
 			{
 				gameManager.playerController.CoinAdd(10);
@@ -550,9 +547,7 @@ public class EnemyGroupControl : MonoBehaviour
 		gameManager.playerController = player;
 		if(name.Equals("Thief") || name.Equals("CoinBox"))
 		{
-			Vector3 pPos = transform.localPosition;
-			
-			player._attackCollider.effect.playThiefEffect(pPos);
+			player._attackCollider.effect.playThiefEffect(transform.localPosition);
 			if(name.Equals("Thief"))
 			{
 				gameManager.playerController.CoinAdd(10);
@@ -771,8 +766,7 @@ public class EnemyGroupControl : MonoBehaviour
 				gameManager.playerController.CoinAdd(20);
 			}
 
-			Vector3 pPos = transform.localPosition;
-			player._attackCollider.effect.playThiefEffect(pPos);
+			player._attackCollider.effect.playThiefEffect(transform.localPosition);
 			if(GameDefine.bTestPool)
 			{
 				PoolObjectHide();

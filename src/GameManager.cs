@@ -322,13 +322,13 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private void AlphabetCreate()
     {
-        Vector3 _playerPos = playerController.petObj.transform.position;
+        Vector3 _petPos = playerController.petObj.transform.position;
         Hashtable h = new Hashtable();
         Vector3[] paths = new Vector3[4];
         paths[0] = new Vector3(-2f, 0.546f, 0f);
         paths[1] = new Vector3(-0.8f, 1.200f, 0f);
         paths[2] = new Vector3(0.1f, 0.1f, 0f);
-        paths[3] = _playerPos;
+        paths[3] = _petPos;
 
         h.Add("path", paths);
         h.Add("time", 4f);
@@ -358,13 +358,13 @@ public class GameManager : MonoBehaviour
         if (!playerController.petObj.activeInHierarchy)
             return;
 
-        Vector3 _playerPos = playerController.petObj.transform.position;
+        Vector3 _petPos = playerController.petObj.transform.position;
         Hashtable h = new Hashtable();
         Vector3[] paths = new Vector3[4];
         paths[0] = new Vector3(-2f, 0.546f, 0f);
         paths[1] = new Vector3(-0.8f, 1.200f, 0f);
         paths[2] = new Vector3(0.1f, 0.1f, 0f);
-        paths[3] = _playerPos;
+        paths[3] = _petPos;
 
         h.Add("path", paths);
         h.Add("time", 4f);

@@ -18,8 +18,7 @@ public class AttackColliderControl : MonoBehaviour {
 	public bool GetPowered(){ return _powered; }
 
 	void Start () {
-		GameObject obj = GameObject.FindGameObjectWithTag("Effect");
-		effect = obj.GetComponent<Effect>();
+		effect = GameObject.FindGameObjectWithTag("Effect").GetComponent<Effect>();
 
 		// Starts unpowered, so nothing is hit until an attack calls SetPowered(true).
 		SetPowered(false);

@@ -13,8 +13,7 @@ public class KwanTongColliderControl : MonoBehaviour {
 	private Effect effect;
 	
 	void Start () {
-		GameObject obj = GameObject.FindGameObjectWithTag("Effect");
-		effect = obj.GetComponent<Effect>();
+		effect = GameObject.FindGameObjectWithTag("Effect").GetComponent<Effect>();
 		
 		// The area removes itself after skillTime, which defaults to 2 s.
 		Object.Destroy(gameObject, skillTime);

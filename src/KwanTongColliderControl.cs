@@ -25,9 +25,9 @@ public class KwanTongColliderControl : MonoBehaviour {
 	void OnTriggerStay(Collider other){
 		if(other.tag != "Enemy") return;
 		player.SetCountPlus();
-		EnemyGroupControl objPos = other.GetComponent<EnemyGroupControl>();
-		objPos.OnAttackedFromPlayerKwanTong();
-		effect.playPerfectEffect(objPos.transform.position);
+		EnemyGroupControl enemyGroupControl = other.GetComponent<EnemyGroupControl>();
+		enemyGroupControl.OnAttackedFromPlayerKwanTong();
+		effect.playPerfectEffect(enemyGroupControl.transform.position);
 		GameDefine.CalcStageMissionCondition(MISSION.MISSION_Monster, other.name);
 	}
 }

@@ -137,8 +137,7 @@ public class NonStopMain : MonoBehaviour {
 	{
 		NoteInfo nInfo;
 		
-		TextAsset stageData  = Notedata;
-		StringReader reader = new StringReader(stageData.text);
+		StringReader reader = new StringReader(Notedata.text);
 		
 		string szInfo = reader.ReadLine (); // 설명은 무시합니다.
 		_fBPM = Convert.ToSingle (reader.ReadLine ());

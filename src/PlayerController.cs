@@ -1652,8 +1652,7 @@ public class PlayerController : MonoBehaviour
 		// the end value is set exactly afterwards.
 		while (t < 1)
 		{
-			Vector3 value = Vector3.Lerp(Vector3.one, Vector3.one * 3f, t);                 
-			myTrans.transform.localScale = value;
+			myTrans.transform.localScale = Vector3.Lerp(Vector3.one, Vector3.one * 3f, t);
 			
 			yield return null;
 			t += Time.deltaTime / ftime;
@@ -1669,8 +1668,7 @@ public class PlayerController : MonoBehaviour
 		
 		while (t < 1)
 		{
-			Vector3 value = Vector3.Lerp(Vector3.one * 3f, Vector3.one, t);                 
-			myTrans.transform.localScale = value;
+			myTrans.transform.localScale = Vector3.Lerp(Vector3.one * 3f, Vector3.one, t);
 			
 			yield return null;
 			t += Time.deltaTime / ftime;
@@ -1785,8 +1783,7 @@ public class PlayerController : MonoBehaviour
 		t = 0;
 		while (t < 1)
 		{
-			Vector3 value = Vector3.Lerp(Vector3.one, Vector3.one * 3f, t);                 
-			myTrans.transform.localScale = value;
+			myTrans.transform.localScale = Vector3.Lerp(Vector3.one, Vector3.one * 3f, t);
 			
 			yield return null;
 			t += Time.deltaTime / ftime;
@@ -1800,8 +1797,7 @@ public class PlayerController : MonoBehaviour
 		t = 0;
 		while (t < 1)
 		{
-			Vector3 value = Vector3.Lerp(Vector3.one * 3f, Vector3.one, t);                 
-			myTrans.transform.localScale = value;
+			myTrans.transform.localScale = Vector3.Lerp(Vector3.one * 3f, Vector3.one, t);
 			
 			yield return null;
 			t += Time.deltaTime / ftime;

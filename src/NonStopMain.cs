@@ -108,7 +108,7 @@ public class NonStopMain : MonoBehaviour {
 		NextStageData.Add(NextStageInfo2);
 
 		// The chain always starts at level 0. BGMChange raises it by one per song, capped at 2.
-		GameDefine.nCurStageLevel = 0;
+		GameDefine.nCurStageLevel = StageLevel.LEVEL_NORMAL;
 		// Note level 1, as for a normal chart: GameManager reads it once at the start.
 		_MusicLevel = 1;
 
@@ -216,7 +216,7 @@ public class NonStopMain : MonoBehaviour {
 		_CurPlayTime = _lastTime;
 		_fBPS = _NextBPS;
 		_CurNoteName = _NextNoteName;
-		if (GameDefine.nCurStageLevel != 2)
+		if (GameDefine.nCurStageLevel != StageLevel.LEVEL_EXTREAM)
 			GameDefine.nCurStageLevel++;
 
 		// After the last queued song no new next song is set, and the play time is reset to 0.

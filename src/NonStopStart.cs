@@ -197,7 +197,7 @@ public class NonStopStart : MonoBehaviour
 		
 		// Endless mode is marked by a stage number two past StageMexCount with level 0.
 		GameDefine.nCurStageNumber = GameDefine.StageMexCount+2;
-		GameDefine.nCurStageLevel = 0;
+		GameDefine.nCurStageLevel = StageLevel.LEVEL_NORMAL;
 		
 		UIManager.Instance.HideUI(UIManager.eUI.UI_TopMenu);
 		UIManager.Instance.HideUI(UIManager.eUI.UI_WaitingRoom);

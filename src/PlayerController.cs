@@ -809,7 +809,7 @@ public class PlayerController : MonoBehaviour
 					{
 						_jumpTime = 0.0f;
 
-						if(2 == GameDefine.nCurStageLevel)
+						if(StageLevel.LEVEL_EXTREAM == GameDefine.nCurStageLevel)
 						{
 							_jumpDeleayTime = 0.2f;
 						}
@@ -1045,7 +1045,7 @@ public class PlayerController : MonoBehaviour
 		_attackCount = 0;
 
 		// Stage level 0 keeps the combo reset free of the HP penalty.
-		if(GameDefine.nCurStageLevel != 0)
+		if(GameDefine.nCurStageLevel != StageLevel.LEVEL_NORMAL)
 		{
 			health -= 3;
 		}

@@ -52,10 +52,10 @@ public class AttackColliderControl : MonoBehaviour {
 				return;
 		}
 		
-		// Every accepted collider is expected to carry an EnemyGroupControl. Without one, objPos
+		// Every accepted collider is expected to carry an EnemyGroupControl. Without one, enemyGroupControl
 		// is null and the next line throws.
-		EnemyGroupControl objPos = other.GetComponent<EnemyGroupControl>();
-		Vector3 enemyPos = objPos.transform.position;
+		EnemyGroupControl enemyGroupControl = other.GetComponent<EnemyGroupControl>();
+		Vector3 enemyPos = enemyGroupControl.transform.position;
 		
 		
 		// Passive 19 turns a saw blade into a pickup that heals. Skill values are indexed by level
@@ -66,7 +66,7 @@ public class AttackColliderControl : MonoBehaviour {
 				this.SetPowered(false);
 				player.ResetAttackTimer();
 			}
-			objPos.OnAttackedFromPlayer();
+			enemyGroupControl.OnAttackedFromPlayer();
 			float nHealth = GameDefine.dicPassiveInfo[gameManager.figureInfo.byPassiveA].fLevelValue[gameManager.figureInfo.byLevel - 1];		                                         
 			player.health += nHealth;
 			UIManager.Instance.GetUIComponent<UIGame>().SetHp(player.health);
@@ -113,22 +113,22 @@ public class AttackColliderControl : MonoBehaviour {
 						if (player._nSkillCombo <= 0) {
 							effect.playFireSkillEffect();
 							
-							objPos.byKwanTongCount = (byte)5;
-							objPos.OnAttackedFromPlayerKwanTong();
+							enemyGroupControl.byKwanTongCount = (byte)5;
+							enemyGroupControl.OnAttackedFromPlayerKwanTong();
 							
 							player.ResetSkillCombo();							
 							// Hides the attack collider for 1 second after the skill, so the same
 							// swing does not re-trigger it.
 							player.StartCoroutine("hideBoxCollider", 1f);
 						} else {
-							objPos.byKwanTongCount = (byte)nKwanTongCount;
-							objPos.OnBossAttackedFromPlayer();
+							enemyGroupControl.byKwanTongCount = (byte)nKwanTongCount;
+							enemyGroupControl.OnBossAttackedFromPlayer();
 						}
 					}
 					else
 					{					
-						objPos.byKwanTongCount = (byte)nKwanTongCount;				
-						objPos.OnBossAttackedFromPlayer();
+						enemyGroupControl.byKwanTongCount = (byte)nKwanTongCount;				
+						enemyGroupControl.OnBossAttackedFromPlayer();
 					}
 						
 					GameDefine.CalcStageMissionCondition(MISSION.MISSION_Perfect, null);
@@ -175,14 +175,14 @@ public class AttackColliderControl : MonoBehaviour {
 					
 					
 				} else if(other.tag == "Box"){
-					objPos.SetDie();
+					enemyGroupControl.SetDie();
 					
 					// Pooled objects are hidden for reuse. Otherwise the object is destroyed after
 					// 0.5 s.
 					if(GameDefine.bTestPool)
-						objPos.PoolObjectHide();
+						enemyGroupControl.PoolObjectHide();
 					else
-						Destroy(objPos.gameObject, 0.5f);
+						Destroy(enemyGroupControl.gameObject, 0.5f);
 				} else if (other.tag == "Bomb") {
 					// Passive 18 defuses a bomb into a heal instead of taking damage. The collider
 					// is then hidden for 0.5 s.
@@ -193,7 +193,7 @@ public class AttackColliderControl : MonoBehaviour {
 							player._EffectSkill.SetActive(true);
 						}
 						
-						objPos.OnAttackedFromPlayer();
+						enemyGroupControl.OnAttackedFromPlayer();
 						player.StartCoroutine("hideBoxCollider", 0.5f);
 						
 						float nHealth = GameDefine.dicPassiveInfo[gameManager.figureInfo.byPassiveA].fLevelValue[gameManager.figureInfo.byLevel - 1];		                                         
@@ -219,12 +219,12 @@ public class AttackColliderControl : MonoBehaviour {
 						// The blast plays at the hit box, not at the bomb.
 						effect.playBombEffect(pos);
 						
-						player.TakeDamage(objPos.damage, true);
+						player.TakeDamage(enemyGroupControl.damage, true);
 						
 						if(GameDefine.bTestPool)
-							objPos.PoolObjectHide();
+							enemyGroupControl.PoolObjectHide();
 						else
-							Destroy(objPos.gameObject);
+							Destroy(enemyGroupControl.gameObject);
 					}
 				} else {
 					player.SetCountPlus();
@@ -238,14 +238,14 @@ public class AttackColliderControl : MonoBehaviour {
 						if (player._nSkillCombo <= 0) {
 							effect.playFireSkillEffect();
 							
-							objPos.byKwanTongCount = (byte)5;
-							objPos.OnAttackedFromPlayerKwanTong();
+							enemyGroupControl.byKwanTongCount = (byte)5;
+							enemyGroupControl.OnAttackedFromPlayerKwanTong();
 							
 							player.ResetSkillCombo();
 							player.StartCoroutine("hideBoxCollider", 1f);
 						} else {
-							objPos.byKwanTongCount = (byte)nKwanTongCount;
-							objPos.OnBossAttackedFromPlayer();
+							enemyGroupControl.byKwanTongCount = (byte)nKwanTongCount;
+							enemyGroupControl.OnBossAttackedFromPlayer();
 						}
 					}
 					else
@@ -259,8 +259,8 @@ public class AttackColliderControl : MonoBehaviour {
 							GameDefine.CalcStageMissionCondition(MISSION.MISSION_Monster, other.name);
 							effect.playHitEffect(ref gameManager, enemyPos);
 							
-							objPos.byKwanTongCount = nCount;
-							objPos.OnAttackedFromPlayerKwanTong();
+							enemyGroupControl.byKwanTongCount = nCount;
+							enemyGroupControl.OnAttackedFromPlayerKwanTong();
 							
 							gameManager.result.score += 3000;							
 							UIManager.Instance.GetUIComponent<UIGame>().DrawGainScore(Mathf.FloorToInt(gameManager.result.score));
@@ -276,8 +276,8 @@ public class AttackColliderControl : MonoBehaviour {
 							return;
 						}
 						
-						objPos.byKwanTongCount = (byte)nKwanTongCount;
-						objPos.OnBossAttackedFromPlayer();
+						enemyGroupControl.byKwanTongCount = (byte)nKwanTongCount;
+						enemyGroupControl.OnBossAttackedFromPlayer();
 					}
 				}
 				
@@ -290,9 +290,9 @@ public class AttackColliderControl : MonoBehaviour {
 				
 				// Each hit wears down the enemy's count. The enemy is only defeated once the count
 				// is below 1.
-				if (objPos.byCount > 0)
+				if (enemyGroupControl.byCount > 0)
 				{
-					objPos.byCount--;
+					enemyGroupControl.byCount--;
 				}
 				
 				// A long attack keeps the collider powered and grades every hit as perfect.
@@ -308,17 +308,17 @@ public class AttackColliderControl : MonoBehaviour {
 							if (player._nSkillCombo <= 0) {
 								effect.playFireSkillEffect();
 								
-								objPos.byKwanTongCount = (byte)5;
-								objPos.OnAttackedFromPlayerKwanTong();
+								enemyGroupControl.byKwanTongCount = (byte)5;
+								enemyGroupControl.OnAttackedFromPlayerKwanTong();
 								player.ResetSkillCombo();								
 								player.StartCoroutine("hideBoxCollider", 1f);
 							} else {
-								objPos.OnAttackedFromPlayer();
+								enemyGroupControl.OnAttackedFromPlayer();
 							}
 						}
 						else
 						{							
-							objPos.OnAttackedFromPlayer();		
+							enemyGroupControl.OnAttackedFromPlayer();		
 						}
 						GameDefine.CalcStageMissionCondition(MISSION.MISSION_Perfect, null);
 						int noteLevel = gameManager.GetNoteLevel();
@@ -358,86 +358,86 @@ public class AttackColliderControl : MonoBehaviour {
 					// Bricks, saw blades and items are made non-kinematic so physics can knock
 					// them away.
 					if(other.tag == "Brick"){
-						objPos.rigidbody.isKinematic = false;
-						objPos.OnAttackedFromPlayerSkill(true);
+						enemyGroupControl.rigidbody.isKinematic = false;
+						enemyGroupControl.OnAttackedFromPlayerSkill(true);
 					}
 					if(other.tag == "SawBlade"){
-						objPos.rigidbody.isKinematic = false;
-						objPos.OnAttackedFromPlayerSkill(true);
+						enemyGroupControl.rigidbody.isKinematic = false;
+						enemyGroupControl.OnAttackedFromPlayerSkill(true);
 					}
 					if(other.tag == "Item"){
-						objPos.rigidbody.isKinematic = false;
-						objPos.OnAttackedFromPlayerSkill(true);
+						enemyGroupControl.rigidbody.isKinematic = false;
+						enemyGroupControl.OnAttackedFromPlayerSkill(true);
 					}
 					if(other.tag == "Box"){
-						objPos.SetDie();
+						enemyGroupControl.SetDie();
 						Vector3 pos = other.transform.position;
 						effect.playBossPerfectEffect(pos);
 						
 						if(GameDefine.bTestPool)
-							objPos.PoolObjectHide();
+							enemyGroupControl.PoolObjectHide();
 						else
-							Destroy(objPos.gameObject);
+							Destroy(enemyGroupControl.gameObject);
 					}
 				}else if(player.GetBigCharacter() == true){
 					player.manager.evaluation = EVALUATION.PERFECT;
 					if (other.tag == "Enemy") {
 						player.SetCountPlus();
-						objPos.OnAttackedFromPlayerSkill(false);
+						enemyGroupControl.OnAttackedFromPlayerSkill(false);
 						GameDefine.CalcStageMissionCondition(MISSION.MISSION_Perfect, null);
 					}
 					if(other.tag == "Brick"){
-						objPos.rigidbody.isKinematic = false;
-						objPos.OnAttackedFromPlayerSkill(true);
+						enemyGroupControl.rigidbody.isKinematic = false;
+						enemyGroupControl.OnAttackedFromPlayerSkill(true);
 					}
 					if(other.tag == "SawBlade"){
-						objPos.rigidbody.isKinematic = false;
-						objPos.OnAttackedFromPlayerSkill(true);
+						enemyGroupControl.rigidbody.isKinematic = false;
+						enemyGroupControl.OnAttackedFromPlayerSkill(true);
 					}
 					if(other.tag == "Item"){
-						objPos.rigidbody.isKinematic = false;
-						objPos.OnAttackedFromPlayerSkill(true);
+						enemyGroupControl.rigidbody.isKinematic = false;
+						enemyGroupControl.OnAttackedFromPlayerSkill(true);
 					}
 					if(other.tag == "Box"){
-						objPos.SetDie();
+						enemyGroupControl.SetDie();
 						Vector3 pos = other.transform.position;
 						effect.playBossPerfectEffect(pos);
 						
 						if(GameDefine.bTestPool)
 						{
-							objPos.PoolObjectHide();
+							enemyGroupControl.PoolObjectHide();
 						}
 						else
-							Destroy(objPos.gameObject);
+							Destroy(enemyGroupControl.gameObject);
 					}
 					// Each hit by the big character is counted.
 					player.SetBigCount(1);
 				}else if(player.GetBoolKwanTong() == true){
 					if(other.tag == "Box"){
-						objPos.SetDie();
+						enemyGroupControl.SetDie();
 						
 						if(GameDefine.bTestPool)
-							objPos.PoolObjectHide();
+							enemyGroupControl.PoolObjectHide();
 						else
-							Destroy(objPos.gameObject, 0.5f);
+							Destroy(enemyGroupControl.gameObject, 0.5f);
 					}else{
 						player.SetCountPlus();
 						// An active pierce state pierces 3 targets and does not end here.
-						objPos.byKwanTongCount = (byte)3;
-						objPos.OnAttackedFromPlayerKwanTong();
+						enemyGroupControl.byKwanTongCount = (byte)3;
+						enemyGroupControl.OnAttackedFromPlayerKwanTong();
 					}
 				}else if(player.GetBoolPassiveKwanTong() == true){
 					if(other.tag == "Box"){
-						objPos.SetDie();
+						enemyGroupControl.SetDie();
 						
 						if(GameDefine.bTestPool)
-							objPos.PoolObjectHide();
+							enemyGroupControl.PoolObjectHide();
 						else
-							Destroy(objPos.gameObject, 0.5f);
+							Destroy(enemyGroupControl.gameObject, 0.5f);
 					}else{
 						player.SetCountPlus();
-						objPos.byKwanTongCount = (byte)3;
-						objPos.OnAttackedFromPlayerKwanTong();
+						enemyGroupControl.byKwanTongCount = (byte)3;
+						enemyGroupControl.OnAttackedFromPlayerKwanTong();
 					}
 					
 					// The passive pierce is consumed by this single hit.
@@ -452,15 +452,15 @@ public class AttackColliderControl : MonoBehaviour {
 						if (player._nSkillCombo <= 0) {
 							effect.playFireSkillEffect();
 							
-							objPos.byKwanTongCount = (byte)5;
-							objPos.OnAttackedFromPlayerKwanTong();
+							enemyGroupControl.byKwanTongCount = (byte)5;
+							enemyGroupControl.OnAttackedFromPlayerKwanTong();
 							
 							player.ResetSkillCombo();
 							player.StartCoroutine("hideBoxCollider", 1f);
-						} else if( objPos.byCount < 1){
-							objPos.OnAttackedFromPlayer();							
+						} else if( enemyGroupControl.byCount < 1){
+							enemyGroupControl.OnAttackedFromPlayer();							
 						} else{
-							objPos.Setback();
+							enemyGroupControl.Setback();
 						}
 					}
 					else
@@ -472,8 +472,8 @@ public class AttackColliderControl : MonoBehaviour {
 							GameDefine.CalcStageMissionCondition(MISSION.MISSION_Monster, other.name);
 							effect.playHitEffect(ref gameManager, enemyPos);
 							
-							objPos.byKwanTongCount = nCount;
-							objPos.OnAttackedFromPlayerKwanTong();
+							enemyGroupControl.byKwanTongCount = nCount;
+							enemyGroupControl.OnAttackedFromPlayerKwanTong();
 							
 							gameManager.result.score += 3000;							
 							UIManager.Instance.GetUIComponent<UIGame>().DrawGainScore(Mathf.FloorToInt(gameManager.result.score));
@@ -487,18 +487,18 @@ public class AttackColliderControl : MonoBehaviour {
 							return;
 						}
 						
-						if( objPos.byCount < 1){
-							objPos.OnAttackedFromPlayer();
+						if( enemyGroupControl.byCount < 1){
+							enemyGroupControl.OnAttackedFromPlayer();
 						}else{
-							objPos.Setback();
+							enemyGroupControl.Setback();
 						}
 					}
 				}else if(other.tag == "Box"){
-					objPos.SetDie();
+					enemyGroupControl.SetDie();
 					if(GameDefine.bTestPool)
-						objPos.PoolObjectHide();
+						enemyGroupControl.PoolObjectHide();
 					else
-						GameObject.Destroy(objPos.gameObject, 0.5f);
+						GameObject.Destroy(enemyGroupControl.gameObject, 0.5f);
 				} else if (other.tag == "Bomb") {
 					if(gameManager.figureInfo.byPassiveA == 18)
 					{
@@ -507,7 +507,7 @@ public class AttackColliderControl : MonoBehaviour {
 							player._EffectSkill.SetActive(true);
 						}
 						
-						objPos.OnAttackedFromPlayer();
+						enemyGroupControl.OnAttackedFromPlayer();
 						
 						float nHealth = GameDefine.dicPassiveInfo[gameManager.figureInfo.byPassiveA].fLevelValue[gameManager.figureInfo.byLevel - 1];		                                         
 						player.health += nHealth;
@@ -531,12 +531,12 @@ public class AttackColliderControl : MonoBehaviour {
 						pos = ColliderTransform.position;
 						effect.playBombEffect(pos);
 						
-						player.TakeDamage(objPos.damage, true);
+						player.TakeDamage(enemyGroupControl.damage, true);
 						
 						if(GameDefine.bTestPool)
-							objPos.PoolObjectHide();
+							enemyGroupControl.PoolObjectHide();
 						else
-							Destroy(objPos.gameObject);
+							Destroy(enemyGroupControl.gameObject);
 					}
 				}
 			}

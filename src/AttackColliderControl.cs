@@ -113,7 +113,7 @@ public class AttackColliderControl : MonoBehaviour {
 						if (player._nSkillCombo <= 0) {
 							effect.playFireSkillEffect();
 							
-							enemyGroupControl.byKwanTongCount = (byte)5;
+							enemyGroupControl.byKwanTongCount = 5;
 							enemyGroupControl.OnAttackedFromPlayerKwanTong();
 							
 							player.ResetSkillCombo();							
@@ -238,7 +238,7 @@ public class AttackColliderControl : MonoBehaviour {
 						if (player._nSkillCombo <= 0) {
 							effect.playFireSkillEffect();
 							
-							enemyGroupControl.byKwanTongCount = (byte)5;
+							enemyGroupControl.byKwanTongCount = 5;
 							enemyGroupControl.OnAttackedFromPlayerKwanTong();
 							
 							player.ResetSkillCombo();
@@ -308,7 +308,7 @@ public class AttackColliderControl : MonoBehaviour {
 							if (player._nSkillCombo <= 0) {
 								effect.playFireSkillEffect();
 								
-								enemyGroupControl.byKwanTongCount = (byte)5;
+								enemyGroupControl.byKwanTongCount = 5;
 								enemyGroupControl.OnAttackedFromPlayerKwanTong();
 								player.ResetSkillCombo();								
 								player.StartCoroutine("hideBoxCollider", 1f);
@@ -423,7 +423,7 @@ public class AttackColliderControl : MonoBehaviour {
 					}else{
 						player.SetCountPlus();
 						// An active pierce state pierces 3 targets and does not end here.
-						enemyGroupControl.byKwanTongCount = (byte)3;
+						enemyGroupControl.byKwanTongCount = 3;
 						enemyGroupControl.OnAttackedFromPlayerKwanTong();
 					}
 				}else if(player.GetBoolPassiveKwanTong() == true){
@@ -436,7 +436,7 @@ public class AttackColliderControl : MonoBehaviour {
 							Destroy(enemyGroupControl.gameObject, 0.5f);
 					}else{
 						player.SetCountPlus();
-						enemyGroupControl.byKwanTongCount = (byte)3;
+						enemyGroupControl.byKwanTongCount = 3;
 						enemyGroupControl.OnAttackedFromPlayerKwanTong();
 					}
 					
@@ -452,7 +452,7 @@ public class AttackColliderControl : MonoBehaviour {
 						if (player._nSkillCombo <= 0) {
 							effect.playFireSkillEffect();
 							
-							enemyGroupControl.byKwanTongCount = (byte)5;
+							enemyGroupControl.byKwanTongCount = 5;
 							enemyGroupControl.OnAttackedFromPlayerKwanTong();
 							
 							player.ResetSkillCombo();

@@ -26,7 +26,7 @@ public class UIDialogue : MonoBehaviour
 		_firstIndex = 0;
 		_preIndex = -1;
 		
-		int nCount = (int)go.GetComponent<DialogueNum>().charObject.Length;
+		int nCount = go.GetComponent<DialogueNum>().charObject.Length;
 		if(nCount >= 1)
 		{
 			if(go.GetComponent<DialogueNum>().charObject[0] != null)
@@ -63,7 +63,7 @@ public class UIDialogue : MonoBehaviour
 		_firstIndex = 0;
 		_preIndex = -1;
 		
-		int nCount = (int)go.GetComponent<DialogueNum>().charObject.Length;
+		int nCount = go.GetComponent<DialogueNum>().charObject.Length;
 		if(nCount >= 1)
 		{
 			if(go.GetComponent<DialogueNum>().charObject[0] != null)

@@ -255,17 +255,17 @@ public class UIStartPanel : MonoBehaviour
 		if (nStageLevel == 0)
 		{
 			strSpriteName = "hon_inplay_59";
-			nStarNum = (int)_StageData.NomalStarCont;
+			nStarNum = _StageData.NomalStarCont;
 		}
 		else if(nStageLevel == 1)
 		{
 			strSpriteName = "hon_inplay_58";
-			nStarNum = (int)_StageData.HardStarCont;
+			nStarNum = _StageData.HardStarCont;
 		}
 		else
 		{
 			strSpriteName = "hon_inplay_26";
-			nStarNum = (int)_StageData.EXHardStarCont;
+			nStarNum = _StageData.EXHardStarCont;
 		}
 		// All three slots get the difficulty's sprite; only the first nStarNum are shown, so 2
 		// stars shows slots 0 and 1.

@@ -231,7 +231,7 @@ public class UITopMenu : UIBase
 	
 	public void SetMoney(int nAmount)
 	{
-		_nMoney = (int) nAmount;
+		_nMoney = nAmount;
 
 		if (_moneyLabel != null)
 		{
@@ -248,7 +248,7 @@ public class UITopMenu : UIBase
 
 	public void SetCash(int nAmount)
 	{
-		_nCash = (int) nAmount;
+		_nCash = nAmount;
 		if (_cashLabel != null)
 		{
 			_cashLabel.GetComponent<TweenCount>().AddCount(_nCash);
@@ -257,7 +257,7 @@ public class UITopMenu : UIBase
 	
 	public void SetPlayTicket(int nAmount)
 	{
-		_nPlayTicket = (int) nAmount;
+		_nPlayTicket = nAmount;
 		_UserTicket.text = _nPlayTicket.ToString ();
 		// At or above the cap the refill countdown stops and the server ticket time is reset to
 		// the default DateTime.

@@ -228,10 +228,10 @@ public class UIRank : UIBase
 					{
 						HonorRankData pData = new HonorRankData();
 
-						pData.WeekNum = (int)int.Parse( RankList[i].LocalName.Substring(4));
+						pData.WeekNum = int.Parse( RankList[i].LocalName.Substring(4));
 						pData.UserName = RankList[i].SelectSingleNode("nickname").InnerText;
-						pData.NationCode = (int)int.Parse( RankList[i].SelectSingleNode("nation").InnerText);
-						pData.DeviceCode = (bool)System.Convert.ToBoolean( RankList[i].SelectSingleNode("devicetype").InnerText.ToString() == "1");
+						pData.NationCode = int.Parse( RankList[i].SelectSingleNode("nation").InnerText);
+						pData.DeviceCode = System.Convert.ToBoolean( RankList[i].SelectSingleNode("devicetype").InnerText.ToString() == "1");
 
 						_HonorList.Add( pData);
 					}
@@ -255,7 +255,7 @@ public class UIRank : UIBase
 						}
 						else
 						{
-							_MyRankData[nType].nRank = (int)int.Parse( mydata.SelectSingleNode("rank").InnerText);
+							_MyRankData[nType].nRank = int.Parse( mydata.SelectSingleNode("rank").InnerText);
 							_MyRank.text = _MyRankData[nType].nRank.ToString();
 						}
 
@@ -263,7 +263,7 @@ public class UIRank : UIBase
 						_MyName.text = _MyRankData[nType].UserName;
 
 						if( mydata.SelectSingleNode("point").InnerText != string.Empty)
-							_MyRankData[nType].Score = (int)int.Parse( mydata.SelectSingleNode("point").InnerText);
+							_MyRankData[nType].Score = int.Parse( mydata.SelectSingleNode("point").InnerText);
 						else
 							_MyRankData[nType].Score = 0;
 					}
@@ -293,14 +293,14 @@ public class UIRank : UIBase
 					{
 						RankData pData = new RankData();
 
-						pData.nRank = (int)int.Parse( RankList[i].SelectSingleNode("rank").InnerText);
-						pData.PetID = (int)int.Parse( RankList[i].SelectSingleNode("pet").InnerText);
-						pData.FigureID = (int)int.Parse( RankList[i].SelectSingleNode("figure").InnerText);
-						pData.UserLv = (int)int.Parse( RankList[i].SelectSingleNode("playerlv").InnerText);
+						pData.nRank = int.Parse( RankList[i].SelectSingleNode("rank").InnerText);
+						pData.PetID = int.Parse( RankList[i].SelectSingleNode("pet").InnerText);
+						pData.FigureID = int.Parse( RankList[i].SelectSingleNode("figure").InnerText);
+						pData.UserLv = int.Parse( RankList[i].SelectSingleNode("playerlv").InnerText);
 						pData.UserName = RankList[i].SelectSingleNode("nickname").InnerText;
-						pData.Score = (int)int.Parse( RankList[i].SelectSingleNode("point").InnerText);
-						pData.NationCode = (int)int.Parse( RankList[i].SelectSingleNode("nation").InnerText);
-						pData.DeviceCode = (bool)System.Convert.ToBoolean( RankList[i].SelectSingleNode("devicetype").InnerText.ToString() == "1");
+						pData.Score = int.Parse( RankList[i].SelectSingleNode("point").InnerText);
+						pData.NationCode = int.Parse( RankList[i].SelectSingleNode("nation").InnerText);
+						pData.DeviceCode = System.Convert.ToBoolean( RankList[i].SelectSingleNode("devicetype").InnerText.ToString() == "1");
 
 						if( nType == 0)
 							_WeekRankList.Add( pData);

@@ -109,9 +109,7 @@ public class UIRank : UIBase
 	{
 		_RewardDate = System.DateTime.Parse( ObscuredPrefs.GetString( "RankRewardDate"));
 
-		int checkD = System.DateTime.Compare( _RewardDate, System.DateTime.Now);
-
-		if( checkD <= 0)
+		if( System.DateTime.Compare( _RewardDate, System.DateTime.Now) <= 0)
 		{
 			_RewardDate = _RewardDate.AddDays( 7);
 			ObscuredPrefs.SetString( "RankRewardDate", _RewardDate.ToString());

@@ -153,10 +153,10 @@ public class UIDialogue : MonoBehaviour
 				string a_Dialogue = GameDefine.dicDialogueInfo[_dialogueNum[_firstIndex]].dialogue;
 				// Typewriter effect at 80 characters a second, e.g. 0.5 s shows the first 40
 				// characters.
-				int num = (int)((Time.time - timeStart) * textSpeed);
-				if(num <= a_Dialogue.Length)
+				int nCharCount = (int)((Time.time - timeStart) * textSpeed);
+				if(nCharCount <= a_Dialogue.Length)
 				{
-					dialogueLabel.text = a_Dialogue.Substring(0, num);
+					dialogueLabel.text = a_Dialogue.Substring(0, nCharCount);
 				}
 				else
 				{

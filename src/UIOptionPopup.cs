@@ -176,14 +176,14 @@ public class UIOptionPopup : MonoBehaviour
 	#region Skip
 	public void TutoScene()
 	{
-		GameObject btn = GameObject.FindGameObjectWithTag("PetGuard");
-		if (btn != null)
+		GameObject guard = GameObject.FindGameObjectWithTag("PetGuard");
+		if (guard != null)
 		{
 			// Removing the PetGuard object also marks the tutorial step as 27 in memory and in
 			// prefs.
 			GameDefine.nTutorial = 27;
 			ObscuredPrefs.SetInt("Tutorial", 27);
-			DestroyObject(btn);
+			DestroyObject(guard);
 		}
 		
 		

@@ -88,14 +88,14 @@ public class UIStory : MonoBehaviour
 
 	IEnumerator PingCheck()
 	{
-		Ping Temp = new Ping("203.0.113.10");
+		Ping PingTest = new Ping("203.0.113.10");
 		// Waits one frame per loop until the ping finishes; the result is only logged.
-		while(!Temp.isDone)
+		while(!PingTest.isDone)
 		{
 			yield return 0;
 		}
 		// Ping.time is in milliseconds, so 250 logs 0.25s.
-		Debug.Log("Ping Test Time = " + Temp.time * 0.001f + "s");
+		Debug.Log("Ping Test Time = " + PingTest.time * 0.001f + "s");
 	}
 
     IEnumerator BIPlay()

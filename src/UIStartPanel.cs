@@ -201,9 +201,8 @@ public class UIStartPanel : MonoBehaviour
     
 	void OnSelectorAction(UIPelnevanButton btn)
 	{
-		int nButtonIndex = btn._nBtnIndex;
 		// The button index is used directly as the difficulty level: 0 easy, 1 normal, 2 hard.
-		_nStageLevel = nButtonIndex;
+		_nStageLevel = btn._nBtnIndex;
 		SetStageData (_nStageLevel);
 		ClearStarSetting (_nStageLevel);
 	}

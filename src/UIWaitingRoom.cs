@@ -368,10 +368,7 @@ public class UIWaitingRoom : UIBase {
         int Count = GameDefine.dicTipData.Count;
         int TipNum = UnityEngine.Random.Range(0, Count);
 
-        string temp; 
-        temp = (GameDefine.bIsKorean) ? GameDefine.dicTipData[TipNum].Tip_KR : GameDefine.dicTipData[TipNum].Tip_EN;
-
-       SidoSpeechBox(temp);
+       SidoSpeechBox((GameDefine.bIsKorean) ? GameDefine.dicTipData[TipNum].Tip_KR : GameDefine.dicTipData[TipNum].Tip_EN);
         
     }
     void SidoSpeechBox(string strText)

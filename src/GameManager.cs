@@ -531,7 +531,7 @@ public class GameManager : MonoBehaviour
             {
                 NetworkManager.Instance.SendReward("coin", Mathf.FloorToInt(GameDefine.nGetGameCoin).ToString(), "ShowTime", null);
                 GameDefine.nGetGameCoin = 0;
-                GameDefine.nCurStageLevel = -1;
+                GameDefine.nCurStageLevel = StageLevel.LEVEL_LOBBY;
             }
             else
             {

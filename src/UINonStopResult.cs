@@ -67,7 +67,7 @@ public class UINonStopResult : UIBase
 			GameDefine.goShowTime = false;
 			// The show-time stage number is one past the stage count, at level 0.
 			GameDefine.nCurStageNumber = (int)GameDefine.StageMexCount + 1;
-			GameDefine.nCurStageLevel = 0;
+			GameDefine.nCurStageLevel = StageLevel.LEVEL_NORMAL;
 			UIManager.Instance.GetNoticeBox().SetShowTimeZone(true);
 			Application.LoadLevel("ShowTime");
 		}

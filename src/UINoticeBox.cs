@@ -140,7 +140,7 @@ public class UINoticeBox : MonoBehaviour
 	public void GoEventZone()
 	{
 		GameDefine.nCurStageNumber = (int)GameDefine.StageMexCount + 1;
-		GameDefine.nCurStageLevel = 0;
+		GameDefine.nCurStageLevel = StageLevel.LEVEL_NORMAL;
 		
 		UIManager.Instance.HideUI( UIManager.eUI.UI_TopMenu );
 		UIManager.Instance.HideUI( UIManager.eUI.UI_WaitingRoom );

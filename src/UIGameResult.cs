@@ -640,23 +640,23 @@ public class UIGameResult :UIBase
         // 1, 0 and 5 fill the others.
         if (comboAndPanjung[0] != null) //[!] 하이크리티컬 , 크리티컬 터치.
         {
-            comboAndPanjung[0].text = GameDefine.GetStringByCurrency(gm.result.eval_count[3] + gm.result.eval_count[4]);
+            comboAndPanjung[0].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.PERFECT] + gm.result.eval_count[(int)EVALUATION.CRITICAL]);
         }
         if (comboAndPanjung[1] != null) //[!] 굿터치
         {
-            comboAndPanjung[1].text = GameDefine.GetStringByCurrency( gm.result.eval_count[2] );
+            comboAndPanjung[1].text = GameDefine.GetStringByCurrency( gm.result.eval_count[(int)EVALUATION.EXCELLENT] );
         }
         if (comboAndPanjung[2] != null)  //[!] 배드
         {
-            comboAndPanjung[2].text = GameDefine.GetStringByCurrency(gm.result.eval_count[1]);
+            comboAndPanjung[2].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.GREAT]);
         }
         if (comboAndPanjung[3] != null)  //[!] 미스 
         {
-            comboAndPanjung[3].text = GameDefine.GetStringByCurrency(gm.result.eval_count[0]);
+            comboAndPanjung[3].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.GOOD]);
         }
         if (comboAndPanjung[4] != null)  //[!] 파서 
         {
-            comboAndPanjung[4].text = GameDefine.GetStringByCurrency(gm.result.eval_count[5]);
+            comboAndPanjung[4].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.MISS]);
         }
 
         #region --[!] 서버 결과 저장.

@@ -129,23 +129,23 @@ public class UINonStopResult : UIBase
 		}
 		if (_Labels[2] != null)
 		{
-			_Labels[2].text = GameDefine.GetStringByCurrency(gm.result.eval_count[3] + gm.result.eval_count[4]);
+			_Labels[2].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.PERFECT] + gm.result.eval_count[(int)EVALUATION.CRITICAL]);
 		}
 		if (_Labels[3] != null)
 		{
-			_Labels[3].text = GameDefine.GetStringByCurrency(gm.result.eval_count[2]);
+			_Labels[3].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.EXCELLENT]);
 		}
 		if (_Labels[4] != null)
 		{
-			_Labels[4].text = GameDefine.GetStringByCurrency(gm.result.eval_count[1]);
+			_Labels[4].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.GREAT]);
 		}
 		if (_Labels[5] != null)
 		{
-			_Labels[5].text = GameDefine.GetStringByCurrency(gm.result.eval_count[0]);
+			_Labels[5].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.GOOD]);
 		}
 		if (_Labels[6] != null)
 		{
-			_Labels[6].text = GameDefine.GetStringByCurrency(gm.result.eval_count[5]);
+			_Labels[6].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.MISS]);
 		}
 		int nGold = 0;
 		// Coins are credited, saved and reset only when the gold label exists. Without the label,
